@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace AlsaRa.Server.Scripts
+{
+    public class DeflectionScript : BaseScript
+    {
+        
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace AlsaRa.Server.Scripts
+{
+    public class DesolateScript : BaseScript
+    {
+
+    }
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace AlsaRa.Server.Scripts
+{
+    public class DisarmStrikeScript : BaseScript
+    {
+    }
+}

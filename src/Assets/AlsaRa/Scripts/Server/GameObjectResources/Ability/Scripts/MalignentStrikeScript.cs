@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace AlsaRa.Server.Scripts
+{
+    public class MalignentStrikeScript : BaseScript
+    {
+        public override void OnEventTriggered(GameServerObjectEventId eventId, GameObjectEventArgs eventArgs)
+        {
+        }
+    }
+}

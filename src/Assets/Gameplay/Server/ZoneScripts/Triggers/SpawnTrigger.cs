@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace AlsaRa.Server.Triggers
+{
+	public class SpawnTrigger : BaseTrigger
+	{
+	}
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ClientAbilityCastTargetData
+{
+    public GameObject Caster;
+    public Vector2 TargetLocation;
+    public GameObject TargetObject;
+}

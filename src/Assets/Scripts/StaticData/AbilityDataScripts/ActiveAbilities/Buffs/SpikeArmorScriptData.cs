@@ -1,0 +1,8 @@
+public class SpikeArmorScriptData : BaseScriptData {
+    public override string GetTooltipDescription()
+    {
+        return string.Empty + "\nSomeValue: +" + this.SomeValue.ToString();
+    }
+    [AbstractStorageField]
+    public int SomeValue = 1;
+}

@@ -1,0 +1,8 @@
+public class TemplateScriptData : BaseScriptData {
+    public override string GetTooltipDescription()
+    {
+        return string.Empty + "\nSomeValue: +" + this.SomeValue.ToString();
+    }
+    [AbstractStorageField]
+    public int SomeValue = 1;
+}

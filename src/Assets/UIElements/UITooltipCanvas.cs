@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UITooltipCanvas : MonoBehaviour
+{
+    public GameObject AnchorPoint;
+}

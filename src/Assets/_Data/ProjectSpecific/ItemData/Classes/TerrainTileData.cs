@@ -1,0 +1,6 @@
+using UnityEngine;
+using AlsaRa.Shared.EntityDefinitions;
+
+public class TerrainTileData : WorldObjectData {
+
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using AI.Components;
+
+[System.Serializable]
+public class TreeData : ResourceProviderData {
+    
+}

@@ -1,0 +1,11 @@
+using AlsaRa;
+using System;
+using UnityEngine;
+
+namespace AlsaRa.Server
+{
+    [System.Serializable]
+    public class PotionItem : Item
+    {
+    }
+}

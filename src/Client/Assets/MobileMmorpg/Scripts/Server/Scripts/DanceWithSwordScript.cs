@@ -1,0 +1,6 @@
+namespace AlsaRa.Server.Scripts
+{
+    public class DanceWithSwordScript : BaseScript
+    {
+    }
+}

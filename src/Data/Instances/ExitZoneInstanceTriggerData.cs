@@ -1,0 +1,9 @@
+using UnityEngine;
+
+using AlsaRa.Server;
+
+public class ExitZoneInstanceTriggerData : WorldObjectInstanceData
+{
+  [AbstractStorageField]
+  public ExitZoneToWhereId ExitToWhere;
+}

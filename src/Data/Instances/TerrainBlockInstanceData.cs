@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TerrainBlockInstanceData : WorldObjectInstanceData
+{
+  public TerrainTileId TileId;
+  public GridCell GridPosition;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using System;
+
+using AlsaRa.Server;
+
+[System.Serializable]
+public class ProjectileData : WorldObjectData
+{
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+using AlsaRa.Server;
+
+public class BottleFireScriptData : BaseScriptData
+{
+  [AbstractStorageField]
+  public int SomeValue = 1;
+
+  public override string GetTooltipDescription ()
+  {
+    return string.Empty + "\nSomeValue: +" + SomeValue.ToString ();
+  }
+}

@@ -1,0 +1,7 @@
+namespace AlsaRa.Server.Scripts
+{
+    public class RunAwayScript : BaseScript
+    {
+
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+using System;
+
+public class AbstractStorageField : Attribute
+{
+}

@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+namespace AlsaRa.Server
+{
+    [System.Serializable]
+    public class EquipableItem : Item
+    {
+        public CreatureAttributes AttributesToAdd;
+    }
+}

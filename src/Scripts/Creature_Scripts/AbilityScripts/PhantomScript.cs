@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace AlsaRa.Server.Scripts
+{
+    public class PhantomScript : BaseScript
+    {
+        private Creature CreatureRef = null;
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace AlsaRa.Server
+{
+	[System.Serializable]
+	public class Tree : WorldServerObject
+	{
+		public TreeStageId State;
+	}
+}

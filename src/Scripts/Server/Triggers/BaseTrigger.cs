@@ -1,0 +1,6 @@
+namespace AlsaRa.Server.Triggers
+{
+	public abstract class BaseTrigger : WorldServerObject
+	{
+	}
+}

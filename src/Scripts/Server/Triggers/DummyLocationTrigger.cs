@@ -1,0 +1,6 @@
+namespace AlsaRa.Server.Triggers
+{
+    public class DummyLocationTrigger : BaseTrigger
+    {
+    }    
+}

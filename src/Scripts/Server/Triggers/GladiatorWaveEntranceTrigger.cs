@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace AlsaRa.Server.Triggers
+{
+	public class GladiatorWaveEntranceTrigger : BaseTrigger
+	{
+		public GameObject Gate;
+		public GameObject PointToWalkToEnterArena;
+	}
+}

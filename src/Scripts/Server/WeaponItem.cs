@@ -1,0 +1,8 @@
+namespace AlsaRa.Server
+{
+	[System.Serializable]
+	public class WeaponItem : EquipableItem
+	{
+		public WeaponItemData WeaponDataRef => (WeaponItemData)DataRef;
+	}
+}
