@@ -179,7 +179,7 @@ namespace AlsaRa.Server.Triggers
 
 		private IEnumerator ReleaseManualWaveRoutine(int waveIndex)
 		{
-			AlsaRa.AudioManager.Instance.PlaySfx(ArenaAudioManager.Instance.BossWave);
+			AudioManager.Instance.PlaySfx(ArenaAudioManager.Instance.BossWave);
 
 			int count = 0;
 			for(int i = 0; i < ArenaBattleGenerator.Instance.ActiveMatch.Waves[Wave].ManualWaves[waveIndex].GladiatorsToAppearThisWave.Count; i++)

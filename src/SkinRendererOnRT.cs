@@ -1,5 +1,4 @@
 using UnityEngine;
-using AlsaRa.Types;
 
 public class SkinRendererOnRT : SingletonMonoBehaviour<SkinRendererOnRT>
 {

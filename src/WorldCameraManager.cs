@@ -1,6 +1,5 @@
 using UnityEngine;
 using Thinksquirrel.CShake;
-using AlsaRa.Types;
 
 public class WorldCameraManager : SingletonMonoBehaviour<WorldCameraManager>
 {

@@ -1,4 +1,3 @@
-using AlsaRa.Types;
 using UnityEngine;
 
 public class WorldCameraZoomEffect : SingletonMonoBehaviour<WorldCameraZoomEffect>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using AlsaRa.Server.Triggers;
-using AlsaRa.Types;
 using AlsaRa.Server;
 
 public class ZoneManager : SingletonMonoBehaviour<ZoneManager>

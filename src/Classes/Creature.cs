@@ -275,7 +275,7 @@ namespace AlsaRa.Server
             return false;
         }
 
-        public void CreateAbilityOnSpecificSlot(AbilityData data, int charges, MemorizedAbility ability, int skillLevel)
+        public void CreateAbilityOnSpecificSlot(AbilityData data, int charges, MemorizedAbility ability, int skillLevel = 0)
         {
             ability.IsSlotUsed = true;
             ability.DataRef = data;
@@ -1129,7 +1129,7 @@ namespace AlsaRa.Server
 
             bool isAShield = abilitySlot.DataRef.GetComponent<ShieldPushbackScriptData>() != null;
 
-            if (abilitySlot.DataRef.TriggersAsCombo != AbilityQueueFollowupInputTypeId.None)
+            if (abilitySlot.DataRef.TriggersAsCombo != ComboHotkeyId.None)
             {
                 if (this.State == StateId.UseAbility)
                 {
@@ -1613,7 +1613,7 @@ namespace AlsaRa.Server
 			HurtSequenceMax = UnityEngine.Random.Range (2, 4);
 		}
 
-        public void Hurt(Creature attacker)
+        public void Hurt(Creature attacker = null)
         {
             if (IsInModifiedState(ModifiedStateId.CannotBeHurt))
             {
@@ -1949,7 +1949,7 @@ namespace AlsaRa.Server
 
         }
 
-        public void ReceiveDamageSource(float damage, Creature attacker, DamageType damageType, bool isBasicAttack, string actionSpecialId, List<DamageSourceModifierId> attackModifiers)
+        public void ReceiveDamageSource(float damage, Creature attacker, DamageType damageType, bool isBasicAttack = false, string actionSpecialId = null, List<DamageSourceModifierId> attackModifiers = null)
         {
             if (this.State == StateId.Dead)
             {

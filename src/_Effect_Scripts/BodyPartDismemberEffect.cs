@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using AlsaRa.Server;
 using UnityEngine;
-using static UnityEngine.UI.Image;
 
 public class BodyPartDismemberEffect : IVisualEffect
 {

@@ -275,7 +275,7 @@ public class AvatarClothesSystem : MonoBehaviour
       }
       DynamicAtlas.Apply();
    }
-   public void ApplyFullTexture(Texture2D newTexture, bool softwareCopy)
+   public void ApplyFullTexture(Texture2D newTexture, bool softwareCopy = false)
    {
       int x = 0;
       int y = 0;

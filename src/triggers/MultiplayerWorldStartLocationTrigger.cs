@@ -93,7 +93,7 @@ namespace AlsaRa.Server.Triggers
 
 			//Walking towards "gate" and spawns
 
-			AlsaRa.AudioManager.Instance.PlaySfx(ArenaSoundLibrary.Instance.VictoryArena);
+			AudioManager.Instance.PlaySfx(ArenaSoundLibrary.Instance.VictoryArena);
 
 			//Let story dissapear
 			yield return new WaitForSeconds(1.00f);
@@ -106,7 +106,7 @@ namespace AlsaRa.Server.Triggers
 			SpawnedGladiator.Move(MoveToLocation.transform.position, null, false);
 
 
-			AlsaRa.AudioManager.Instance.PlaySfx(ArenaAudioManager.Instance.BattleBegin);
+			AudioManager.Instance.PlaySfx(ArenaAudioManager.Instance.BattleBegin);
 			while (true)
 			{
 				var currentDistance = Vector2.Distance(transform.position, SpawnedGladiator.transform.position) / distance;

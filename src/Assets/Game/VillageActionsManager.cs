@@ -3,9 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using AlsaRa.Shared;
 using AlsaRa.Server;
-using AlsaRa.Client;
 using TMPro;
 
 public class VillageActionsManager : SingletonMonoBehaviour<VillageActionsManager>
@@ -111,7 +109,7 @@ public class VillageActionsManager : SingletonMonoBehaviour<VillageActionsManage
 
         if (SingletonMonoBehaviour<PlayerProfile>.Instance.ActiveCampaign.GetSkillPointsAvailable() > 0)
             CombatTrainingBuilding.Instance.ExclamationMark.SetActive(true);
-        if (SingletonMonoBehaviour<PlayerProfile>.Instance.ActiveCampaign.MyGladiator.AmuletWearing == AmuletId.FoundryLeadEngravedAmulet)
+        if (SingletonMonoBehaviour<PlayerProfile>.Instance.ActiveCampaign.MyGladiator.AmuletWearing == ArtifactAmuletOfEgyptId.FoundryLeadEngravedAmulet)
             if (SingletonMonoBehaviour<PlayerProfile>.Instance.ActiveCampaign.GetTotalStarsAchieved() >= 15)
             {
                 AmuletStoreBuilding.Instance.ExclamationMark.SetActive(true);
@@ -319,7 +317,7 @@ public class VillageActionsManager : SingletonMonoBehaviour<VillageActionsManage
 
         DisableAllInput = true;
 
-        SingletonMonoBehaviour<TutorialManager>.Instance.ShowFullscreenTutorial(TutorialId.Movement, delayed: true);
+        SingletonMonoBehaviour<TutorialManager>.Instance.ShowFullscreenTutorial(TutorialId.Movement, shouldBeShownOnlyOnceInLifetime: true);
     }
 
     public void PerformHeroMovement(Vector2 offsets)

@@ -4,7 +4,6 @@ using AlsaRa.Server;
 using System.Linq;
 using UnityEngine;
 using TMPro;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 public class OptionsManager : SingletonMonoBehaviour<OptionsManager> {

@@ -87,7 +87,7 @@ namespace AlsaRa.Server
 			if (slotIndex >= 0 && slotIndex < MyAvatar.MemorizedAbilities.Count)
 			{
 				slot = MyAvatar.MemorizedAbilities[slotIndex];
-				if (slot != null && slot.DataRef.TriggersAsCombo != ComboAbilityParentId.None)
+				if (slot != null && slot.DataRef.TriggersAsCombo != ComboHotkeyId.None)
 				{
 					isComboAbility = true;
 				}

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using System.Linq;
-using UnityEngine.Events;
 using AlsaRa.Server;
 
 public class GameAIManager : SingletonMonoBehaviour<GameAIManager>
@@ -20,7 +19,7 @@ public class GameAIManager : SingletonMonoBehaviour<GameAIManager>
         var list = new List<Creature>();
         for(var i=0;i<AliveGladiators.Count;i++)
         {
-            if(AliveGladiators[i].Attributes.CreatureTypeId!= CreatureTypes.Human)
+            if(AliveGladiators[i].Attributes.CreatureTypeId!= CreatureType.Human)
             {
                 continue;
             }

@@ -3,7 +3,6 @@ using AlsaRa.Server.Triggers;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.TextCore;
 using UnityEngine.UI;
 
 /// <summary>

@@ -225,7 +225,7 @@ public class CreatureAnimationClientObject : MonoBehaviour
     }
 
 
-    public void PlayAnimation(string animName, bool loop, float speed)
+    public void PlayAnimation(string animName, bool loop = true, float speed = 1)
     {
         if (SkeletonAnimationRef != null)
         {

@@ -1,5 +1,4 @@
 using JetBrains.Annotations;
-using AlsaRa;
 using AlsaRa.Server;
 using AlsaRa.Server.Scripts;
 using System;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Photon.Pun;
-using Photon.Realtime;
 using UnityEngine.EventSystems;
 using System.Collections.Generic;
 using TextMeshPro = TMPro.TextMeshProUGUI;

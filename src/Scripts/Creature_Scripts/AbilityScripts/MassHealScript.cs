@@ -1,4 +1,3 @@
-using AlsaRa.InfoEntities;
 using UnityEngine;
 
 namespace AlsaRa.Server.Scripts

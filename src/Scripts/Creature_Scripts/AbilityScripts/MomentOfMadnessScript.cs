@@ -1,7 +1,5 @@
 using UnityEngine;
-using AlsaRa.InfoEntities;
 using System.Collections.Generic;
-using FullSerializer;
 
 namespace AlsaRa.Server.Scripts
 {

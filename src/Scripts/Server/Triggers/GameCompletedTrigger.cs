@@ -58,7 +58,7 @@ namespace AlsaRa.Server.Triggers
 			PlayerProfile.Instance.ActiveCampaign.Dinari += (int)(WaveManagerRef.TotalGoldEearned(victory) * dinariMultiplier);
 
 			//amulet level
-			if (PlayerProfile.Instance.ActiveCampaign.MyGladiator.AmuletWearing != PlayerProfile.AmuletId.None)
+			if (PlayerProfile.Instance.ActiveCampaign.MyGladiator.AmuletWearing != ArtifactAmuletOfEgyptId.None)
 			{
 				PlayerProfile.AmuletData amuletData = null;
 

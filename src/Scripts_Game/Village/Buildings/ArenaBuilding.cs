@@ -433,14 +433,14 @@ public class ArenaBuilding : VillageBuilding
             if (id == HotkeyId.MoveLeft)
             {
                 SelectorManager.Instance.SetSelectToPrevious(Selector,
-                    battles.ToArray(), SelectorRootCanvas, playSound: false);
+                    battles.ToArray(), SelectorRootCanvas, playAudio: false);
                 var activeSlot = SelectorManager.Instance.SelectedButtonForSelector.GetComponent<UIArenaBattleSlot>();
                 ShowTooltip(activeSlot.MatchDataRef);
             }
             else if (id == HotkeyId.MoveRight)
             {
                 SelectorManager.Instance.SetSelectToNext(Selector,
-                    battles.ToArray(), SelectorRootCanvas, playSound: false);
+                    battles.ToArray(), SelectorRootCanvas, playAudio: false);
 
                 var activeSlot = SelectorManager.Instance.SelectedButtonForSelector.GetComponent<UIArenaBattleSlot>();
                 ShowTooltip(activeSlot.MatchDataRef);
@@ -450,7 +450,7 @@ public class ArenaBuilding : VillageBuilding
                 for (int i = 0; i < 4; i++)
                 {
                     SelectorManager.Instance.SetSelectToPrevious(Selector,
-                        battles.ToArray(), SelectorRootCanvas, playSound: false, loop: (i == 3));
+                        battles.ToArray(), SelectorRootCanvas, playAudio: false, wrap: (i == 3));
                 }
 
                 var activeSlot = SelectorManager.Instance.SelectedButtonForSelector.GetComponent<UIArenaBattleSlot>();
@@ -461,7 +461,7 @@ public class ArenaBuilding : VillageBuilding
                 for (int i = 0; i < 4; i++)
                 {
                     SelectorManager.Instance.SetSelectToNext(Selector,
-                        battles.ToArray(), SelectorRootCanvas, playSound: false, loop: (i == 3));
+                        battles.ToArray(), SelectorRootCanvas, playAudio: false, wrap: (i == 3));
                 }
 
                 var activeSlot = SelectorManager.Instance.SelectedButtonForSelector.GetComponent<UIArenaBattleSlot>();

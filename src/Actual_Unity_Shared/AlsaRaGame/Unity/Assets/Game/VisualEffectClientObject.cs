@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using AlsaRa.Client;
-using AlsaRa.Shared;
 
 public class VisualEffectClientObject : IVisualEffect
 {

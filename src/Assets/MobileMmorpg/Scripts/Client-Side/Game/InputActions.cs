@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using static UnityEngine.InputSystem.InputAction;
 
 public class GameSettings : SingletonMonoBehaviour<GameSettings>
 {

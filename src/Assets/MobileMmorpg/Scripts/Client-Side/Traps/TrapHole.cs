@@ -48,7 +48,7 @@ public class TrapHole : MonoBehaviour
 
                         creatureRef.Die(killer: null, deathType: AlsaRa.Server.DeathType.FallInsidePit);
 
-                        if (creatureRef.CreatureDataRef.AttackAudioTypeSound != AttackAudioType.GenericAnimal)
+                        if (creatureRef.CreatureDataRef.AttackAudioTypeSound != AttackAudioTypeSoundId.GenericAnimal)
                         {
                             SingletonMonoBehaviour<AudioManager>.Instance.PlaySfx(HumanFallIntoHole);
                         }

@@ -1,6 +1,4 @@
-using Pathfinding.Util;
 using AlsaRa.Server;
-using AlsaRa.Server.RoomObjects;
 using System.Collections.Generic;
 using UnityEngine;
 using Random = UnityEngine.Random;

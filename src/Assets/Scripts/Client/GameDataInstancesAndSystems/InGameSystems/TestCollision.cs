@@ -1,6 +1,5 @@
 using UnityEngine;
 using AlsaRa.Server;
-using AlsaRa.APISchema;
 
 public class TestCollision : MonoBehaviour
 {
@@ -15,7 +14,7 @@ public class TestCollision : MonoBehaviour
         var avatarKidTryingToRun = GetComponent<AlsaRa.Server.Creature>();
         if (avatarKidTryingToRun != null)
         {
-            if (avatarKidTryingToRun.State == StateId.FlyFall || avatarKidTryingToRun.IsPushbackDirection != CreatureForwardDirectionId.None)
+            if (avatarKidTryingToRun.State == StateId.FlyFall || avatarKidTryingToRun.IsPushbackDirection != PushbackType.None)
             {
                 avatarKidTryingToRun.PushbackDetectedCollision = true;
             }

@@ -65,10 +65,10 @@ public class PetShopBuilding : VillageBuilding
             
         if(IsFoodSelected) {
             if(id == HotkeyId.MoveLeft) {
-                SelectorManager.Instance.SetSelectToPrevious(Selector, SelectionList, SelectorRootCanvas, false, isHorizontalMovement: true);
+                SelectorManager.Instance.SetSelectToPrevious(Selector, SelectionList, SelectorRootCanvas, false, playAudio: true);
                 ShowTooltip(SelectorManager.Instance.GetSelectorIndex(SelectionList));
             } else if(id == HotkeyId.MoveRight) {
-                SelectorManager.Instance.SetSelectToNext(Selector, SelectionList, SelectorRootCanvas, false, isHorizontalMovement: true);
+                SelectorManager.Instance.SetSelectToNext(Selector, SelectionList, SelectorRootCanvas, false, playAudio: true);
                 ShowTooltip(SelectorManager.Instance.GetSelectorIndex(SelectionList));
             }
             if(id == HotkeyId.MoveUp) {

@@ -68,11 +68,11 @@ public class TavernBuilding : VillageBuilding
         }
 
         if(id == HotkeyId.MoveLeft) {
-            SelectorManager.Instance.SetSelectToPrevious(Selector, buttons.ToArray(), SelectorRootCanvas, isVertialMovement: false, isHorizontalMovement: true);
+            SelectorManager.Instance.SetSelectToPrevious(Selector, buttons.ToArray(), SelectorRootCanvas, wrap: false, playAudio: true);
             var ui = SelectorManager.Instance.SelectedButtonForSelector.GetComponent<UITavernMealSlot>();
             ShowTooltip(ui);
         } else if (id == HotkeyId.MoveRight) {
-            SelectorManager.Instance.SetSelectToNext(Selector, buttons.ToArray(), SelectorRootCanvas, isVertialMovement: false, isHorizontalMovement: true);
+            SelectorManager.Instance.SetSelectToNext(Selector, buttons.ToArray(), SelectorRootCanvas, wrap: false, playAudio: true);
             var ui = SelectorManager.Instance.SelectedButtonForSelector.GetComponent<UITavernMealSlot>();
             ShowTooltip(ui);
         } else if(id == HotkeyId.MoveDown) { 

@@ -159,8 +159,8 @@ public class AbstractStorage
                 }
             case DataTypeId.Char:
                 {
-                    char c = (char)valueBytes[startIndex];
-                    startIndex += 1;
+                    char c = BitConverter.ToChar(valueBytes, startIndex);
+                    startIndex += 2;
                     return c;
                 }
             case DataTypeId.Double:
@@ -330,11 +330,11 @@ public class AbstractStorage
                 break;
 
             case DataTypeId.Byte:
-                valueBytes = BitConverter.GetBytes((short)((byte)valueData));
+                valueBytes = new byte[] { (byte)valueData };
                 break;
 
             case DataTypeId.SByte:
-                valueBytes = BitConverter.GetBytes((short)((sbyte)valueData));
+                valueBytes = new byte[] { (byte)(sbyte)valueData };
                 break;
 
             case DataTypeId.Char:

@@ -1,5 +1,4 @@
 using UnityEngine;
-using AlsaRa.Shared.EntityDefinitions;
 
 public class TerrainBlockData : WorldObjectData {
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using AI.Components;
 
 [System.Serializable]
 public class TreeData : ResourceProviderData {

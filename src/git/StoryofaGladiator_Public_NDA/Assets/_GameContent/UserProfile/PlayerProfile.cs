@@ -463,7 +463,7 @@ public class PlayerProfile : SingletonMonoBehaviour<PlayerProfile>
 
 		public MatchId GetMatchRequiredForGodUnlock( TempleGodId id )
 		{
-			if( id == TempleGodId.Venus )
+			if( id == TempleGodId.Jupiter )
 			{
 				return MatchId.GreekMatch1;
 			}

@@ -1,4 +1,3 @@
-using AlsaRa.Extension;
 
 namespace AlsaRa.Server.Scripts
 {

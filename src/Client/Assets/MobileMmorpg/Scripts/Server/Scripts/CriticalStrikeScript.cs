@@ -18,7 +18,7 @@ namespace AlsaRa.Server.Scripts
                     var data = this.DataRef as CriticalStrikeScriptData;
                     SavedAbilityArgs.CasterRef.SubscribeEvent(GameServerObjectEventId.OnBeforePerformBasicAttack, OnBeforePerformBasicAttack);
                     SavedAbilityArgs.CasterRef.SubscribeEvent(GameServerObjectEventId.OnAfterPerformBasicAttack, OnAfterPerformBasicAttack);
-                    SavedAbilityArgs.CasterRef.AttackForward(false, specialAttackId: AttackSpecialId);
+                    SavedAbilityArgs.CasterRef.AttackForward(false, attackSpecialId: AttackSpecialId);
                     break;
                 }
             }

@@ -1,4 +1,3 @@
-using AlsaRa.Scripts;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using AlsaRa;
-using AlsaRa.Scripts;
 using AlsaRa.Server.Triggers;
 using UnityEngine;
 

@@ -1,5 +1,3 @@
-using AlsaRa;
-using AlsaRa.Scripts;
 using AlsaRa.Server.Scripts;
 using AlsaRa.Server.Triggers;
 using System.Collections;
@@ -51,7 +49,7 @@ namespace AlsaRa.Server
                 {
                     if (Vector2.Distance(SingletonMonoBehaviour<InputManager>.Instance.PlayerRef.MyAvatar.transform.position, RootObjectParent.transform.position) <= PickupDistance)
                     {
-                        if (ItemType == ArenaItemToThrowId.Gold)
+                        if (ItemType == ArenaItemToThrowId.GoldBag)
                         {
                             SingletonMonoBehaviour<ZoneManager>.Instance.GetTrigger<GladiatorWaveManagerTrigger>().ExtraGoldEarnedDuringArena += Gold; //extra
                             BaseScript.PlayTextEffect("DefaultTextEffect", SingletonMonoBehaviour<InputManager>.Instance.PlayerRef.MyAvatar.Position + new Vector2(0f, 0.69f), "+" + Gold);

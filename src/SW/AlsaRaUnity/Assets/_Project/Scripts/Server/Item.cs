@@ -1,4 +1,3 @@
-using AlsaRa;
 using System;
 using UnityEngine;
 

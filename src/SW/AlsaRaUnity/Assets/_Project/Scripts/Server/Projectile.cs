@@ -1,4 +1,3 @@
-using AlsaRa.Scripts;
 using AlsaRa.Server.Scripts;
 using System.Collections.Generic;
 using UnityEngine;

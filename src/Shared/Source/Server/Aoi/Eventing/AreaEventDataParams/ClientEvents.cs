@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using AlsaRa.Server.Aoi.Reference.LocatedArea;
 using UnityEngine;
 
 public abstract class AreaEventDataParams {

@@ -21,7 +21,7 @@ namespace AlsaRa.Server.Scripts
                 {
                     SavedAbilityArgs.CasterRef.PushDirection(new Vector2(-1, 0), data.OwnerSkiteSpeed, data.OwnerSkiteDistance, PushbackType.SkiteWithNoStateChange);
                 }
-                SavedAbilityArgs.CasterRef.AttackForward(false, name, attackAnimationOverride: data.AttackAnimation);
+                SavedAbilityArgs.CasterRef.AttackForward(false, name, useSpecificAttackAnimation: data.AttackAnimation);
             }
         }
 

@@ -33,7 +33,7 @@ namespace AlsaRa.Server.Scripts
         private void Update()
         {
             //7% of max health lost per second for Olympus
-            if (SingletonMonoBehaviour<PlayerProfile>.Instance.ActiveCampaign.GodBonusId == TempleGodId.Olympus)
+            if (SingletonMonoBehaviour<PlayerProfile>.Instance.ActiveCampaign.GodBonusId == TempleGodId.Jupiter)
             {
                 DamageTimer -= Time.deltaTime;
                 if (DamageTimer <= 0)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CreatureData;
 using UnityEngine;
 
 namespace AlsaRa.Server.Scripts
@@ -32,7 +31,7 @@ namespace AlsaRa.Server.Scripts
         {
             RollDodgeScriptData TData = (RollDodgeScriptData)DataRef;
             Timer -= UnityEngine.Time.deltaTime * TData.Speed[GetComponent<Ability>().Level];
-            AnimationData Anim = SavedAbilityArgs.CasterRef.CreatureDataRef.GetAnimationData("rollover");
+            CreatureData.AnimationData Anim = SavedAbilityArgs.CasterRef.CreatureDataRef.GetAnimationData("rollover");
             float Progress = Timer / Anim.LengthInSeconds;
             if (Timer <= 0)
             {
@@ -53,7 +52,7 @@ namespace AlsaRa.Server.Scripts
             }
 
 
-            AnimationData Anim = SavedAbilityArgs.CasterRef.CreatureDataRef.GetAnimationData("rollover");
+            CreatureData.AnimationData Anim = SavedAbilityArgs.CasterRef.CreatureDataRef.GetAnimationData("rollover");
             BonusMovementModifier.Amount = Distance / (Anim.LengthInSeconds / TData.Speed[GetComponent<Ability>().Level]);
             creatureRef.AddModifiedState(ModifiedStateId.CannotBeAttacked);
             creatureRef.AddModifiedState(ModifiedStateId.CannotFlyfall);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CreatureData;
 using UnityEngine;
 
 namespace AlsaRa.Server.Scripts

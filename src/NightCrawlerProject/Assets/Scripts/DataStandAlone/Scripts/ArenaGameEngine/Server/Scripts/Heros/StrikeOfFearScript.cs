@@ -1,5 +1,4 @@
 using System;
-using CreatureData;
 using UnityEngine;
 
 namespace AlsaRa.Server.Scripts

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using CreatureData;
 
 
 namespace AlsaRa.Server.Scripts

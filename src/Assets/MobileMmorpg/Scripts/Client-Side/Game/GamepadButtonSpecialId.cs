@@ -1,0 +1,5 @@
+public enum GamepadButtonSpecialId
+{
+    None,
+    JoystickContinuedMovement
+}

@@ -1,0 +1,19 @@
+public enum HotkeyId
+{
+    MainActionButton,
+    SecondaryActionButton,
+    ThirdActionButton,
+    FourthActionButton,
+    FifthActionButton,
+    SixthActionButton,
+    SeventhActionButton,
+    EighthActionButton,
+    Menu,
+    Select,
+    Delete,
+    MoveUp,
+    MoveDown,
+    MoveLeft,
+    MoveRight,
+    Count
+}

@@ -1,0 +1,7 @@
+namespace AlsaRa.Server
+{
+    [System.Serializable]
+    public class FoodItemData : ItemData
+    {
+    }
+}

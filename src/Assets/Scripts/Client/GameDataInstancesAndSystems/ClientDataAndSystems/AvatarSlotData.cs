@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class AvatarSlotData
+{
+	public Sprite Image;
+	public float X;
+	public float Y;
+	public float Rotation;
+}

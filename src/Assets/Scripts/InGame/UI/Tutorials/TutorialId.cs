@@ -1,0 +1,13 @@
+public enum TutorialId
+{
+    LearnAboutArena,
+    Movement,
+    LearnAboutAmulets,
+    LearnAboutButcher,
+    LearnAboutCombatTemple,
+    LearnAboutCombatTraining,
+    LearnAboutExchaustionAndEnergy,
+    LearnAboutWeaponsAndArmor,
+    LearnAboutWildAnimals,
+    WinFavorOfCrownd
+}

@@ -1,0 +1,1 @@
+public delegate void OnGamepadButtonEvent(GamepadButtonId buttonId, GamepadInput gamepad, GamepadButtonSpecialId specialId);

@@ -1,0 +1,163 @@
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+
+// The combat trainer: the hero spends skill points to learn and level up the skills shown in its browser.
+public class CombatTrainingBuilding : VillageBuilding
+{
+    private static CombatTrainingBuilding _instance;
+
+    public AbilityData[] Skills;
+
+    public static CombatTrainingBuilding Instance
+    {
+        get
+        {
+            return _instance;
+        }
+    }
+
+    protected override void Awake()
+    {
+        base.Awake();
+        _instance = this;
+    }
+
+    protected virtual void OnDestroy()
+    {
+        _instance = null;
+    }
+
+    public override void OnActivate()
+    {
+        base.OnActivate();
+        ShowUI();
+
+        for (int i = 0; i < RootChildrenToBeSelected.transform.childCount; i++)
+        {
+            UIAbilityBrowserSlot slot = RootChildrenToBeSelected.transform.GetChild(i).GetComponent<UIAbilityBrowserSlot>();
+            slot.gameObject.SetActive(i < Skills.Length);
+            if (i >= Skills.Length)
+                continue;
+
+            slot.SlotType = UIAbilityBrowserSlot.SlotTypeId.Combat;
+            slot.AbilityRef = Skills[i];
+            slot.IconRef.texture = Skills[i].Icon;
+            slot.IconRef.gameObject.SetActive(true);
+            slot.EmptySlotIcon.SetActive(false);
+        }
+        UpdateBrowserStatus();
+
+        GameObject first = RootChildrenToBeSelected.transform.GetChild(0).gameObject;
+        SelectorManager.Instance.SetSelectorTo(Selector, first, SelectorRootCanvas, false);
+        ShowTooltip(first.GetComponent<UIAbilityBrowserSlot>());
+    }
+
+    public override void PerformAction(HotkeyId id, GamepadInput controller)
+    {
+        if (UIScreenFader.Instance.IsPerformingAnyKindOfFade())
+            return;
+
+        List<GameObject> buttons = new List<GameObject>();
+        for (int i = 0; i < RootChildrenToBeSelected.transform.childCount; i++)
+        {
+            buttons.Add(RootChildrenToBeSelected.transform.GetChild(i).gameObject);
+        }
+
+        if (id == HotkeyId.MoveLeft || id == HotkeyId.MoveUp)
+        {
+            SelectorManager.Instance.SetSelectToPrevious(Selector, buttons.ToArray(), SelectorRootCanvas);
+            ShowTooltip(SelectorManager.Instance.SelectedButtonForSelector.GetComponent<UIAbilityBrowserSlot>());
+        }
+        else if (id == HotkeyId.MoveRight || id == HotkeyId.MoveDown)
+        {
+            SelectorManager.Instance.SetSelectToNext(Selector, buttons.ToArray(), SelectorRootCanvas);
+            ShowTooltip(SelectorManager.Instance.SelectedButtonForSelector.GetComponent<UIAbilityBrowserSlot>());
+        }
+        else if (id == HotkeyId.MainActionButton)
+        {
+            SelectorManager.Instance.SelectedButtonForSelector.GetComponent<UIAbilityBrowserSlot>().OnActivate();
+        }
+        else if (id == HotkeyId.FourthActionButton)
+        {
+            AudioManager.Instance.PlaySfx(SoundFxId.UISelectorAccept);
+            TutorialManager.Instance.ShowFullscreenTutorial(TutorialId.LearnAboutCombatTraining, false);
+        }
+        else
+        {
+            base.PerformAction(id, controller);
+        }
+    }
+
+    public override void OnLeave(bool callEnterRange = true)
+    {
+        base.OnLeave(callEnterRange);
+        CloseUI();
+    }
+
+    public bool CanUpgradeSlot(UIAbilityBrowserSlot slot)
+    {
+        int level = PlayerProfile.Instance.ActiveCampaign.GetAbilityLevel(slot.AbilityRef.UniqueAssetId);
+        return slot.IsUnlocked() && level < slot.AbilityRef.MaxLevelToUpgrade
+            && slot.CanAfford(PlayerProfile.Instance.ActiveCampaign.GetSkillPointsAvailable());
+    }
+
+    public void UpdateBrowserStatus()
+    {
+        for (int i = 0; i < RootChildrenToBeSelected.transform.childCount; i++)
+        {
+            UIAbilityBrowserSlot slot = RootChildrenToBeSelected.transform.GetChild(i).GetComponent<UIAbilityBrowserSlot>();
+            if (slot.gameObject.activeSelf == false)
+                continue;
+
+            slot.SetStateForSlot();
+            if (slot.IsUnlocked())
+            {
+                slot.DisableGrayscale();
+                slot.SetLevel();
+            }
+            else
+            {
+                slot.EnableGrayscale();
+            }
+        }
+    }
+
+    public void ShowTooltip(UIAbilityBrowserSlot slot)
+    {
+        TooltipTitle.transform.parent.gameObject.SetActive(true);
+        TooltipTitle.gameObject.SetActive(true);
+        TooltipText.gameObject.SetActive(true);
+        TooltipWarningText.SetActive(false);
+
+        AbilityData ability = slot.AbilityRef;
+        int level = PlayerProfile.Instance.ActiveCampaign.GetAbilityLevel(ability.UniqueAssetId);
+
+        TooltipTitle.GetComponent<TextMeshProUGUI>().text = ability.DisplayName;
+        TooltipText.GetComponent<TextMeshProUGUI>().text = ability.BasicDescription + "\n";
+        BaseScriptData[] scripts = ability.GetComponents<BaseScriptData>();
+        for (int i = 0; i < scripts.Length; i++)
+        {
+            TooltipText.GetComponent<TextMeshProUGUI>().text += scripts[i].GetTooltipDescription();
+        }
+
+        TooltipText.GetComponent<TextMeshProUGUI>().text += "\n\nLevel: " + ColorCodeOrange(level.ToString() + "/" + ability.MaxLevelToUpgrade.ToString());
+        if (level >= ability.MaxLevelToUpgrade)
+        {
+            TooltipText.GetComponent<TextMeshProUGUI>().text += "\nMaximum";
+            return;
+        }
+        TooltipText.GetComponent<TextMeshProUGUI>().text += "\nSkill points: " + ColorCodeOrange(ability.UnlockCost.ToString());
+
+        if (!slot.IsUnlocked())
+        {
+            TooltipWarningText.SetActive(true);
+            TooltipWarningText.GetComponent<TextMeshProUGUI>().text = "Requires level " + ability.MinimumLevelRequiredToUnlock.ToString();
+        }
+        else if (!CanUpgradeSlot(slot))
+        {
+            TooltipWarningText.SetActive(true);
+            TooltipWarningText.GetComponent<TextMeshProUGUI>().text = "Not enough skill points";
+        }
+    }
+}

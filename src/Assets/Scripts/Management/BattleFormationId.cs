@@ -1,0 +1,10 @@
+namespace AlsaRa.Server
+{
+	public enum BattleFormationId
+	{
+		None,
+		Box,
+		Circle,
+		Line
+	}
+}

@@ -1,0 +1,4 @@
+public class GameDataManager : SingletonMonoBehaviour<GameDataManager>
+{
+    public PrefabDatabase PrefabDatabaseRef;
+}

@@ -1,0 +1,26 @@
+public enum ClientEventId
+{
+    Login,
+    ZoneLoaded,
+    Move,
+    StopMoving,
+    Attack,
+    PerformForwardAttack,
+    DefaultAction,
+    CastSpell,
+    Chat,
+    PickupItem,
+    DropItem,
+    EquipItem,
+    UnequipItem,
+    UseItem,
+    Trade,
+    Craft,
+    Build,
+    AdvanceConstruction,
+    EnterBuilding,
+    RequestTravelAndEnterZone,
+    FinishedTravellingToWorldMapArea,
+    AcceptWorldMapEncounter,
+    DeclineWorldMapEncounter
+}

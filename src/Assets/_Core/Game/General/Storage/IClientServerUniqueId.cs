@@ -1,0 +1,4 @@
+public interface IClientServerUniqueId
+{
+    ClientServerUniqueId Identifier { get; }
+}

@@ -1,0 +1,9 @@
+public enum PresenceId
+{
+    Loading,
+    Menu,
+    CityOfRome,
+    ArenaCapua,
+    ArenaNeapolis,
+    ArenaColloseum
+}

@@ -1,0 +1,5 @@
+public enum AttackAudioTypeSoundId
+{
+    Shared,
+    GenericAnimal
+}

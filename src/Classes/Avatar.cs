@@ -1,0 +1,9 @@
+namespace AlsaRa.Server
+{
+    public class Avatar : Creature
+    {
+        public ServerPlayer PlayerRef;
+        public AvatarHairId HairType;
+        public AvatarFaciaHairId FacialHairType;
+    }
+}

@@ -1,0 +1,5 @@
+public enum CreatureForwardDirectionId
+{
+    Left,
+    Right
+}

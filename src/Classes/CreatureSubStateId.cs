@@ -1,0 +1,11 @@
+public enum CreatureSubStateId
+{
+    None,
+    PreparingAttack,
+    MadeHitWaitingForAttackSwing,
+    AttackIsAlmostFinishedAndCanMakeInputAction,
+    GetInRange,
+    Channeling,
+    FinishingSpellTimer,
+    FirstDeathUpdate
+}

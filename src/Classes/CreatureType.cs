@@ -1,0 +1,8 @@
+namespace AlsaRa.Server
+{
+    public enum CreatureType
+    {
+        Human,
+        Boss
+    }
+}

@@ -1,0 +1,10 @@
+namespace AlsaRa.Server
+{
+    public enum DeathType
+    {
+        Normal,
+        NoBlood,
+        Surrender,
+        FallInsidePit
+    }
+}

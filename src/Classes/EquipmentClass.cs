@@ -1,0 +1,8 @@
+namespace AlsaRa.Server
+{
+    public enum EquipmentClass
+    {
+        None,
+        Shield
+    }
+}

@@ -1,0 +1,21 @@
+public enum ModifiedStateId
+{
+    AttackNonStopEnemies,
+    Blocking,
+    CannotBeAttacked,
+    CannotBeHurt,
+    CannotBeIssuedCommandsFromPlayerOrAI,
+    CannotBeStuned,
+    CannotFlyfall,
+    DisabledAttack,
+    DisabledMovement,
+    HighMorale,
+    ImmuneToPushDirection,
+    Invisible,
+    Invulnerable,
+    IsEnemyToAll,
+    IsRunning,
+    MagicalImmunity,
+    PhysicalImmunity,
+    RollDodge
+}

@@ -1,0 +1,7 @@
+namespace AlsaRa.Server
+{
+    public class MovementBonusModifierData
+    {
+        public float Amount;
+    }
+}

@@ -1,0 +1,7 @@
+public enum PushbackType
+{
+    None,
+    DeathSkite,
+    SkiteWithNoStateChange,
+    StunPushback
+}

@@ -1,0 +1,11 @@
+namespace AlsaRa.Server
+{
+    public enum ScoreBonusSystemId
+    {
+        Kill,
+        BackstabKill,
+        FleshStab,
+        Block,
+        Decapitation
+    }
+}

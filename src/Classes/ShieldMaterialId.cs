@@ -1,0 +1,5 @@
+public enum ShieldMaterialId
+{
+    Wood,
+    Metal
+}

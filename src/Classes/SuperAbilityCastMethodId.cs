@@ -1,0 +1,7 @@
+public enum SuperAbilityCastMethodId
+{
+    NoTarget,
+    AcquireTargetCreature,
+    AcquireTargetLocation,
+    Passive
+}

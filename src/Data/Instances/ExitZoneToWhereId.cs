@@ -1,0 +1,6 @@
+namespace AlsaRa.Server
+{
+  public enum ExitZoneToWhereId
+  {
+  }
+}

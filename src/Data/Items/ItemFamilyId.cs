@@ -1,0 +1,8 @@
+public enum ItemFamilyId
+{
+  Axes,
+  Knifes,
+  LiquidContainer,
+  Pickaxes,
+  ShearingTools
+}

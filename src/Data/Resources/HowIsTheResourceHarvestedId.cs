@@ -1,0 +1,8 @@
+public enum HowIsTheResourceHarvestedId
+{
+  Mining,
+  SkinDeadBody,
+  UseLiquidContainer,
+  UseShearingTools,
+  WoodChopping
+}

@@ -1,0 +1,9 @@
+[System.Serializable]
+public class IntMinMaxVariable : IAbstractStorageDataClass
+{
+  [AbstractStorageField]
+  public int Min;
+
+  [AbstractStorageField]
+  public int Max;
+}

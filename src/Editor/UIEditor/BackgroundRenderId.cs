@@ -1,0 +1,4 @@
+public enum BackgroundRenderId
+{
+    Color
+}

@@ -1,0 +1,34 @@
+namespace AlsaRa.Server
+{
+    public enum GameServerObjectEventId
+    {
+        Created,
+        OnStart,
+        OnObjectCreated,
+        OnDestroyObject,
+        ArenaBattleStart,
+        StateJustChanged,
+        OnMoved,
+        OnArrivedAtTargetLocation,
+        NewAttackForwardPhase,
+        OnAttackAnimationCycleCompleted,
+        OnBeforePerformBasicAttack,
+        OnAfterPerformBasicAttack,
+        OnBeforeReceiveBasicAttackFromEnemy,
+        OnAfterReceiveBasicAttackFromEnemy,
+        OnBeforeIApplyDamageSourceToEnemy,
+        OnAfterIApplyDamageSourceToEnemy,
+        OnBeforeReceiveDamageSource,
+        OnAfterReceiveDamageSource,
+        OnHealthModified,
+        OnBeforeDeath,
+        OnAfterDeath,
+        CreatureIsAboutToUseAbility,
+        OnUseAbility,
+        UseSpecialComboButtonPower,
+        EnablePassive,
+        DisablePassive,
+        OnItemEquippedOnCharacter,
+        OnItemUnEquippedFromCharacter
+    }
+}

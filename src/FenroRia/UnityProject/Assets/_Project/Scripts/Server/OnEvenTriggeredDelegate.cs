@@ -1,0 +1,4 @@
+namespace AlsaRa.Server
+{
+    public delegate void OnEvenTriggeredDelegate(GameServerObject whoRaisedTheEvent, GameObjectEventArgs eventArgs);
+}

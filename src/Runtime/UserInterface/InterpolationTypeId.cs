@@ -1,0 +1,9 @@
+public enum InterpolationTypeId
+{
+    SineEaseInOut,
+    SineEaseOut,
+    BackEaseIn,
+    BackEaseOut,
+    ExpotentialEaseIn,
+    ExpotentialEaseOut
+}

@@ -1,0 +1,6 @@
+public enum ItemStateId
+{
+    World,
+    Inventory,
+    Equipped
+}

@@ -1,0 +1,5 @@
+public enum ProjectileType
+{
+    StraightLine,
+    HitTargets
+}

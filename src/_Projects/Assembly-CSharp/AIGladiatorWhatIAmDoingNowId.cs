@@ -1,0 +1,12 @@
+namespace AlsaRa.Server
+{
+    public enum AIGladiatorWhatIAmDoingNowId
+    {
+        WaitingForOrders,
+        EnteringArena,
+        MovingToStrategicLocation,
+        AttackingEnemy,
+        RunAwayFromEnemy,
+        StayIdleAtPosition
+    }
+}

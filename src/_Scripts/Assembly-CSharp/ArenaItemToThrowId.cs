@@ -1,0 +1,9 @@
+namespace AlsaRa.Server
+{
+    public enum ArenaItemToThrowId
+    {
+        GoldBag,
+        Apple,
+        Cabbage
+    }
+}

@@ -1,0 +1,6 @@
+public enum SoundFxId
+{
+    UISelectorMove,
+    UISelectorAccept,
+    UIError
+}

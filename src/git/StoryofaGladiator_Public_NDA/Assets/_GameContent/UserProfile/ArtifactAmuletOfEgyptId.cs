@@ -1,0 +1,10 @@
+public enum ArtifactAmuletOfEgyptId
+{
+	None,
+	ExtraGoldAmulet,
+	BonusStartingEnergy,
+	BonusSkillPoint,
+	ExtraTimeForGods,
+	TheChosenOne,
+	FoundryLeadEngravedAmulet
+}

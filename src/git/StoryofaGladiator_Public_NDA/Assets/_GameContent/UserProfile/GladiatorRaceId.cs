@@ -1,0 +1,8 @@
+public enum GladiatorRaceId
+{
+	Greek,
+	African,
+	Egyptian,
+	Roman,
+	Gladiator
+}

@@ -1,0 +1,6 @@
+public enum ProfileDifficultyId
+{
+	Easy,
+	Normal,
+	Lion
+}

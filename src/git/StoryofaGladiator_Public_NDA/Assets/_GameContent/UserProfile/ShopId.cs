@@ -1,0 +1,12 @@
+public enum ShopId
+{
+	Arena,
+	Amulets,
+	Butcher,
+	GeneralStore,
+	Library,
+	Petshop,
+	Temple,
+	Training,
+	WeaponsArmor
+}

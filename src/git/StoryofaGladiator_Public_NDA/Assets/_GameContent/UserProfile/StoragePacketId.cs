@@ -1,0 +1,4 @@
+public enum StoragePacketId
+{
+	AllData
+}

@@ -1,0 +1,7 @@
+public enum TempleGodId
+{
+	Jupiter,
+	Mars,
+	Juno,
+	None
+}

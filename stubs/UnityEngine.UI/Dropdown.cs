@@ -1,0 +1,22 @@
+// Stand-in for Unity UI's UnityEngine.UI.Dropdown (selected index and option list).
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Dropdown : UIBehaviour
+    {
+        public class OptionData
+        {
+            public string text;
+
+            public OptionData(string text)
+            {
+                this.text = text;
+            }
+        }
+
+        public int value { get; set; }
+        public List<OptionData> options { get; set; } = new List<OptionData>();
+    }
+}

@@ -1,0 +1,37 @@
+// Stand-in for UnityEngine's Animator and AnimatorStateInfo: remembers the state played; its normalized time runs at one state length per second.
+namespace UnityEngine
+{
+	public class Animator : Behaviour
+	{
+		string stateName;
+		float stateStart;
+
+		public float speed { get; set; } = 1f;
+
+		public void Play(string stateName)
+		{
+			this.stateName = stateName;
+			stateStart = Time.time;
+		}
+
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+		{
+			return new AnimatorStateInfo(stateName, (Time.time - stateStart) * speed);
+		}
+	}
+
+	public struct AnimatorStateInfo
+	{
+		readonly string name;
+
+		public float normalizedTime { get; }
+
+		internal AnimatorStateInfo(string name, float normalizedTime)
+		{
+			this.name = name;
+			this.normalizedTime = normalizedTime;
+		}
+
+		public bool IsName(string name) { return this.name == name; }
+	}
+}

@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine's Collider: a 3D collider that keeps its state.
+namespace UnityEngine
+{
+	public class Collider : Component
+	{
+		public bool enabled { get; set; } = true;
+		public bool isTrigger { get; set; }
+		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+	}
+}

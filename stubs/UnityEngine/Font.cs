@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine's Font: a font asset.
+namespace UnityEngine
+{
+	public class Font : Object
+	{
+		public Font() { }
+
+		public Font(string name) { objectName = name; }
+	}
+}

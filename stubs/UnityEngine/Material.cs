@@ -1,0 +1,55 @@
+// Stand-in for UnityEngine's Material: a shader with named colors, floats and textures kept in dictionaries.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Material : Object
+	{
+		Dictionary<string, Color> colors = new Dictionary<string, Color>();
+		Dictionary<string, float> floats = new Dictionary<string, float>();
+		Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
+		Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
+
+		public Shader shader { get; set; }
+
+		public Material(Shader shader)
+		{
+			this.shader = shader;
+			objectName = shader != null ? shader.name : "";
+		}
+
+		public Material(Material source)
+		{
+			objectName = source.objectName;
+			shader = source.shader;
+			CopyFrom(source);
+		}
+
+		void CopyFrom(Material source)
+		{
+			colors = new Dictionary<string, Color>(source.colors);
+			floats = new Dictionary<string, float>(source.floats);
+			textures = new Dictionary<string, Texture>(source.textures);
+			offsets = new Dictionary<string, Vector2>(source.offsets);
+		}
+
+		internal override void AfterClone()
+		{
+			base.AfterClone();
+			CopyFrom(this);
+		}
+
+		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
+
+		public void SetColor(string name, Color value) { colors[name] = value; }
+		public Color GetColor(string name) { return colors.TryGetValue(name, out Color c) ? c : Color.white; }
+		public void SetFloat(string name, float value) { floats[name] = value; }
+		public float GetFloat(string name) { return floats.TryGetValue(name, out float f) ? f : 0f; }
+		public void SetTexture(string name, Texture value) { textures[name] = value; }
+		public Texture GetTexture(string name) { return textures.TryGetValue(name, out Texture t) ? t : null; }
+		public void SetTextureOffset(string name, Vector2 value) { offsets[name] = value; }
+		public Vector2 GetTextureOffset(string name) { return offsets.TryGetValue(name, out Vector2 v) ? v : Vector2.zero; }
+	}
+}

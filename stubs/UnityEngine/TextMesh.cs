@@ -1,0 +1,9 @@
+// Stand-in for UnityEngine's TextMesh: 3D text that keeps its text and color.
+namespace UnityEngine
+{
+	public sealed class TextMesh : Component
+	{
+		public string text { get; set; } = "";
+		public Color color { get; set; } = Color.white;
+	}
+}

@@ -1,0 +1,41 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    // A fresh engine world with HOME in a temporary folder, so nothing is written into the checkout.
+    public abstract class TestWorld : IDisposable
+    {
+        protected readonly string Home;
+
+        protected TestWorld()
+        {
+            Home = Path.Combine(Path.GetTempPath(), "gladiator-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(Home, "Documents"));
+            Environment.SetEnvironmentVariable("HOME", Home);
+            EngineHost.Reset();
+        }
+
+        protected static void RunFrames(int count, float step = 1f / 60f)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                EngineHost.Frame(step);
+            }
+        }
+
+        protected static void RunSeconds(float seconds, float step = 1f / 60f)
+        {
+            RunFrames((int)Math.Ceiling(seconds / step), step);
+        }
+
+        public void Dispose()
+        {
+            EngineHost.Reset();
+            try { Directory.Delete(Home, true); } catch (IOException) { }
+        }
+    }
+}
