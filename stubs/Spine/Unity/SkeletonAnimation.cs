@@ -1,5 +1,4 @@
 // Stand-in for spine-unity's Spine.Unity.SkeletonAnimation: each frame advances its AnimationState by deltaTime * timeScale.
-using System;
 using UnityEngine;
 
 namespace Spine.Unity
@@ -8,41 +7,28 @@ namespace Spine.Unity
     {
         public float timeScale = 1f;
 
-        [NonSerialized] private SkeletonAnimation stateFor;
-        [NonSerialized] private AnimationState animationState;
-
         public AnimationState state
         {
             get
             {
-                Initialize();
-                return animationState;
-            }
-        }
-
-        protected override void Initialize()
-        {
-            base.Initialize();
-            if (stateFor != this)
-            {
-                stateFor = this;
-                animationState = null;
-            }
-            if (animationState == null && skeleton != null)
-            {
-                animationState = new AnimationState(new AnimationStateData(skeleton.Data));
+                RuntimeData data = Runtime;
+                if (data.State == null && data.Skeleton != null)
+                {
+                    data.State = new AnimationState(new AnimationStateData(data.Skeleton.Data));
+                }
+                return data.State;
             }
         }
 
         private void Update()
         {
-            Initialize();
+            AnimationState animationState = state;
             if (animationState == null)
             {
                 return;
             }
             float delta = Time.deltaTime * timeScale;
-            skeleton.Update(delta);
+            Skeleton.Update(delta);
             animationState.Update(delta);
         }
     }
