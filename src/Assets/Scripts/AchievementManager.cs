@@ -10,5 +10,6 @@ public class AchievementManager : SingletonMonoBehaviour<AchievementManager>
     {
         // Unlock the achievement
         Debug.Log("Unlock Achievement: " + id.ToString());
+        SteamAchievements.Instance.UnlockAchievement(id);
     }
 }

@@ -336,5 +336,6 @@ public class ArenaCrowndManager : SingletonMonoBehaviour<ArenaCrowndManager>
         item.GetComponent<GoldBagLoot> ().ForwardDirection = direction;
         item.GetComponent<GoldBagLoot> ().Play();
         yield return null;
+        item.GetComponent<GoldBagLoot> ().IsReadyToPickup = true;
     }
 }

@@ -637,7 +637,7 @@ public class InputManager : SingletonMonoBehaviour<InputManager>
 					});
 					return true;
 				}
-				if (gamepad != null && memorizedAbility.DataRef.MustHoldRightTriggerForGamepads && gamepad.RightTrigger < 0.5f && triggersWithHotkey_Keyboard == id)
+				if (gamepad != null && memorizedAbility.DataRef.MustHoldRightTriggerForGamepads && gamepad.RightTrigger >= 0.5f && triggersWithHotkey_Keyboard == id)
 				{
 					SingletonMonoBehaviour<InputManager>.Instance.PlayerRef.UseAbility(num, new ServerAbilityCastTargetData
 					{

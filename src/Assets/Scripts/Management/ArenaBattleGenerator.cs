@@ -731,7 +731,7 @@ public class ArenaBattleGenerator : SingletonMonoBehaviour<ArenaBattleGenerator>
 		battle5.Create(0, _RomanWarrior1, 1);
 		battle5.Waves[1].CreateFormation(_RomanWarrior2, 6);
 		battle5.Waves[1].IsFormationWave = BattleFormationId.Circle;
-		battle5.Create(0, _RomanWarrior1, 3);
+		battle5.Create(1, _RomanWarrior1, 3);
 		battle5.Create(1, _RomanTuba1, 1);
 		battle5.Create(1, _RomanTuba3, 1);
 		battle5.Create(1, _RomanBoss3, 1);

@@ -44,7 +44,7 @@ namespace AlsaRa.Server.Scripts
         {
             MoraleScriptData data = this.DataRef as MoraleScriptData;
             DamageSourceEventArgs args = eventArgs as DamageSourceEventArgs;
-            if (this.CreatureRef.IsInModifiedState(ModifiedStateId.HighMorale))
+            if (this.CreatureRef.IsInModifiedState(ModifiedStateId.HighMorale) == false)
             {
                 return;
             }

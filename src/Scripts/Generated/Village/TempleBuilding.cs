@@ -278,7 +278,7 @@ public class TempleBuilding : VillageBuilding {
       if (GenericGamepadInput.IsGamePadConnectedOnPC())
         gamepad = true;
 
-      string buttonText = GameSettings.Instance.GetActionKeyText(HotkeyId.SeventhActionButton);
+      string buttonText = GameSettings.Instance.GetActionKeyText(HotkeyId.FifthActionButton);
 
       if (gamepad)
         buttonText = string.Format("<sprite={0}>", GetButtonImageForHotkey(GameSettings.Instance.GetGamepadButtonForHotkey(HotkeyId.FifthActionButton)));

@@ -102,6 +102,11 @@ public class SteamAchievements : SingletonMonoBehaviour<SteamAchievements>
 			if (ach.m_bAchieved)
 				continue;
 		}
+
+		if (m_bStoreStats)
+		{
+			m_bStoreStats = !SteamUserStats.StoreStats();
+		}
 	}
 
     public void UnlockAchievement(Achievement id)

@@ -83,6 +83,7 @@ public class TutorialManager : SingletonMonoBehaviour<TutorialManager> {
             SingletonMonoBehaviour<PlayerProfile>.Instance.ActiveCampaign.CompletedTutorials.Add(id);
             SingletonMonoBehaviour<PlayerProfile>.Instance.SaveForUser();
         }
+        ActiveTutorial = id;
 
         string[] paramss = new string[UISteamPlatofrm_HotkeyParams.Length];
         for (int i = 0; i < UISteamPlatofrm_HotkeyParams.Length; i++) {

@@ -20,6 +20,8 @@ namespace AlsaRa.Server
         protected virtual void Start()
         {
             RaiseEvent(GameServerObjectEventId.Created, null);
+            RaiseEvent(GameServerObjectEventId.OnObjectCreated, null);
+            RaiseEvent(GameServerObjectEventId.OnStart, null);
         }
         void Update()
         {
