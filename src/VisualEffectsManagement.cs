@@ -138,6 +138,7 @@ public class VisualEffectsManagement : MonoBehaviour
 		else
 		{
 			instance = (GameObject)Instantiate( EffectPrefabs[effectIndex] );
+			instance.GetComponent<IVisualEffect>().VisualEffectManagerEffectIndex = effectIndex;
 			instance.transform.parent = transform;
 		}
 

@@ -140,7 +140,7 @@ public class UIAnimatedOutro : SingletonMonoBehaviour<UIAnimatedOutro>
             VillageActionsManager.ArriveId = VillageActionsManager.ArriveAtCityFromWhereId.FromGreekOrAfrikanOutro;
             GameSceneManager.Instance.LoadVillageFromOutroScene(gameObject.scene.name);
         }
-        else if (PlayerProfile.Instance.ActiveCampaign.Difficulty == ProfileDifficultyId.Lion)
+        else if (gameObject.scene.name == GameSceneManager.OutroDeath)
         {
             GameSceneManager.Instance.LoadMenuFromOutroDeath();
         }

@@ -7,9 +7,12 @@ using UnityEngine;
 namespace Game.Tests
 {
     // A fresh engine world with HOME in a temporary folder, so nothing is written into the checkout.
+    // The engine logs and swallows exceptions thrown in game messages and coroutines, as Unity does: a test fails on them.
     public abstract class TestWorld : IDisposable
     {
         protected readonly string Home;
+        protected readonly StringWriter Log = new StringWriter();
+        readonly TextWriter console = Console.Out;
 
         protected TestWorld()
         {
@@ -17,6 +20,7 @@ namespace Game.Tests
             Directory.CreateDirectory(Path.Combine(Home, "Documents"));
             Environment.SetEnvironmentVariable("HOME", Home);
             EngineHost.Reset();
+            Console.SetOut(Log);
         }
 
         protected static void RunFrames(int count, float step = 1f / 60f)
@@ -35,7 +39,9 @@ namespace Game.Tests
         public void Dispose()
         {
             EngineHost.Reset();
+            Console.SetOut(console);
             try { Directory.Delete(Home, true); } catch (IOException) { }
+            Xunit.Assert.DoesNotContain("Exception: ", Log.ToString());
         }
     }
 }

@@ -492,10 +492,7 @@ public class OptionsManager : SingletonMonoBehaviour<OptionsManager> {
             AntialisingDropDown.value = 3;
         }
 
-        if (QualitySettings.anisotropicFiltering == AnisotropicFiltering.Disable)
-        {
-            AnisotropicTexturesDropDown.value = (int)QualitySettings.anisotropicFiltering;
-        }
+        AnisotropicTexturesDropDown.value = (int)QualitySettings.anisotropicFiltering;
 
         VSyncDropDown.value = QualitySettings.vSyncCount;
         TextureQualityDropDown.value = QualitySettings.masterTextureLimit;

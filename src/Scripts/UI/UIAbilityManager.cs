@@ -118,7 +118,7 @@ public class UIAbilityManager : SingletonMonoBehaviour<UIAbilityManager>
         List<MemorizedAbility> MemorizedAbilities = MyCharacter.GetComponent<Creature>().MemorizedAbilities;
         for (int i = 0; i < MemorizedAbilities.Count; i++)
         {
-            UIAbilitySlot SlotRef = UIAbilitySlotRoot.transform.GetChild(i).GetComponent<UIAbilitySlot>();
+            UIAbilitySlot SlotRef = UIAbilitySlotRoot.transform.GetChild(MemorizedAbilities[i].SlotIndex + 1).GetComponent<UIAbilitySlot>();
             if (SlotRef.AbilityRef.SlotIndex == slotIndex)
             {
                 SlotRef.AcquireTargetsAndCast();

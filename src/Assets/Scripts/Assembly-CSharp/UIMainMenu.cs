@@ -318,7 +318,7 @@ public class UIMainMenu : SingletonMonoBehaviour<UIMainMenu>
 				{
 					SaveSlotSelectedCampaignIndex = -1;
 				}
-				if (SingletonMonoBehaviour<PlayerProfile>.Instance.Data.Campaign[SaveSlotSelectedCampaignIndex] != null)
+				if (SaveSlotSelectedCampaignIndex != -1 && SingletonMonoBehaviour<PlayerProfile>.Instance.Data.Campaign[SaveSlotSelectedCampaignIndex] != null)
 				{
 					ProfileSlotsScreen.SetActive(false);
 					ConfirmDeleteScreen.SetActive(true);

@@ -65,11 +65,11 @@ public class AmuletStoreBuilding : VillageBuilding
                 level += (global - min) / GetStarsPerLevelForAmulet(_slots[i].Id);
             }
 
-            if (level >= _slots[i].MaxLevels)
-                return true;
+            if (level < _slots[i].MaxLevels)
+                return false;
         }
 
-        return false;
+        return true;
     }
 
     void SetActiveItem()
@@ -125,7 +125,7 @@ public class AmuletStoreBuilding : VillageBuilding
         else if (id == HotkeyId.MoveUp)
         {
             for(int i =0; i < 3; i++)
-                SelectorManager.Instance.SetSelectToPrevious(Selector, _buttons.ToArray(), SelectorRootCanvas, false, false, i == 3);
+                SelectorManager.Instance.SetSelectToPrevious(Selector, _buttons.ToArray(), SelectorRootCanvas, false, false, i == 2);
 
             UIEgyptAmuletSlot slot = SelectorManager.Instance.SelectedButtonForSelector.GetComponent<UIEgyptAmuletSlot>();
 
@@ -134,7 +134,7 @@ public class AmuletStoreBuilding : VillageBuilding
         else if (id == HotkeyId.MoveDown)
         {
             for (int i = 0; i < 3; i++)
-                SelectorManager.Instance.SetSelectToNext(Selector, _buttons.ToArray(), SelectorRootCanvas, false, false, i == 3);
+                SelectorManager.Instance.SetSelectToNext(Selector, _buttons.ToArray(), SelectorRootCanvas, false, false, i == 2);
 
             UIEgyptAmuletSlot slot = SelectorManager.Instance.SelectedButtonForSelector.GetComponent<UIEgyptAmuletSlot>();
 

@@ -35,6 +35,7 @@ public class VillagePet : MonoBehaviour {
         // sample from Hero
         if (Time.time - LastTimeSampleTaken >= InternalBetweenSamples) {
             LastSamplePosition = SingletonMonoBehaviour<VillageActionsManager>.Instance.MyGladiator.transform.position;
+            LastTimeSampleTaken = Time.time;
         }
 
         // Movement

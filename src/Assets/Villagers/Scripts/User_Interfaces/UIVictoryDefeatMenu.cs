@@ -247,6 +247,7 @@ public class UIVictoryDefeatMenu : SingletonMonoBehaviour<UIVictoryDefeatMenu>
         {
             resturantBonus = 1.2f;
         }
+        if (SingletonMonoBehaviour<InputManager>.Instance.MyActiveCharacter.GetComponent<Creature>().Attributes.Health >= SingletonMonoBehaviour<InputManager>.Instance.MyActiveCharacter.GetComponent<Creature>().Attributes.MaxHealth) resturantBonus += 0.1f;
         maxValue *= resturantBonus;
         maxValue = (int)maxValue;
 
@@ -470,7 +471,7 @@ public class UIVictoryDefeatMenu : SingletonMonoBehaviour<UIVictoryDefeatMenu>
         while (true)
         {
             EntireBannerRoot.anchoredPosition = Interpolations.GetValue(startLocation, new Vector2(0, startLocation.y), InterpolationTypeId.SineEaseOut, startingValue, LeftAnimationLength);
-            if (Time.unscaledTime >= startingValue + BannerAnimationLength) break;
+            if (Time.unscaledTime >= startingValue + LeftAnimationLength) break;
             yield return null;
         }
 

@@ -92,7 +92,7 @@ public class VideoSceneManager : SingletonMonoBehaviour<VideoSceneManager>
             }
             else
             {
-                if (SingletonMonoBehaviour<PlayerProfile>.Instance.ActiveCampaign.Difficulty == ProfileDifficultyId.Lion)
+                if (gameObject.scene.name == GameSceneManager.OutroDeath)
                 {
                     // Only Defeated in Lion Difficulty
                     SingletonMonoBehaviour<GameSceneManager>.Instance.LoadMenuFromOutroDeath();

@@ -135,7 +135,7 @@ public class SelectorManager : SingletonMonoBehaviour< SelectorManager >
                     }
                 }
 
-                if( next == null )
+                if( next == null && i < buttons.Length - 1 )
                 {
                     return;
                 }
@@ -185,7 +185,7 @@ public class SelectorManager : SingletonMonoBehaviour< SelectorManager >
                     }
                 }
 
-                if( next == null )
+                if( next == null && i > 0 )
                 {
                     return;
                 }

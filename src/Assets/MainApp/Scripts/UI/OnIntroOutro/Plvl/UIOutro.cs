@@ -141,7 +141,7 @@ public class UIOutro : MonoBehaviour
                     }
                     else
                     {
-                        if (SingletonMonoBehaviour<PlayerProfile>.Instance.ActiveCampaign.Difficulty == ProfileDifficultyId.Lion)
+                        if (this.gameObject.scene.name == GameSceneManager.OutroDeath)
                         {
                             SingletonMonoBehaviour<GameSceneManager>.Instance.LoadMenuFromOutroDeath();
                         }

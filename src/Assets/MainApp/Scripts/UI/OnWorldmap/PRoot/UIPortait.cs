@@ -138,7 +138,7 @@ public class UIPortait : SingletonMonoBehaviour<UIPortait>
                 if (w.x <= 0)
                 {
                     w.x = 0;
-                    LastHitDamageBar.SetActive(true);
+                    LastHitDamageBar.SetActive(false);
                 }
 
                 LastHitDamageBar.GetComponent<RectTransform>().sizeDelta = w;

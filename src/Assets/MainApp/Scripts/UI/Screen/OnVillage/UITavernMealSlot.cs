@@ -140,6 +140,6 @@ public class UITavernMealSlot : MonoBehaviour
 
     public void CloseTooltip()
     {
-        ArenaBuilding.Instance.CloseTooltip();
+        TavernBuilding.Instance.CloseTooltip();
     }
 }
