@@ -35,7 +35,7 @@ public class AmplifyDamageScriptData : BaseScriptData
     }
     if (AmountInRawDamage != 0)
     {
-      text = "+" + AmountInRawDamage.ToString ();
+      text += "+" + AmountInRawDamage.ToString ();
     }
     if (DamageType == null || DamageType.Length == 0)
     {

@@ -10,6 +10,6 @@ public class FearScriptData : BaseScriptData
   public override string GetTooltipDescription ()
   {
     return string.Empty + "\nDuration: +" +
-      (MilliSeconds / 1000).ToString ();
+      (MilliSeconds / 1000f).ToString ();
   }
 }

@@ -926,7 +926,7 @@ public class ArenaBattleGenerator : SingletonMonoBehaviour<ArenaBattleGenerator>
 		[Serializable]
 		public class WaveData
 		{
-			public List<GladiatorDataPerWave> Formation;
+			public List<GladiatorDataPerWave> Formation = new List<GladiatorDataPerWave>();
 
 			public BattleFormationId IsFormationWave;
             public bool IsBossWave;
@@ -934,7 +934,7 @@ public class ArenaBattleGenerator : SingletonMonoBehaviour<ArenaBattleGenerator>
 
 			public List<GladiatorDataPerWave> GladiatorsToAppearThisWave = new List<GladiatorDataPerWave>();
 
-			public List<ManualWaveData> ManualWaves;
+			public List<ManualWaveData> ManualWaves = new List<ManualWaveData>();
 
 			public void CreateManualWave(int index, string templateId, int numberOfGladiators, PreferedExitID exit = PreferedExitID.Both)
 			{

@@ -400,7 +400,7 @@ namespace AlsaRa.Server.Scripts
             return true;
         }
 
-        public static List<Creature> FindAllNonFriendsInForwardAttackRange(Creature attacker, float horizontalRange, float verticalRange, bool mustBeInFrontOfAttacker = false)
+        public static List<Creature> FindAllNonFriendsInForwardAttackRange(Creature attacker, float horizontalRange, float verticalRange, bool mustBeInFrontOfAttacker = true)
         {
             List<Creature> results = new List<Creature>();
             var creatureRoot = ZoneManager.Instance.CreaturesRoot.transform;
@@ -425,7 +425,7 @@ namespace AlsaRa.Server.Scripts
                 if (creature.IsInModifiedState(ModifiedStateId.IsEnemyToAll)
                     || SingletonMonoBehaviour<GameDataManager>.Instance.PrefabDatabaseRef.FactionsData.AreEnemies(attacker.CreatureDataRef.FactionReference, creature.CreatureDataRef.FactionReference))
                 {
-                    if (attacker.CanAttack(creature) && IsCreatureInHitRange(attacker, creature, horizontalRange, verticalRange, true))
+                    if (attacker.CanAttack(creature) && IsCreatureInHitRange(attacker, creature, horizontalRange, verticalRange, mustBeInFrontOfAttacker))
                     {
                         results.Add(creature);
                     }

@@ -56,7 +56,6 @@ namespace AlsaRa.Server.Scripts
             if (eventData.AttackSpecialId == name)
             {
                 BaseScript.PlayVisualEffect("DefaultShakeEffect", eventData.Attacker);
-                eventData.PercentDamageModifier += data.DamageFactor[GetComponent<Ability>().Level];
                 if (eventData.Defender != null)
                 {
                     eventData.PercentDamageModifier += data.DamageFactor[GetComponent<Ability>().Level];
