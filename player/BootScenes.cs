@@ -19,6 +19,13 @@ public static class BootScenes
 		EngineHost.RegisterScene("Boot", BuildBoot);
 		EngineHost.RegisterScene("SteamPlatform", BuildSteamPlatform);
 		EngineHost.RegisterScene("Menu", BuildMenu);
+		EngineHost.RegisterScene("Village", VillageScene.Build);
+		ArenaScene.Register();
+		EngineHost.RegisterScene("introNew", StoryScenes.BuildIntro);
+		EngineHost.RegisterScene("Outro", () => StoryScenes.BuildOutro(false));
+		EngineHost.RegisterScene("OutroDeath", () => StoryScenes.BuildOutro(false));
+		EngineHost.RegisterScene("GreekOutro", () => StoryScenes.BuildOutro(true));
+		EngineHost.RegisterScene("AfrikanOutro", () => StoryScenes.BuildOutro(true));
 	}
 
 	static void BuildSplash()
@@ -50,19 +57,38 @@ public static class BootScenes
 
 		PrefabDatabase database = ScriptableObject.CreateInstance<PrefabDatabase>();
 		Make<GameDataManager>().PrefabDatabaseRef = database;
-		Prefab<AbilityData>(database, 131680390409050537L);
-		Prefab<AbilityData>(database, 131763423319484357L);
+		Prefab<AbilityData>(database, 131680390409050537L).UnlockCost = 1;
+		Prefab<AbilityData>(database, 131763423319484357L).UnlockCost = 1;
+		foreach (long ultimate in VillageScene.GodUltimateIds)
+		{
+			Prefab<AbilityData>(database, ultimate);
+		}
 
 		ArenaBattleGenerator arena = Make<ArenaBattleGenerator>();
 		arena.DefaultGladiatorTexture = new Texture2D(AtlasSize, AtlasSize);
 		arena.AfrikanBodyTextures = new Texture2D[0];
 		arena.EgyptBodyTextures = new Texture2D[0];
 		arena.PreloadedHeroSkins = new[] { Prefab<HeroGladiatorWeaponArmorSkin>(database, 131874508197317004L), Prefab<HeroGladiatorWeaponArmorSkin>(database, 131875117835239710L) };
+		arena.PreloadedHeroSkins[0].Health = 200;
 		arena.PreloadedHeroWeaponsAndShields = new[] { Equipment(database, 131733356995752264L), Equipment(database, 131733357027471198L), Equipment(database, 131835601596745904L), Equipment(database, 131835601736045265L) };
 		arena.Chapters = new List<ArenaBattleGenerator.BattleChapter>();
 		foreach (string chapter in new[] { "CreateGreekChapter", "CreateAfrikanChapter", "CreateRomanChapter" })
 		{
 			typeof(ArenaBattleGenerator).GetMethod(chapter, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(arena, null);
+		}
+		// As the scene holds them: the serializer leaves no list null; each battle's experience reward.
+		int battle = 0;
+		foreach (ArenaBattleGenerator.BattleChapter chapter in arena.Chapters)
+		{
+			foreach (ArenaBattleGenerator.MatchGenerationData match in chapter.Matches)
+			{
+				match.ExperienceReward = ArenaBattleGenerator.GetExperienceForMatch(++battle);
+				foreach (ArenaBattleGenerator.MatchGenerationData.WaveData wave in match.Waves)
+				{
+					wave.Formation ??= new List<ArenaBattleGenerator.MatchGenerationData.GladiatorDataPerWave>();
+					wave.ManualWaves ??= new List<ArenaBattleGenerator.MatchGenerationData.ManualWaveData>();
+				}
+			}
 		}
 
 		AudioManager audio = Make<AudioManager>();
@@ -79,13 +105,28 @@ public static class BootScenes
 		UILoading loading = Make<UILoading>();
 		loading.ArenaLoadingRoot = Ui("ArenaLoading", loading.gameObject, false);
 		loading.VillageLoadingRoot = Ui("VillageLoading", loading.gameObject, false);
+		loading.Gate = Ui("Gate", loading.ArenaLoadingRoot, true);
+		loading.Gate.AddComponent<MeshRenderer>();
+		loading.Gate.AddComponent<DefaultMeshRenderer>().DefaultMaterial = new Material(new Shader("Unlit/Texture"));
+		loading.GateSfx = new AudioClip();
+		loading.AnimateVLength = 1f;
 
+		// The fullscreen tutorial pauses the game: its backdrop and scroll animate on unscaled time, the scroll holds the live tutorial (RootUI), and its exit clip ends with the AnimationEventsCallbacks event.
 		TutorialManager tutorials = Make<TutorialManager>();
-		tutorials.RootUI = Ui("TutorialRoot", tutorials.gameObject, false);
-		tutorials.BlackTransparent = Ui("BlackTransparent", tutorials.RootUI, true);
-		tutorials.BlackTransparent.AddComponent<Animator>();
-		tutorials.BigScrollRoot = Ui("BigScroll", tutorials.RootUI, true);
-		tutorials.BigScrollRoot.AddComponent<Animator>();
+		tutorials.BlackTransparent = Ui("BlackTransparent", tutorials.gameObject, false);
+		tutorials.BlackTransparent.AddComponent<Animator>().updateMode = AnimatorUpdateMode.UnscaledTime;
+		tutorials.BigScrollRoot = Ui("BigScroll", tutorials.gameObject, false);
+		tutorials.BigScrollRoot.AddComponent<Animator>().updateMode = AnimatorUpdateMode.UnscaledTime;
+		StateEvent scrollExit = tutorials.BigScrollRoot.AddComponent<StateEvent>();
+		scrollExit.State = "BigScrollAnimationExit";
+		scrollExit.Event = tutorials.BigScrollRoot.AddComponent<AnimationEventsCallbacks>().DisableFullTutorialScreenObjects;
+		tutorials.RootUI = Ui("TutorialRoot", tutorials.BigScrollRoot, true);
+		tutorials.Screens = new TutorialManager.TutorialScreenData[0];
+		tutorials.UISteamPlatofrm_HotkeyParams = new[] { HotkeyId.MoveUp, HotkeyId.MoveLeft, HotkeyId.MoveDown, HotkeyId.MoveRight, HotkeyId.MainActionButton };
+		tutorials.PCMovementTutorialText = "Move with {0} {1} {2} {3}, attack with {4}";
+		tutorials.PCMovementTextObject = Ui("MovementText", tutorials.RootUI, true);
+		tutorials.PCMovementTextObject.AddComponent<Text>();
+		Ui("Shadow", tutorials.PCMovementTextObject, true).AddComponent<Text>();
 		tutorials.TimerUIRoot = Ui("TimedTutorial", tutorials.gameObject, false);
 
 		UIScreenFader fader = Make<UIScreenFader>();
@@ -189,27 +230,17 @@ public static class BootScenes
 		menu.Gladiator = new GameObject("Gladiator");
 		menu.Gladiator.transform.SetParent(gladiatorRoot.transform);
 		menu.Gladiator.transform.position = new Vector3(2.496593f, 0f, 0f);
-		SkeletonAnimation skeleton = menu.Gladiator.AddComponent<SkeletonAnimation>();
-		skeleton.skeletonDataAsset = ScriptableObject.CreateInstance<SkeletonDataAsset>();
-		skeleton.skeletonDataAsset.atlasAssets = new[] { ScriptableObject.CreateInstance<AtlasAsset>() };
-		Spine.SkeletonData data = skeleton.skeletonDataAsset.GetSkeletonData(false);
-		data.Skins.Add(new Spine.Skin("default"));
-		data.Animations.Add(new Spine.Animation("stand", 1f));
-		data.Animations.Add(new Spine.Animation("run", 0.6f));
-		Material material = new Material(new Shader("Spine/Skeleton"));
-		material.mainTexture = new Texture2D(AtlasSize, AtlasSize);
-		menu.Gladiator.AddComponent<MeshRenderer>().sharedMaterial = material;
-		clothes.SkeletonRendererRef = skeleton;
+		clothes.SkeletonRendererRef = Skeleton(menu.Gladiator);
 
 		Make<MainMenuInputManager>();
 	}
 
-	static T Make<T>() where T : Component
+	internal static T Make<T>() where T : Component
 	{
 		return new GameObject(typeof(T).Name).AddComponent<T>();
 	}
 
-	static GameObject Ui(string name, GameObject parent, bool active)
+	internal static GameObject Ui(string name, GameObject parent, bool active)
 	{
 		GameObject ui = new GameObject(name, typeof(RectTransform));
 		if (parent != null)
@@ -274,5 +305,21 @@ public static class BootScenes
 	static EquipableItem Equipment(PrefabDatabase database, long id)
 	{
 		return Prefab<EquipmentItemData>(database, id).gameObject.AddComponent<EquipableItem>();
+	}
+
+	// A Spine skeleton that stands and runs, with its renderer's material.
+	internal static SkeletonAnimation Skeleton(GameObject owner)
+	{
+		SkeletonAnimation skeleton = owner.AddComponent<SkeletonAnimation>();
+		skeleton.skeletonDataAsset = ScriptableObject.CreateInstance<SkeletonDataAsset>();
+		skeleton.skeletonDataAsset.atlasAssets = new[] { ScriptableObject.CreateInstance<AtlasAsset>() };
+		Spine.SkeletonData data = skeleton.skeletonDataAsset.GetSkeletonData(false);
+		data.Skins.Add(new Spine.Skin("default"));
+		data.Animations.Add(new Spine.Animation("stand", 1f));
+		data.Animations.Add(new Spine.Animation("run", 0.6f));
+		Material material = new Material(new Shader("Spine/Skeleton"));
+		material.mainTexture = new Texture2D(AtlasSize, AtlasSize);
+		owner.AddComponent<MeshRenderer>().sharedMaterial = material;
+		return skeleton;
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Animator and AnimatorStateInfo: remembers the state played; its normalized time runs at one state length per second.
+// Stand-in for UnityEngine's Animator and AnimatorStateInfo: remembers the state played; its normalized time runs at one state length per second (of game time, or of real time in UnscaledTime mode).
 namespace UnityEngine
 {
 	public class Animator : Behaviour
@@ -7,16 +7,22 @@ namespace UnityEngine
 		float stateStart;
 
 		public float speed { get; set; } = 1f;
+		public AnimatorUpdateMode updateMode { get; set; }
+
+		float Now
+		{
+			get { return updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledTime : Time.time; }
+		}
 
 		public void Play(string stateName)
 		{
 			this.stateName = stateName;
-			stateStart = Time.time;
+			stateStart = Now;
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
-			return new AnimatorStateInfo(stateName, (Time.time - stateStart) * speed);
+			return new AnimatorStateInfo(stateName, (Now - stateStart) * speed);
 		}
 	}
 

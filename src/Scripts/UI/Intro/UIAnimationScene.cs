@@ -82,7 +82,7 @@ public class UIAnimationScene : MonoBehaviour
             if (Time.time - TimeStarted >= DialogueTextTimings[DialogueIndex])
             {
                 DialogueIndex++;
-                if (DialogueIndex < DialogueTextTimings.Length)
+                if (DialogueIndex < DialogueText.Length)
                 {
                     AnimatedOutroRef.StoryTextUI.text = DialogueText[DialogueIndex];
                 }

@@ -28,6 +28,11 @@ public class CombatTrainingBuilding : VillageBuilding
         _instance = null;
     }
 
+    public override bool IsUnlocked()
+    {
+        return PlayerProfile.Instance.ActiveCampaign.IsCombatTrainerUnlocked();
+    }
+
     public override void OnActivate()
     {
         base.OnActivate();

@@ -22,4 +22,9 @@ public class GeneralStoreBuilding : VillageBuilding
     {
         _instance = null;
     }
+
+    public override bool IsUnlocked()
+    {
+        return PlayerProfile.Instance.ActiveCampaign.IsGeneralStoreUnlocked();
+    }
 }

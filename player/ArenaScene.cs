@@ -1,0 +1,343 @@
+// What the arena battle scenes hold: "Game" (the battle's managers, effects and UI) and the arena maps ("Arena1_Greeks", "Arena2_Afrikans", "Arena3_Romans": the ZoneManager with its roots, waypoints, triggers and gates), plus the assets a battle loads: the hero prefab, a gladiator template at each "Gladiators/<path>" the ArenaBattleGenerator names, the two factions. Missing art is blank placeholders.
+using AlsaRa.Server;
+using AlsaRa.Server.Triggers;
+using Spine.Unity;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class ArenaScene
+{
+	const long HeroId = 131718268015648527L;
+	const string EffectPath = "Assets/MobileMmorpg/Resources/Prefabs/Effects/";
+
+	// The clips a creature plays: name, length in seconds, hit point in the clip.
+	static readonly (string Name, float Length, float Trigger)[] Clips =
+	{
+		("stand", 1f, 0f), ("walk", 0.8f, 0f), ("aggressive_walk", 0.8f, 0f), ("run", 0.6f, 0f), ("attack1", 0.6f, 0.5f), ("attack2", 0.7f, 0.5f),
+		("hurt", 0.4f, 0f), ("death", 0.8f, 0f), ("skill", 0.8f, 0.5f), ("victory", 1.2f, 0f)
+	};
+
+	public static void Register()
+	{
+		EngineHost.RegisterScene("Game", BuildGame);
+		foreach (string map in new[] { "Arena1_Greeks", "Arena2_Afrikans", "Arena3_Romans" })
+		{
+			EngineHost.RegisterScene(map, BuildArena);
+		}
+	}
+
+	// The managers the battle reaches through Instance, the effects it plays and the battle UI.
+	static void BuildGame()
+	{
+		PrefabDatabase database = SingletonMonoBehaviour<GameDataManager>.Instance.PrefabDatabaseRef;
+		if (database.FactionsData == null)
+		{
+			AddAssets(database);
+		}
+
+		BootScenes.Make<GameServer>();
+		BootScenes.Make<InputManager>();
+		BootScenes.Make<GameAIManager>();
+
+		ArenaCrowndManager crowd = BootScenes.Make<ArenaCrowndManager>();
+		crowd.FavorPercentToTriggerCrowdBonus = new float[0];
+		crowd.ThrowWindFx = Sounds();
+		GameObject stone = new GameObject("Stone");
+		stone.AddComponent<StoneThrow>();
+		crowd.StoneThrowPrefabs = new[] { Asset("Prefabs/Stone", stone) };
+
+		ArenaAudioManager audio = BootScenes.Make<ArenaAudioManager>();
+		foreach (System.Reflection.FieldInfo field in typeof(ArenaAudioManager).GetFields())
+		{
+			if (field.FieldType == typeof(AudioClip[]))
+			{
+				field.SetValue(audio, Sounds());
+			}
+		}
+		ArenaSoundLibrary sounds = BootScenes.Make<ArenaSoundLibrary>();
+		sounds.VictoryArena = new AudioClip();
+		sounds.DefeatArena = new AudioClip();
+
+		VisualEffectsManagement effects = BootScenes.Make<VisualEffectsManagement>();
+		effects.EffectPrefabs = new[]
+		{
+			TextEffect("DamageTextEffect"), TextEffect("CriticalStrikeTextEffect"), TextEffect("BlockTextEffect"), TextEffect("DefaultTextEffect"), TextEffect("HealTextEffect"),
+			Effect("BloodHit"), Effect("BloodFloorForever"), Effect("DustImpact"), Effect("StunEffect")
+		};
+		effects.MaxPoolItems = new int[effects.EffectPrefabs.Length];
+
+		GameObject canvas = BootScenes.Ui("GameCanvas", null, true);
+		UIGame game = BootScenes.Make<UIGame>();
+		game.GameUIRoot = BootScenes.Ui("GameUI", canvas, true);
+		game.GoldText = Label("Gold", game.GameUIRoot);
+		game.WaveInfoText = Label("WaveInfo", game.GameUIRoot);
+		game.GladiatorsRemainingText = Label("GladiatorsRemaining", game.GameUIRoot);
+		game.WaveBanner = BootScenes.Ui("WaveBanner", game.GameUIRoot, false);
+		game.WaveBannerText = Label("Text", game.WaveBanner);
+		game.BossBanner = BootScenes.Ui("BossBanner", game.GameUIRoot, false);
+		game.BossBannerText = Label("Text", game.BossBanner);
+		game.BossHealthBar = BootScenes.Ui("BossHealth", game.GameUIRoot, false);
+		game.BossHealthInnerBar = BootScenes.Ui("Inner", game.BossHealthBar, true);
+		game.BossHealthOutBar = BootScenes.Ui("Out", game.BossHealthBar, true);
+
+		UIUltimate ultimate = BootScenes.Make<UIUltimate>();
+		ultimate.Root = BootScenes.Ui("Ultimate", canvas, false);
+		ultimate.InnerBar = BootScenes.Ui("Bar", ultimate.Root, true);
+		ultimate.InnerBar.AddComponent<Image>();
+		ultimate.HappyFaceObject = BootScenes.Ui("Face", ultimate.Root, true);
+		ultimate.HappyFaceObject.AddComponent<RawImage>();
+		ultimate.HappyFaces = new[] { new Texture2D(8, 8), new Texture2D(8, 8), new Texture2D(8, 8), new Texture2D(8, 8) };
+		ultimate.IsUltimateAvailableIcon = BootScenes.Ui("Available", ultimate.Root, false);
+		ultimate.IsUltimateAvailableIcon.AddComponent<RawImage>();
+		ultimate.IconPerGodStatue = new[] { new Texture2D(8, 8), new Texture2D(8, 8), new Texture2D(8, 8) };
+
+		BuildVictoryDefeatMenu(canvas);
+	}
+
+	// The end-of-battle screen: title, stars, a banner of counters (killed, gold, score) that turns into the level and experience bar, then the menu.
+	static void BuildVictoryDefeatMenu(GameObject canvas)
+	{
+		UIVictoryDefeatMenu menu = BootScenes.Make<UIVictoryDefeatMenu>();
+		menu.Root = BootScenes.Ui("VictoryDefeat", canvas, false);
+		menu.VictoryDefeatRoot = BootScenes.Ui("Title", menu.Root, true);
+		menu.VictorySpecificUI = new[] { BootScenes.Ui("Victory", menu.VictoryDefeatRoot, false) };
+		menu.DefeatSpecificUI = new[] { BootScenes.Ui("Defeat", menu.VictoryDefeatRoot, false) };
+		menu.LeftScreen = BootScenes.Ui("Left", menu.Root, true);
+		menu.RightScreen = BootScenes.Ui("Right", menu.Root, true);
+		menu.StarRatings = new[] { BootScenes.Ui("Star1", menu.Root, false), BootScenes.Ui("Star2", menu.Root, false), BootScenes.Ui("Star3", menu.Root, false) };
+		menu.AchieveStarClips = new[] { new AudioClip(), new AudioClip(), new AudioClip() };
+		menu.StarStartAnimationScale = 2f;
+		menu.StarAnimationLength = 0.3f;
+		menu.Leafs = new[] { BootScenes.Ui("Leaf", menu.Root, true) };
+		menu.LeafAnimationMinScale = 0.9f;
+		menu.LeafAnimationMaxScale = 1.1f;
+		menu.VictorySfx = new AudioClip();
+		menu.DefeatSfx = new AudioClip();
+
+		menu.EntireBannerRoot = BootScenes.Ui("BannerRoot", menu.Root, true).GetComponent<RectTransform>();
+		menu.BannerWithStats = BootScenes.Ui("Banner", menu.EntireBannerRoot.gameObject, true);
+		menu.BannerStartAnimationY = -300f;
+		menu.BannerAnimationLength = 0.3f;
+		menu.KilledText = Label("Killed", BootScenes.Ui("KilledRow", menu.BannerWithStats, true)).gameObject;
+		menu.GoldText = Label("Gold", BootScenes.Ui("GoldRow", menu.BannerWithStats, true)).gameObject;
+		menu.ExperienceText = Label("Experience", BootScenes.Ui("ExperienceRow", menu.BannerWithStats, true)).gameObject;
+		menu.ToalScoreText = Label("Score", BootScenes.Ui("ScoreRow", menu.BannerWithStats, true)).gameObject;
+		menu.LevelText = BootScenes.Ui("Level", menu.BannerWithStats, false);
+		menu.LevelText.AddComponent<TextMeshProUGUI>();
+		menu.ExperienceBar = BootScenes.Ui("ExperienceBar", menu.BannerWithStats, false);
+		BootScenes.Ui("Fill", menu.ExperienceBar, true).AddComponent<Image>();
+		menu.LevelUpParticleEffects = new[] { BootScenes.Ui("LevelUp", menu.BannerWithStats, false) };
+		menu.LevelUpAudioClip = Sounds();
+		menu.LeftAnimationLength = 0.3f;
+
+		menu.MenuRoot = BootScenes.Ui("Menu", menu.RightScreen, false);
+		BootScenes.Ui("Title", menu.MenuRoot, true).AddComponent<TextMeshProUGUI>();
+		menu.WhatWouldYouLikeToDoNextGladiatorText = BootScenes.Ui("Next", menu.MenuRoot, true);
+		menu.WhatWouldYouLikeToDoNextGladiatorText.AddComponent<TextMeshProUGUI>().text = "What would you like to do next, gladiator?";
+		menu.MenuButtons = new[] { BootScenes.Ui("Retry", menu.MenuRoot, true), BootScenes.Ui("Village", menu.MenuRoot, true) };
+		menu.MenuButtons[0].AddComponent<TextMeshProUGUI>().text = "Retry";
+		menu.MenuSelector = BootScenes.Ui("Selector", menu.MenuRoot, false);
+	}
+
+	// An arena map: a 16 x 5 floor, the hero's start (walking in to the centre), a gate on each side where gladiators enter, and waypoints they roam between.
+	static void BuildArena()
+	{
+		FactionRelationshipData.EnemyPairData factions = SingletonMonoBehaviour<GameDataManager>.Instance.PrefabDatabaseRef.FactionsData.Enemies[0];
+
+		ZoneManager zone = BootScenes.Make<ZoneManager>();
+		zone.CreaturesRoot = Point("Creatures", zone.gameObject, 0f, 0f);
+		zone.TerrainRoot = Point("Terrain", zone.gameObject, 0f, 0f);
+		zone.EnviromentRoot = Point("Enviroment", zone.gameObject, 0f, 0f);
+		zone.GroundItemsRoot = Point("GroundItems", zone.gameObject, 0f, 0f);
+		zone.TriggersRoot = Point("Triggers", zone.gameObject, 0f, 0f);
+		zone.OtherInstances = Point("OtherInstances", zone.gameObject, 0f, 0f);
+		zone.ArenaBounds_TopLeftCorner = Point("TopLeft", zone.gameObject, -8f, 1.5f);
+		zone.ArenaBounds_TopRightCorner = Point("TopRight", zone.gameObject, 8f, 1.5f);
+		zone.ArenaBounds_BottomLeftCorner = Point("BottomLeft", zone.gameObject, -8f, -3.5f);
+		zone.ArenaBounds_BottomRightCorner = Point("BottomRight", zone.gameObject, 8f, -3.5f);
+		zone.Waypoints = Point("Waypoints", zone.gameObject, 0f, 0f);
+		foreach (Vector2 waypoint in new[] { new Vector2(-5f, 0.5f), new Vector2(5f, 0.5f), new Vector2(-5f, -2.5f), new Vector2(5f, -2.5f), new Vector2(-2f, -1f), new Vector2(2f, -1f) })
+		{
+			Point("Waypoint", zone.Waypoints, waypoint.x, waypoint.y);
+		}
+		BootScenes.Make<PathfindingEngine>();
+
+		WorldStartLocationTrigger start = Trigger<WorldStartLocationTrigger>(zone, -3f, -1f);
+		start.MoveToLocation = Point("MoveTo", start.gameObject, 0f, -1f).AddComponent<DummyLocationTrigger>();
+
+		GladiatorWaveManagerTrigger waves = Trigger<GladiatorWaveManagerTrigger>(zone, 0f, 0f);
+		waves.FactionRef = factions.FactionB;
+		waves.AlliesFaction = factions.FactionA;
+		waves.WaveEntrances = new[] { Gate(waves, 9f, 6f), Gate(waves, -9f, -6f) };
+		start.WaveManagerRef = waves;
+
+		foreach (GameCompletedTrigger completed in new GameCompletedTrigger[] { Trigger<GameOverWhenPlayerDiesTrigger>(zone, 0f, 0f), Trigger<VictoryWhenAllWavesClearTrigger>(zone, 0f, 0f) })
+		{
+			completed.StartLocationTrigger = start;
+			completed.WaveManagerRef = waves;
+		}
+	}
+
+	static T Trigger<T>(ZoneManager zone, float x, float y) where T : BaseTrigger
+	{
+		return Point(typeof(T).Name, zone.TriggersRoot, x, y).AddComponent<T>();
+	}
+
+	// A gate on the arena's edge at x, with the point inside the arena that a gladiator walks to when he comes in.
+	static GladiatorWaveEntranceTrigger Gate(GladiatorWaveManagerTrigger waves, float x, float insideX)
+	{
+		GladiatorWaveEntranceTrigger gate = Point("Entrance", waves.gameObject, x, -1f).AddComponent<GladiatorWaveEntranceTrigger>();
+		gate.Gate = Point("Gate", gate.gameObject, x, -1f);
+		gate.PointToWalkToEnterArena = Point("Inside", gate.gameObject, insideX, -1f);
+		return gate;
+	}
+
+	static GameObject Point(string name, GameObject parent, float x, float y)
+	{
+		GameObject point = new GameObject(name);
+		point.transform.SetParent(parent.transform);
+		point.transform.position = new Vector3(x, y, y);
+		return point;
+	}
+
+	// The assets: the factions (the hero's and the gladiators', enemies), the hero prefab and the gladiator templates, sharing one skeleton.
+	static void AddAssets(PrefabDatabase database)
+	{
+		FactionData heroes = ScriptableObject.CreateInstance<FactionData>();
+		FactionData gladiators = ScriptableObject.CreateInstance<FactionData>();
+		database.FactionsData = new FactionRelationshipData();
+		database.FactionsData.Enemies.Add(new FactionRelationshipData.EnemyPairData { FactionA = heroes, FactionB = gladiators });
+
+		SkeletonDataAsset skeleton = ScriptableObject.CreateInstance<SkeletonDataAsset>();
+		skeleton.atlasAssets = new[] { ScriptableObject.CreateInstance<AtlasAsset>() };
+		Spine.SkeletonData data = skeleton.GetSkeletonData(false);
+		data.Skins.Add(new Spine.Skin("default"));
+		foreach (var clip in Clips)
+		{
+			data.Animations.Add(new Spine.Animation(clip.Name, clip.Length));
+		}
+		Material material = new Material(new Shader("Spine/Skeleton"));
+
+		GameObject healthbar = new GameObject("Healthbar");
+		HealthbarClientObject bar = healthbar.AddComponent<HealthbarClientObject>();
+		bar.RootHealthBar = Point("Root", healthbar, 0f, 0f);
+		bar.Inner = Point("Inner", bar.RootHealthBar, 0f, 0f);
+		Asset("Prefabs/Healthbar", healthbar);
+
+		GameObject overhead = new GameObject("OverheadText");
+		overhead.AddComponent<OverheadTextClientObject>().TextRef = overhead.AddComponent<TextMeshPro>();
+		overhead.AddComponent<UIAlphaFader>();
+		Asset("Prefabs/OverheadText", overhead);
+
+		GameObject hero = Creature("Hero", heroes, skeleton, material, healthbar, overhead);
+		string heroPath = "Prefabs/" + HeroId;
+		hero.GetComponent<AvatarData>().UniqueAssetId = new AssetId(HeroId);
+		database.Prefabs.Add(new PrefabDatabase.WorldPrefabData { AssetPath = heroPath, UniqueAssetId = new AssetId(HeroId), PrefabName = hero.name });
+		Asset(heroPath, hero);
+
+		// Every gladiator is a level 1 one; those who lead a boss wave are bosses.
+		AvatarData gladiator = Asset("Prefabs/Gladiator", Creature("Gladiator", null, skeleton, material, healthbar, overhead)).GetComponent<AvatarData>();
+		System.Collections.Generic.List<string> bosses = new System.Collections.Generic.List<string>();
+		foreach (ArenaBattleGenerator.BattleChapter chapter in SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.Chapters)
+		{
+			foreach (ArenaBattleGenerator.MatchGenerationData match in chapter.Matches)
+			{
+				foreach (ArenaBattleGenerator.MatchGenerationData.WaveData wave in match.Waves)
+				{
+					if (wave.IsBossWave)
+					{
+						bosses.Add(wave.GladiatorsToAppearThisWave[0].GladiatorTemplateId);
+					}
+				}
+			}
+		}
+		foreach (string path in SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.GetAllSkins())
+		{
+			GladiatorTemplateData template = ScriptableObject.CreateInstance<GladiatorTemplateData>();
+			template.name = path.Substring(path.LastIndexOf('/') + 1);
+			template.DisplayName = template.name;
+			template.StartingAttributes = new CreatureAttributes { Health = 20, MaxHealth = 20, MinDamage = 1, MaxDamage = 2 };
+			template.StartingAttributes.CreatureTypeId = bosses.Contains(path) ? CreatureType.Boss : CreatureType.Human;
+			template.AIBehaviour = new AIGladiatorBehaviourSettings();
+			template.AvatarTemplate = gladiator;
+			template.Tactics = new GladiatorTemplateData.StartingAbilityData[0];
+			template.GeneratedTexture = new Texture2D(8, 8);
+			EngineHost.RegisterResource("Gladiators/" + path, template);
+		}
+	}
+
+	// A creature prefab: body with its data, client objects and a skeleton under the visuals root.
+	static GameObject Creature(string name, FactionData faction, SkeletonDataAsset skeleton, Material material, GameObject healthbar, GameObject overhead)
+	{
+		GameObject root = new GameObject(name);
+		root.SetActive(false);
+		root.AddComponent<Rigidbody2D>();
+		AvatarData data = root.AddComponent<AvatarData>();
+		data.FactionReference = faction;
+		data.Animations = new CreatureData.AnimationData[Clips.Length];
+		for (int i = 0; i < Clips.Length; i++)
+		{
+			data.Animations[i] = new CreatureData.AnimationData { Name = Clips[i].Name, LengthInSeconds = Clips[i].Length, TriggerPointPercent = Clips[i].Trigger };
+		}
+		data.HitboxForHorizontalAndHeight = data.HitboxForVertical = root.AddComponent<BoxCollider2D>();
+		data.HitboxForVertical.size = new Vector2(0.6f, 0.4f);
+		root.AddComponent<Avatar>();
+
+		GameObject visuals = Point("Visuals", root, 0f, 0f);
+		GameObject body = Point("Skeleton", visuals, 0f, 0f);
+		SkeletonAnimation animation = body.AddComponent<SkeletonAnimation>();
+		animation.skeletonDataAsset = skeleton;
+		body.AddComponent<MeshRenderer>().sharedMaterial = material;
+
+		CreatureClientObject client = root.AddComponent<CreatureClientObject>();
+		client.VisualsRoot = visuals;
+		client.HealthbarPositionRef = Point("HealthbarPosition", root, 0f, 1.2f);
+		client.HealthbarPrefab = healthbar;
+		client.OverheadTextPrefab = overhead;
+		root.AddComponent<CreatureAnimationClientObject>().SkeletonAnimationRef = animation;
+		root.AddComponent<AvatarClothesSystem>().SkeletonRendererRef = animation;
+		return root;
+	}
+
+	// A prefab: out of the scene and the frame loop, then live as assets are.
+	static GameObject Asset(string path, GameObject prefab)
+	{
+		prefab.SetActive(false);
+		EngineHost.RegisterResource(path, prefab);
+		prefab.SetActive(true);
+		return prefab;
+	}
+
+	static GameObject TextEffect(string name)
+	{
+		GameObject effect = new GameObject(name);
+		TextVisualEffectClientObject text = effect.AddComponent<TextVisualEffectClientObject>();
+		text.RootAnimation = Point("Root", effect, 0f, 0f);
+		text.TextMeshRef = text.RootAnimation.AddComponent<TextMeshPro>();
+		text.AlphaObjects = new[] { text.RootAnimation };
+		text.ScaleCurveOverTime = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 1f));
+		text.AlphaCurveOverTime = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 0f));
+		text.LengthInSeconds = 0.8f;
+		return Asset(EffectPath + name + ".prefab", effect);
+	}
+
+	static GameObject Effect(string name)
+	{
+		GameObject effect = new GameObject(name);
+		VisualEffectClientObject visual = effect.AddComponent<VisualEffectClientObject>();
+		visual.PrefabPath = EffectPath + name + ".prefab";
+		visual.Textures = new[] { new Texture2D(8, 8), new Texture2D(8, 8) };
+		return Asset(visual.PrefabPath, effect);
+	}
+
+	static Text Label(string name, GameObject parent)
+	{
+		return BootScenes.Ui(name, parent, true).AddComponent<Text>();
+	}
+
+	static AudioClip[] Sounds()
+	{
+		return new[] { new AudioClip() };
+	}
+}

@@ -1,0 +1,291 @@
+// What the "Village" scene holds: the village managers, the hero and his pet, and the shops of Rome with the UI pages and serialized references their code reads. Missing art is blank placeholders.
+using Spine.Unity;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class VillageScene
+{
+	const int AtlasSize = 64;
+
+	// The blacksmith's weapons: the starting sword, one for sale, one locked behind it.
+	const long StartingWeaponId = 131733357027471198L;
+	public const long GladiusId = 131733357027471300L;
+	public const long SpathaId = 131733357027471301L;
+
+	// The ultimates of Jupiter, Mars and Juno, in the temple's order (Jupiter's id is not named in the scripts).
+	internal static readonly long[] GodUltimateIds = { 131866286411000000L, 131866286411001163L, 132070961801011540L };
+
+	public static void Build()
+	{
+		GameObject canvas = BootScenes.Ui("VillageCanvas", null, true);
+		GameObject inside = BootScenes.Ui("InsideBuilding", canvas, true);
+
+		VillageActionsManager village = BootScenes.Make<VillageActionsManager>();
+		village.InsideBuildingUIRoot = inside;
+		village.InsideBuildingUIRootPages = BootScenes.Ui("Pages", inside, true);
+		village.DinariTextUI = Label("Dinari", canvas);
+		Label("Shadow", village.DinariTextUI);
+		village.MusicTrack = new AudioClip();
+		village.RunFootsteps = new[] { new AudioClip() };
+		village.MovementSpeed = 4f;
+		village.MinimumTimeBeforeSayRandomThing = 5f;
+		village.MaximumTimeBeforeSayRandomThing = 10f;
+		village.EnterRomeWaypoint = Point("EnterRome", -6f, 0f);
+		village.ArriveRomeWaypoint = Point("ArriveRome", -3f, 0f);
+		village.ArenaWaypoint = Point("Arena", 12f, 1f);
+		village.ArenaMoveAfterExitWaypoint = Point("ArenaExit", 10f, 0f);
+		village.TavernEntrytWaypoint = Point("TavernEntry", 3f, 1f);
+		village.TavernArriveWaypoint = Point("TavernArrive", 3f, 0f);
+		village.MyGladiator = Hero();
+		village.MyPet = Pet();
+		BootScenes.Make<VillageInputManager>();
+
+		GameObject pages = village.InsideBuildingUIRootPages;
+		village.AllBuildings = new VillageBuilding[]
+		{
+			Shop<ArenaBuilding>(pages, 12f), Blacksmith(pages), Tavern(pages), PetShop(pages), Amulets(pages), Temple(pages), Training(pages),
+			Shop<GeneralStoreBuilding>(pages, 8f), Shop<LibraryBuilding>(pages, 10f)
+		};
+		EngineHost.RegisterResource("GrayscaleShader", new Shader("GrayscaleShader"));
+	}
+
+	// The hero: a skinned skeleton that runs and stands, with a body the shops' triggers meet.
+	static GameObject Hero()
+	{
+		GameObject hero = new GameObject("MyGladiator");
+		hero.AddComponent<Rigidbody2D>();
+		hero.AddComponent<BoxCollider2D>();
+		GameObject visuals = new GameObject("Visuals");
+		visuals.transform.SetParent(hero.transform, false);
+		SkeletonAnimation skeleton = BootScenes.Skeleton(visuals);
+		hero.AddComponent<AvatarClothesSystem>().SkeletonRendererRef = skeleton;
+		hero.AddComponent<CreatureAnimationClientObject>().SkeletonAnimationRef = skeleton;
+		CreatureClientObject creature = hero.AddComponent<CreatureClientObject>();
+		creature.VisualsRoot = visuals;
+		creature.HealthbarPositionRef = new GameObject("Overhead");
+		creature.HealthbarPositionRef.transform.SetParent(hero.transform, false);
+
+		GameObject speech = Talk("OverheadText");
+		speech.SetActive(false);
+		EngineHost.RegisterResource("Village/OverheadText", speech);
+		speech.SetActive(true);
+		creature.OverheadTextPrefab = speech;
+		return hero;
+	}
+
+	static VillagePet Pet()
+	{
+		VillagePet pet = BootScenes.Make<VillagePet>();
+		new GameObject("Visuals").transform.SetParent(pet.transform, false);
+		return pet;
+	}
+
+	// A shop: its trigger range, the NPC's speech, and its page inside the building UI (list, selector, tooltip).
+	static T Shop<T>(GameObject pages, float x) where T : VillageBuilding
+	{
+		T shop = BootScenes.Make<T>();
+		shop.transform.position = new Vector3(x, 1f, 0f);
+		shop.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+		shop.ExclamationMark = new GameObject("ExclamationMark");
+		shop.ExclamationMark.transform.SetParent(shop.transform, false);
+		shop.OverheadTalk = Talk("OverheadTalk");
+		shop.OverheadTalk.transform.SetParent(shop.transform, false);
+		shop.RandomTalk = new[] { "Ave, gladiator!", "Come in, come in." };
+		shop.UIPageRoot = BootScenes.Ui(typeof(T).Name, pages, false);
+		shop.Selector = BootScenes.Ui("Selector", shop.UIPageRoot, false);
+		shop.SelectorRootCanvas = shop.UIPageRoot;
+		shop.RootChildrenToBeSelected = BootScenes.Ui("Items", shop.UIPageRoot, true);
+		shop.ActiveItemGraphicUI = BootScenes.Ui("ActiveItem", shop.UIPageRoot, false);
+		shop.TooltipRootUI = BootScenes.Ui("Tooltip", shop.UIPageRoot, false);
+		shop.TooltipTitle = Label("Title", shop.TooltipRootUI);
+		shop.TooltipText = Label("Text", shop.TooltipRootUI);
+		shop.TooltipWarningText = Label("Warning", shop.TooltipRootUI);
+		return shop;
+	}
+
+	// Categories (armor, shields, weapons), then a page of slots per category; a second hero skeleton dresses in the shop.
+	static WeaponsArmorBuilding Blacksmith(GameObject pages)
+	{
+		WeaponsArmorBuilding smith = Shop<WeaponsArmorBuilding>(pages, 0f);
+		smith.RootUI_Categories = BootScenes.Ui("Categories", smith.UIPageRoot, true);
+		smith.SelectWhatToShowUIRoot = BootScenes.Ui("SelectWhatToShow", smith.RootUI_Categories, true);
+		GameObject categories = BootScenes.Ui("List", smith.SelectWhatToShowUIRoot, true);
+		foreach (string name in new[] { "Armor", "Shields", "Weapons" })
+		{
+			GameObject category = BootScenes.Ui(name, categories, true);
+			BootScenes.Ui("Selected", category, false);
+			BootScenes.Ui("Unselected", category, true);
+		}
+		smith.SelectorForCategories = smith.Selector;
+		smith.SelectorContentRootForCategories = smith.RootUI_Categories;
+
+		smith.RootUI_WeaponsArmorShields = BootScenes.Ui("WeaponsArmorShields", smith.UIPageRoot, false);
+		smith.TitleText = BootScenes.Ui("Title", smith.RootUI_WeaponsArmorShields, true);
+		smith.TitleText.AddComponent<Text>();
+		smith.SelectorForWeaponArmorShield = BootScenes.Ui("Selector", smith.RootUI_WeaponsArmorShields, false);
+		smith.SelectorContentRootForWeaponArmorShield = smith.RootUI_WeaponsArmorShields;
+		smith.SelectorContentRootForSubskinArmor = smith.RootUI_WeaponsArmorShields;
+		smith.AllAvailableArmorUIRoot = Grid("Armor", smith.RootUI_WeaponsArmorShields);
+		smith.AllAvailableShieldsAndNetsUIRoot = Grid("Shields", smith.RootUI_WeaponsArmorShields);
+		smith.AllAvailableArmorSkinParts = Grid("ArmorParts", smith.RootUI_WeaponsArmorShields);
+		smith.AllAvailableWeaponsUIRoot = Grid("Weapons", smith.RootUI_WeaponsArmorShields);
+		GameObject weapons = smith.AllAvailableWeaponsUIRoot.transform.GetChild(0).gameObject;
+		WeaponSlot(weapons, StartingWeaponId, "Rusty sword", 0);
+		UISelectWeaponArmorToEquipSlot gladius = WeaponSlot(weapons, GladiusId, "Gladius", 100);
+		WeaponSlot(weapons, SpathaId, "Spatha", 50).RequiresItemUnlocked = gladius;
+		smith.MaxArmorPages = smith.MaxShieldPages = smith.MaxWeaponPages = 1;
+
+		smith.ClothesRT = new GameObject("ClothesRT");
+		smith.ClothesRT.SetActive(false);
+		smith.GladiatorRT = new GameObject("GladiatorRT");
+		smith.GladiatorRT.transform.SetParent(smith.ClothesRT.transform, false);
+		smith.GladiatorRT.AddComponent<AvatarClothesSystem>().SkeletonRendererRef = BootScenes.Skeleton(smith.GladiatorRT);
+		return smith;
+	}
+
+	static GameObject Grid(string name, GameObject parent)
+	{
+		GameObject root = BootScenes.Ui(name, parent, false);
+		BootScenes.Ui("Grid", root, true).AddComponent<GridLayoutGroup>();
+		return root;
+	}
+
+	static UISelectWeaponArmorToEquipSlot WeaponSlot(GameObject grid, long id, string name, int cost)
+	{
+		GameObject asset = new GameObject(name);
+		WeaponItemData weapon = asset.AddComponent<WeaponItemData>();
+		weapon.UniqueAssetId = new AssetId(id);
+		weapon.DisplayName = name;
+		weapon.ItemLevel = grid.transform.childCount + 1;
+		weapon.UpgradeCost = cost;
+		weapon.Icon = new Texture2D(16, 16);
+		EngineHost.RegisterResource("Village/" + name, asset);
+
+		GameObject button = BootScenes.Ui(name, grid, true);
+		UISelectWeaponArmorToEquipSlot slot = button.AddComponent<UISelectWeaponArmorToEquipSlot>();
+		slot.ItemRef = weapon;
+		slot.IconRef = BootScenes.Ui("Icon", button, true);
+		slot.IconRef.AddComponent<RawImage>();
+		slot.LockedIcon = BootScenes.Ui("Locked", button, false);
+		return slot;
+	}
+
+	// The butcher's five meals: two on the top row, three below, as its MoveUp/MoveDown expect.
+	static TavernBuilding Tavern(GameObject pages)
+	{
+		TavernBuilding tavern = Shop<TavernBuilding>(pages, 3f);
+		UITavernMealSlot.MealId[] meals = { UITavernMealSlot.MealId.Apple, UITavernMealSlot.MealId.Potatoes, UITavernMealSlot.MealId.Water, UITavernMealSlot.MealId.Chicken, UITavernMealSlot.MealId.RoastPig };
+		foreach (UITavernMealSlot.MealId meal in meals)
+		{
+			UITavernMealSlot slot = BootScenes.Ui(meal.ToString(), tavern.RootChildrenToBeSelected, true).AddComponent<UITavernMealSlot>();
+			slot.Id = meal;
+			slot.UnlocksAfterMatch = PlayerProfile.MatchId.GreekMatch6;
+			slot.LockedIcon = BootScenes.Ui("Locked", slot.gameObject, false);
+			slot.DefaultIcon = BootScenes.Ui("Icon", slot.gameObject, true);
+		}
+		return tavern;
+	}
+
+	// Only what the temple borrows and the page's scroll reads: the render-texture stage (animals 0-2, temple statues 4), its camera and scroll.
+	static PetShopBuilding PetShop(GameObject pages)
+	{
+		PetShopBuilding shop = Shop<PetShopBuilding>(pages, 6f);
+		shop.RTRoot = new GameObject("RTRoot");
+		for (int i = 0; i < 5; i++)
+		{
+			new GameObject("Stage" + i).transform.SetParent(shop.RTRoot.transform, false);
+		}
+		shop.RTRoot.SetActive(false);
+		shop.RTCamera = new GameObject("RTCamera");
+		shop.RTCamera.AddComponent<Camera>();
+		shop.HorizontalScrollPerGod = new[] { 0f };
+		return shop;
+	}
+
+	static AmuletStoreBuilding Amulets(GameObject pages)
+	{
+		AmuletStoreBuilding store = Shop<AmuletStoreBuilding>(pages, 4.5f);
+		ArtifactAmuletOfEgyptId[] amulets = { ArtifactAmuletOfEgyptId.TheChosenOne, ArtifactAmuletOfEgyptId.BonusSkillPoint, ArtifactAmuletOfEgyptId.BonusStartingEnergy, ArtifactAmuletOfEgyptId.ExtraGoldAmulet, ArtifactAmuletOfEgyptId.ExtraTimeForGods };
+		foreach (ArtifactAmuletOfEgyptId id in amulets)
+		{
+			UIEgyptAmuletSlot slot = BootScenes.Ui(id.ToString(), store.RootChildrenToBeSelected, true).AddComponent<UIEgyptAmuletSlot>();
+			slot.Id = id;
+			slot.DisplayName = id.ToString();
+			slot.DisplayDescription = "An amulet of Egypt";
+			slot.MinimumStars = AmuletStoreBuilding.GetMinimumStarsForAmulet(id);
+			slot.StarsRequiredPerLevel = AmuletStoreBuilding.GetStarsPerLevelForAmulet(id);
+			slot.MaxLevels = AmuletStoreBuilding.GetMaximumLevelForAmulet(id);
+		}
+		return store;
+	}
+
+	// One statue button per god (child 0: the active glow, whose child 1 marks the favoured god), with the god's ultimate.
+	static TempleBuilding Temple(GameObject pages)
+	{
+		TempleBuilding temple = Shop<TempleBuilding>(pages, -1.5f);
+		temple.AbilityListContentRoot = temple.RootChildrenToBeSelected;
+		temple.AllAvailableGods = new[] { TempleGodId.Jupiter, TempleGodId.Mars, TempleGodId.Juno };
+		temple.HorizontalScrollPerGod = new[] { 0f, -300f, -600f };
+		temple.AbilityPerGod = new AbilityData[3];
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject statue = BootScenes.Ui(temple.AllAvailableGods[i].ToString(), temple.AbilityListContentRoot, true);
+			statue.AddComponent<RawImage>().texture = new Texture2D(16, 16);
+			GameObject glow = BootScenes.Ui("Active", statue, false);
+			BootScenes.Ui("Fire", glow, true);
+			BootScenes.Ui("Favoured", glow, false);
+			temple.AbilityPerGod[i] = Ability(GodUltimateIds[i]);
+		}
+		return temple;
+	}
+
+	// The trainer's skills, each slot with its icon and level pips.
+	static CombatTrainingBuilding Training(GameObject pages)
+	{
+		CombatTrainingBuilding training = Shop<CombatTrainingBuilding>(pages, -4.5f);
+		training.Skills = new[] { Ability(131680390409050537L), Ability(131763423319484357L) };
+		for (int i = 0; i < 3; i++)
+		{
+			UIAbilityBrowserSlot slot = BootScenes.Ui("Skill" + i, training.RootChildrenToBeSelected, true).AddComponent<UIAbilityBrowserSlot>();
+			slot.IconRef = BootScenes.Ui("Icon", slot.gameObject, false).AddComponent<RawImage>();
+			slot.EmptySlotIcon = BootScenes.Ui("Empty", slot.gameObject, true);
+			slot.DinariTextUI = Label("Dinari", slot.gameObject);
+			slot.AbilityLevelUI = BootScenes.Ui("Levels", slot.gameObject, true);
+			for (int level = 0; level < 3; level++)
+			{
+				BootScenes.Ui("Learned", BootScenes.Ui("Level" + level, slot.AbilityLevelUI, true), false);
+			}
+		}
+		return training;
+	}
+
+	static AbilityData Ability(long id)
+	{
+		return SingletonMonoBehaviour<GameDataManager>.Instance.PrefabDatabaseRef.GetPrefab(id).LoadComponentFromGameObject<AbilityData>();
+	}
+
+	// Speech over a head: a 3D text that fades in when spoken and out after a while.
+	static GameObject Talk(string name)
+	{
+		GameObject talk = new GameObject(name);
+		OverheadTextClientObject text = talk.AddComponent<OverheadTextClientObject>();
+		text.TextRef = talk.AddComponent<TextMeshPro>();
+		talk.AddComponent<UIAlphaFader>().InitialState = UIAlphaFader.StateId.Hidden;
+		return talk;
+	}
+
+	static GameObject Label(string name, GameObject parent)
+	{
+		GameObject label = BootScenes.Ui(name, parent, true);
+		label.AddComponent<TextMeshProUGUI>();
+		return label;
+	}
+
+	static GameObject Point(string name, float x, float y)
+	{
+		GameObject point = new GameObject(name);
+		point.transform.position = new Vector3(x, y, 0f);
+		return point;
+	}
+}

@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine's AnimatorUpdateMode: which clock an Animator runs on.
+namespace UnityEngine
+{
+	public enum AnimatorUpdateMode
+	{
+		Normal,
+		AnimatePhysics,
+		UnscaledTime
+	}
+}

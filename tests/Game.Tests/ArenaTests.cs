@@ -1,0 +1,160 @@
+using System;
+using AlsaRa.Server;
+using AlsaRa.Server.Scripts;
+using AlsaRa.Server.Triggers;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ArenaTests : TestWorld
+    {
+        static PlayerProfile.CampaignData Campaign => SingletonMonoBehaviour<PlayerProfile>.Instance.ActiveCampaign;
+        static GameServer Server => SingletonMonoBehaviour<GameServer>.Instance;
+        static GameAIManager AI => SingletonMonoBehaviour<GameAIManager>.Instance;
+        static GladiatorWaveManagerTrigger Waves => SingletonMonoBehaviour<ZoneManager>.Instance.GetTrigger<GladiatorWaveManagerTrigger>();
+        static Avatar Hero => SingletonMonoBehaviour<InputManager>.Instance.MyActiveCharacter.GetComponent<Avatar>();
+        static UIVictoryDefeatMenu EndScreen => SingletonMonoBehaviour<UIVictoryDefeatMenu>.Instance;
+
+        // Boots to the main menu, starts a campaign in slot 1 as the menu does, picks a match as the arena building does and
+        // loads it the game's way; runs until the hero has walked in and the battle is on.
+        static void LoadMatch(int chapter, int match, bool tutorialSeen)
+        {
+            UIMainMenu.IsFirstTimeBoot = true;
+            BootScenes.Register();
+            SceneManager.LoadScene("Splash");
+            RunSeconds(4f);
+            var profile = SingletonMonoBehaviour<PlayerProfile>.Instance;
+            profile.CreateNewCampaign(0, ProfileDifficultyId.Normal, GladiatorRaceId.Gladiator);
+            profile.PlayCampaign(0);
+            if (tutorialSeen)
+            {
+                Campaign.CompletedTutorials.AddRange(new[] { TutorialId.Movement, TutorialId.WinFavorOfCrownd });
+            }
+            var arena = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance;
+            arena.ActiveMatch = arena.Chapters[chapter].Matches[match];
+            SingletonMonoBehaviour<GameSceneManager>.Instance.LoadGameFromMenu(arena.ActiveMatch.ArenaScene);
+            Assert.True(RunUntil(() => Server != null && Server.State == GameServer.StateId.Playing, 15f));
+            RunSeconds(1f);
+        }
+
+        static bool RunUntil(Func<bool> done, float seconds)
+        {
+            for (float t = 0f; t < seconds; t += 1f / 60f)
+            {
+                if (done())
+                {
+                    return true;
+                }
+                RunFrames(1);
+            }
+            return done();
+        }
+
+        // The player taps the attack key towards a gladiator that is within the hero's reach.
+        static bool FightUntil(Func<bool> done, float seconds)
+        {
+            int frame = 0;
+            return RunUntil(() =>
+            {
+                if (frame++ % 6 == 0)
+                {
+                    foreach (var gladiator in AI.AliveGladiators)
+                    {
+                        if (gladiator.State != StateId.Dead && BaseScript.IsCreatureInHitRange(Hero, gladiator, Hero.Attributes.HorizontalRange, Hero.Attributes.VerticalRange))
+                        {
+                            EngineHost.PressKeys(gladiator.Position.x > Hero.Position.x ? KeyCode.D : KeyCode.A, KeyCode.J);
+                            break;
+                        }
+                    }
+                }
+                return done();
+            }, seconds);
+        }
+
+        static void Kill(Creature victim, Creature attacker)
+        {
+            victim.ReceiveDamageSource(victim.Attributes.Health, attacker, DamageType.Physical, true);
+        }
+
+        [Fact]
+        public void BattleAgainstTheWavesOfTheFirstMatchIsWonWithTheAttackKey()
+        {
+            LoadMatch(0, 0, false);
+
+            var start = SingletonMonoBehaviour<ZoneManager>.Instance.GetTrigger<WorldStartLocationTrigger>();
+            Assert.Same(Hero, start.SpawnedGladiator);
+            Assert.Same(Server.Players[0], Hero.PlayerRef);
+            Assert.Equal((Vector2)start.MoveToLocation.transform.position, Hero.Position);
+            Assert.Equal(200f, Hero.Attributes.MaxHealth);
+
+            // The movement tutorial pauses the battle; the player closes it and the scroll's exit clip ends with its event.
+            var tutorials = SingletonMonoBehaviour<TutorialManager>.Instance;
+            Assert.True(tutorials.IsThereActiveTutorial());
+            Assert.Equal(0f, Time.timeScale);
+            RunSeconds(1f);
+            EngineHost.PressKeys(KeyCode.L);
+            RunFrames(2);
+            Assert.True(tutorials.BigScrollRoot.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("BigScrollAnimationExit"));
+            tutorials.BigScrollRoot.GetComponent<AnimationEventsCallbacks>().DisableFullTutorialScreenObjects();
+            Assert.Equal(1f, Time.timeScale);
+
+            var game = SingletonMonoBehaviour<UIGame>.Instance;
+            Assert.True(RunUntil(() => AI.AliveGladiators.Count == 1, 10f));
+            Assert.Same(Waves.FactionRef, AI.AliveGladiators[0].CreatureDataRef.FactionReference);
+            Assert.Equal("1 / 2", game.WaveInfoText.text);
+            Assert.Equal(4, Waves.TotalGladiatorsToFight);
+
+            Assert.True(FightUntil(() => game.WaveInfoText.text == "2 / 2", 60f));
+            Assert.Equal(1, Waves.Stats_GladiatorsKilled);
+            Assert.True(FightUntil(() => Server.State != GameServer.StateId.Playing, 120f));
+
+            Assert.Equal(GameServer.StateId.Completed, Server.State);
+            Assert.True(Hero.State != StateId.Dead);
+            Assert.Equal(4, Waves.Stats_GladiatorsKilled);
+            var record = Campaign.GetMatch(PlayerProfile.MatchId.GreekMatch1);
+            Assert.Equal(1, record.TimesVictorious);
+            int stars = SingletonMonoBehaviour<ZoneManager>.Instance.GetTrigger<VictoryWhenAllWavesClearTrigger>().GetStarRating();
+            Assert.Equal(stars, record.StarRating);
+            float multiplier = (stars == 3 ? 1.2f : stars == 2 ? 1.1f : 1f) + (Hero.Attributes.Health >= Hero.Attributes.MaxHealth ? 0.1f : 0f);
+            Assert.Equal((int)(100 * multiplier), Campaign.Dinari);
+
+            // The victory screen counts the kills, the gold and the score, then credits the battle's experience.
+            Assert.True(RunUntil(() => Server.State == GameServer.StateId.CompletedAndReadyToExit, 30f));
+            Assert.True(EndScreen.Root.activeSelf);
+            Assert.True(EndScreen.VictorySpecificUI[0].activeSelf);
+            Assert.False(EndScreen.DefeatSpecificUI[0].activeSelf);
+            Assert.True(EndScreen.StarRatings[stars - 1].activeSelf);
+            Assert.Equal("4", EndScreen.KilledText.GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal(Campaign.Dinari.ToString(), EndScreen.GoldText.GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal(10, Campaign.MyGladiator.Experience);
+            Assert.True(EndScreen.MenuRoot.activeSelf);
+            Assert.Same(EndScreen.MenuButtons[1], SingletonMonoBehaviour<SelectorManager>.Instance.SelectedButtonForSelector);
+        }
+
+        [Fact]
+        public void HeroDeathIsADefeat()
+        {
+            LoadMatch(0, 0, true);
+            Assert.True(RunUntil(() => AI.AliveGladiators.Count == 1, 10f));
+
+            Kill(Hero, AI.AliveGladiators[0]);
+            Assert.Equal(GameServer.StateId.Completed, Server.State);
+            Assert.True(Time.timeScale < 0.25f);
+            var record = Campaign.GetMatch(PlayerProfile.MatchId.GreekMatch1);
+            Assert.Equal(1, record.TimesLost);
+            Assert.Equal(0, record.TimesVictorious);
+            Assert.Equal(0, record.StarRating);
+            Assert.Equal(0, Campaign.LionModeLives);
+
+            Assert.True(RunUntil(() => Server.State == GameServer.StateId.CompletedAndReadyToExit, 60f));
+            Assert.Equal(1f, Time.timeScale);
+            Assert.True(EndScreen.DefeatSpecificUI[0].activeSelf);
+            Assert.False(EndScreen.VictorySpecificUI[0].activeSelf);
+            Assert.Equal(0, Campaign.Dinari);
+            Assert.Equal(0, Campaign.MyGladiator.Experience);
+            Assert.Same(EndScreen.MenuButtons[0], SingletonMonoBehaviour<SelectorManager>.Instance.SelectedButtonForSelector);
+        }
+    }
+}
