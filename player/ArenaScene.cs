@@ -46,6 +46,7 @@ public static class ArenaScene
 		GameObject stone = new GameObject("Stone");
 		stone.AddComponent<StoneThrow>();
 		crowd.StoneThrowPrefabs = new[] { Asset("Prefabs/Stone", stone) };
+		crowd.ItemsToThrow = new[] { ThrownItem() };
 
 		ArenaAudioManager audio = BootScenes.Make<ArenaAudioManager>();
 		foreach (System.Reflection.FieldInfo field in typeof(ArenaAudioManager).GetFields())
@@ -161,6 +162,7 @@ public static class ArenaScene
 		{
 			Point("Waypoint", zone.Waypoints, waypoint.x, waypoint.y);
 		}
+		zone.CrowdThrowItemsToArenaFrom = new[] { Point("CrowdLeft", zone.gameObject, -7f, 1f), Point("CrowdRight", zone.gameObject, 7f, 1f) };
 		BootScenes.Make<PathfindingEngine>();
 
 		WorldStartLocationTrigger start = Trigger<WorldStartLocationTrigger>(zone, -3f, -1f);
@@ -307,6 +309,25 @@ public static class ArenaScene
 		EngineHost.RegisterResource(path, prefab);
 		prefab.SetActive(true);
 		return prefab;
+	}
+
+	// What the crowd throws: one bag holding a body (falling with a collider) per kind, gold bag, apple, cabbage.
+	static GameObject ThrownItem()
+	{
+		GameObject thrown = new GameObject("ThrownItem");
+		GoldBagLoot loot = thrown.AddComponent<GoldBagLoot>();
+		loot.Items = new GameObject[3];
+		for (int i = 0; i < loot.Items.Length; i++)
+		{
+			loot.Items[i] = Point(((ArenaItemToThrowId)i).ToString(), thrown, 0f, 0f);
+			loot.Items[i].AddComponent<Rigidbody2D>();
+			loot.Items[i].AddComponent<BoxCollider2D>();
+		}
+		loot.FloorCollider = Point("Floor", thrown, 0f, 0f);
+		loot.FloorCollider.AddComponent<BoxCollider2D>();
+		loot.PickupDistance = 0.5f;
+		loot.PickupSfx = Sounds();
+		return Asset("Prefabs/ThrownItem", thrown);
 	}
 
 	static GameObject TextEffect(string name)

@@ -76,18 +76,13 @@ public static class BootScenes
 		{
 			typeof(ArenaBattleGenerator).GetMethod(chapter, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(arena, null);
 		}
-		// As the scene holds them: the serializer leaves no list null; each battle's experience reward.
+		// Each battle's experience reward, as the scene holds it.
 		int battle = 0;
 		foreach (ArenaBattleGenerator.BattleChapter chapter in arena.Chapters)
 		{
 			foreach (ArenaBattleGenerator.MatchGenerationData match in chapter.Matches)
 			{
 				match.ExperienceReward = ArenaBattleGenerator.GetExperienceForMatch(++battle);
-				foreach (ArenaBattleGenerator.MatchGenerationData.WaveData wave in match.Waves)
-				{
-					wave.Formation ??= new List<ArenaBattleGenerator.MatchGenerationData.GladiatorDataPerWave>();
-					wave.ManualWaves ??= new List<ArenaBattleGenerator.MatchGenerationData.ManualWaveData>();
-				}
 			}
 		}
 

@@ -89,15 +89,13 @@ namespace Game.Tests
             Assert.Equal((Vector2)start.MoveToLocation.transform.position, Hero.Position);
             Assert.Equal(200f, Hero.Attributes.MaxHealth);
 
-            // The movement tutorial pauses the battle; the player closes it and the scroll's exit clip ends with its event.
+            // The movement tutorial pauses the battle until the player closes it (the scroll's exit clip resumes the game).
             var tutorials = SingletonMonoBehaviour<TutorialManager>.Instance;
             Assert.True(tutorials.IsThereActiveTutorial());
             Assert.Equal(0f, Time.timeScale);
             RunSeconds(1f);
             EngineHost.PressKeys(KeyCode.L);
-            RunFrames(2);
-            Assert.True(tutorials.BigScrollRoot.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("BigScrollAnimationExit"));
-            tutorials.BigScrollRoot.GetComponent<AnimationEventsCallbacks>().DisableFullTutorialScreenObjects();
+            Assert.True(RunUntil(() => !tutorials.IsThereActiveTutorial(), 2f));
             Assert.Equal(1f, Time.timeScale);
 
             var game = SingletonMonoBehaviour<UIGame>.Instance;
@@ -155,6 +153,89 @@ namespace Game.Tests
             Assert.Equal(0, Campaign.Dinari);
             Assert.Equal(0, Campaign.MyGladiator.Experience);
             Assert.Same(EndScreen.MenuButtons[0], SingletonMonoBehaviour<SelectorManager>.Instance.SelectedButtonForSelector);
+        }
+
+        [Fact]
+        public void AWaveEndsWhenAllItsGladiatorsAreDeadAndADefeatPaysForTheKillsMade()
+        {
+            LoadMatch(0, 1, true);
+            var game = SingletonMonoBehaviour<UIGame>.Instance;
+            Assert.True(RunUntil(() => AI.AliveGladiators.Count == 4, 10f));
+            Assert.Equal(12, Waves.TotalGladiatorsToFight);
+            Assert.Equal("1 / 3", game.WaveInfoText.text);
+
+            var firstWave = AI.AliveGladiators.ToArray();
+            for (int i = 0; i < 3; i++)
+            {
+                Kill(firstWave[i], Hero);
+            }
+            RunSeconds(4f);
+            Assert.Equal("1 / 3", game.WaveInfoText.text);
+            Assert.Single(AI.AliveGladiators);
+
+            Kill(firstWave[3], Hero);
+            Assert.True(RunUntil(() => game.WaveInfoText.text == "2 / 3", 4f));
+            Assert.Equal("8", game.GladiatorsRemainingText.text);
+            Assert.True(RunUntil(() => AI.AliveGladiators.Count == 5, 10f));
+            Assert.False(Waves.IsGameFinished());
+
+            Assert.Equal(16, Waves.TotalGoldEearned(false));
+            Assert.Equal(4, Waves.TotalExperienceEarned(false));
+            Assert.Equal(100, Waves.TotalGoldEearned(true));
+        }
+
+        [Fact]
+        public void TheBossWaveShowsTheBossAndLastsUntilHisReinforcementsFallToo()
+        {
+            LoadMatch(0, 11, true);
+            Campaign.AttemptedMatches.Add(new PlayerProfile.CompletedMatchData { Id = PlayerProfile.MatchId.GreekMatch1, TimesVictorious = 1 });
+            var game = SingletonMonoBehaviour<UIGame>.Instance;
+            Assert.True(RunUntil(() => game.BossBanner.activeSelf, 4f));
+            Assert.Equal("Boss - Wave 1", game.BossBannerText.text);
+            Assert.False(SingletonMonoBehaviour<UIUltimate>.Instance.IsUltimatePossible());
+            Assert.Equal(7, Waves.TotalGladiatorsToFight);
+
+            Assert.True(RunUntil(() => AI.AliveGladiators.Count == 1, 5f));
+            var boss = AI.AliveGladiators[0];
+            Assert.Equal(CreatureType.Boss, boss.Attributes.CreatureTypeId);
+            RunFrames(1);
+            Assert.True(game.BossHealthBar.activeSelf);
+
+            Kill(boss, Hero);
+            RunSeconds(2f);
+            Assert.False(game.BossHealthBar.activeSelf);
+            Assert.False(Waves.IsGameFinished());
+            Assert.Equal(GameServer.StateId.Playing, Server.State);
+
+            Waves.ReleaseManualWave(0);
+            Assert.True(RunUntil(() => AI.AliveGladiators.Count == 3, 5f));
+        }
+
+        [Fact]
+        public void AGladiatorStrikesTheHeroOnlyWhenTheHeroIsInReachOnTheSideHeLooksAt()
+        {
+            LoadMatch(0, 0, true);
+            Assert.True(RunUntil(() => AI.AliveGladiators.Count == 1, 10f));
+            AI.StopAllCoroutines();
+            var gladiator = AI.AliveGladiators[0];
+            var ai = gladiator.GetComponent<AIBaseGladiator>();
+            gladiator.Stop();
+            gladiator.Position = Hero.Position + new Vector2(1.2f, 0f);
+
+            gladiator.FaceDirection(CreatureForwardDirectionId.Left);
+            Assert.Same(Hero, ai.IsThereAnEnemyThatICanAttackRightNow(true, false));
+            gladiator.FaceDirection(CreatureForwardDirectionId.Right);
+            Assert.Null(ai.IsThereAnEnemyThatICanAttackRightNow(true, false));
+            Assert.Same(Hero, ai.IsThereAnEnemyThatICanAttackRightNow(false, true));
+            gladiator.Position = Hero.Position + new Vector2(4f, 0f);
+            Assert.Null(ai.IsThereAnEnemyThatICanAttackRightNow(true, true));
+
+            gladiator.Position = Hero.Position + new Vector2(1.2f, 0f);
+            ai.MakeAttack(Hero);
+            Assert.Equal(CreatureForwardDirectionId.Left, gladiator.ForwardDirection);
+            Assert.Equal(StateId.Attack, gladiator.State);
+            Assert.True(RunUntil(() => Hero.Attributes.Health < Hero.Attributes.MaxHealth, 1f));
+            Assert.Equal(StateId.Hurt, Hero.State);
         }
     }
 }
