@@ -8,76 +8,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class ArenaTests : TestWorld
+    public class ArenaTests : ArenaWorld
     {
-        static PlayerProfile.CampaignData Campaign => SingletonMonoBehaviour<PlayerProfile>.Instance.ActiveCampaign;
-        static GameServer Server => SingletonMonoBehaviour<GameServer>.Instance;
-        static GameAIManager AI => SingletonMonoBehaviour<GameAIManager>.Instance;
-        static GladiatorWaveManagerTrigger Waves => SingletonMonoBehaviour<ZoneManager>.Instance.GetTrigger<GladiatorWaveManagerTrigger>();
-        static Avatar Hero => SingletonMonoBehaviour<InputManager>.Instance.MyActiveCharacter.GetComponent<Avatar>();
-        static UIVictoryDefeatMenu EndScreen => SingletonMonoBehaviour<UIVictoryDefeatMenu>.Instance;
-
-        // Boots to the main menu, starts a campaign in slot 1 as the menu does, picks a match as the arena building does and
-        // loads it the game's way; runs until the hero has walked in and the battle is on.
-        static void LoadMatch(int chapter, int match, bool tutorialSeen)
-        {
-            UIMainMenu.IsFirstTimeBoot = true;
-            BootScenes.Register();
-            SceneManager.LoadScene("Splash");
-            RunSeconds(4f);
-            var profile = SingletonMonoBehaviour<PlayerProfile>.Instance;
-            profile.CreateNewCampaign(0, ProfileDifficultyId.Normal, GladiatorRaceId.Gladiator);
-            profile.PlayCampaign(0);
-            if (tutorialSeen)
-            {
-                Campaign.CompletedTutorials.AddRange(new[] { TutorialId.Movement, TutorialId.WinFavorOfCrownd });
-            }
-            var arena = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance;
-            arena.ActiveMatch = arena.Chapters[chapter].Matches[match];
-            SingletonMonoBehaviour<GameSceneManager>.Instance.LoadGameFromMenu(arena.ActiveMatch.ArenaScene);
-            Assert.True(RunUntil(() => Server != null && Server.State == GameServer.StateId.Playing, 15f));
-            RunSeconds(1f);
-        }
-
-        static bool RunUntil(Func<bool> done, float seconds)
-        {
-            for (float t = 0f; t < seconds; t += 1f / 60f)
-            {
-                if (done())
-                {
-                    return true;
-                }
-                RunFrames(1);
-            }
-            return done();
-        }
-
-        // The player taps the attack key towards a gladiator that is within the hero's reach.
-        static bool FightUntil(Func<bool> done, float seconds)
-        {
-            int frame = 0;
-            return RunUntil(() =>
-            {
-                if (frame++ % 6 == 0)
-                {
-                    foreach (var gladiator in AI.AliveGladiators)
-                    {
-                        if (gladiator.State != StateId.Dead && BaseScript.IsCreatureInHitRange(Hero, gladiator, Hero.Attributes.HorizontalRange, Hero.Attributes.VerticalRange))
-                        {
-                            EngineHost.PressKeys(gladiator.Position.x > Hero.Position.x ? KeyCode.D : KeyCode.A, KeyCode.J);
-                            break;
-                        }
-                    }
-                }
-                return done();
-            }, seconds);
-        }
-
-        static void Kill(Creature victim, Creature attacker)
-        {
-            victim.ReceiveDamageSource(victim.Attributes.Health, attacker, DamageType.Physical, true);
-        }
-
         [Fact]
         public void BattleAgainstTheWavesOfTheFirstMatchIsWonWithTheAttackKey()
         {
