@@ -117,6 +117,7 @@ public static class BootScenes
 		scrollExit.Event = tutorials.BigScrollRoot.AddComponent<AnimationEventsCallbacks>().DisableFullTutorialScreenObjects;
 		tutorials.RootUI = Ui("TutorialRoot", tutorials.BigScrollRoot, true);
 		tutorials.Screens = new TutorialManager.TutorialScreenData[0];
+		tutorials.ScreensForTimeBased = new TutorialManager.TutorialTimedScreenData[0];
 		tutorials.UISteamPlatofrm_HotkeyParams = new[] { HotkeyId.MoveUp, HotkeyId.MoveLeft, HotkeyId.MoveDown, HotkeyId.MoveRight, HotkeyId.MainActionButton };
 		tutorials.PCMovementTutorialText = "Move with {0} {1} {2} {3}, attack with {4}";
 		tutorials.PCMovementTextObject = Ui("MovementText", tutorials.RootUI, true);
