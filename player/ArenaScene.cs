@@ -41,7 +41,7 @@ public static class ArenaScene
 		BootScenes.Make<GameAIManager>();
 
 		ArenaCrowndManager crowd = BootScenes.Make<ArenaCrowndManager>();
-		crowd.FavorPercentToTriggerCrowdBonus = new float[0];
+		crowd.FavorPercentToTriggerCrowdBonus = new[] { 10f, 25f, 50f, 75f, 100f };
 		crowd.ThrowWindFx = Sounds();
 		GameObject stone = new GameObject("Stone");
 		stone.AddComponent<StoneThrow>();
@@ -64,7 +64,7 @@ public static class ArenaScene
 		effects.EffectPrefabs = new[]
 		{
 			TextEffect("DamageTextEffect"), TextEffect("CriticalStrikeTextEffect"), TextEffect("BlockTextEffect"), TextEffect("DefaultTextEffect"), TextEffect("HealTextEffect"),
-			Effect("BloodHit"), Effect("BloodFloorForever"), Effect("DustImpact"), Effect("StunEffect")
+			Effect("BloodHit"), Effect("BloodFloorForever"), Effect("DustImpact"), Effect("StunEffect"), Shake("EarthquakeEffect")
 		};
 		effects.MaxPoolItems = new int[effects.EffectPrefabs.Length];
 
@@ -350,6 +350,15 @@ public static class ArenaScene
 		visual.PrefabPath = EffectPath + name + ".prefab";
 		visual.Textures = new[] { new Texture2D(8, 8), new Texture2D(8, 8) };
 		return Asset(visual.PrefabPath, effect);
+	}
+
+	// A camera shake that rumbles for as long as its timer runs.
+	static GameObject Shake(string name)
+	{
+		GameObject effect = new GameObject(name);
+		effect.AddComponent<AudioSource>().clip = new AudioClip();
+		effect.AddComponent<ShakeEffectLoopClientObject>().PrefabPath = EffectPath + name + ".prefab";
+		return Asset(EffectPath + name + ".prefab", effect);
 	}
 
 	static Text Label(string name, GameObject parent)

@@ -59,10 +59,7 @@ public static class BootScenes
 		Make<GameDataManager>().PrefabDatabaseRef = database;
 		Prefab<AbilityData>(database, 131680390409050537L).UnlockCost = 1;
 		Prefab<AbilityData>(database, 131763423319484357L).UnlockCost = 1;
-		foreach (long ultimate in VillageScene.GodUltimateIds)
-		{
-			Prefab<AbilityData>(database, ultimate);
-		}
+		AbilityPrefabs.Add(database);
 
 		ArenaBattleGenerator arena = Make<ArenaBattleGenerator>();
 		arena.DefaultGladiatorTexture = new Texture2D(AtlasSize, AtlasSize);
@@ -287,7 +284,7 @@ public static class BootScenes
 	}
 
 	// A prefab asset: Resources.Load answers it at the AssetPath the PrefabDatabase lists for its id.
-	static T Prefab<T>(PrefabDatabase database, long id) where T : WorldObjectData
+	internal static T Prefab<T>(PrefabDatabase database, long id) where T : WorldObjectData
 	{
 		GameObject prefab = new GameObject(id.ToString());
 		T data = prefab.AddComponent<T>();

@@ -14,7 +14,7 @@ public static class VillageScene
 	public const long SpathaId = 131733357027471301L;
 
 	// The ultimates of Jupiter, Mars and Juno, in the temple's order (Jupiter's id is not named in the scripts).
-	internal static readonly long[] GodUltimateIds = { 131866286411000000L, 131866286411001163L, 132070961801011540L };
+	public static readonly long[] GodUltimateIds = { 131866286411000000L, 131866286411001163L, 132070961801011540L };
 
 	public static void Build()
 	{

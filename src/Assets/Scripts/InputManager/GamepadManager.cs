@@ -5,10 +5,17 @@ using UnityEngine.InputSystem;
 public class GamepadManager : SingletonMonoBehaviour<GamepadManager>
 {
     [NonSerialized]
-    public GamepadInput PrimaryGamepad = new GamepadInput();
+    public GamepadInput PrimaryGamepad;
 
     void Update()
     {
-        PrimaryGamepad.ReadFrom(Gamepad.current);
+        if (Gamepad.current != null && PrimaryGamepad == null)
+        {
+            PrimaryGamepad = new GamepadInput();
+        }
+        if (PrimaryGamepad != null)
+        {
+            PrimaryGamepad.ReadFrom(Gamepad.current);
+        }
     }
 }
