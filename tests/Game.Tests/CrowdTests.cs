@@ -12,13 +12,6 @@ namespace Game.Tests
     {
         static ArenaCrowndManager Crowd => SingletonMonoBehaviour<ArenaCrowndManager>.Instance;
 
-        // The crowd's and the game's own dice (RandomNumber is seeded from the clock) fixed, so a battle replays the same.
-        static void Seed(int seed)
-        {
-            Random.InitState(seed);
-            typeof(RandomNumber).GetField("Rng", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new System.Random(seed));
-        }
-
         // What the player's campaign holds when the battle scene comes up: the matches won (3 stars each) and the amulet worn.
         static void BeforeTheBattle(ArtifactAmuletOfEgyptId amulet, params PlayerProfile.MatchId[] won)
         {

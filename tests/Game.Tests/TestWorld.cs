@@ -21,6 +21,14 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("HOME", Home);
             EngineHost.Reset();
             Console.SetOut(Log);
+            Seed(1);
+        }
+
+        // The engine's and the game's own dice (RandomNumber is seeded from the clock) fixed, so a run replays the same.
+        protected static void Seed(int seed)
+        {
+            UnityEngine.Random.InitState(seed);
+            typeof(RandomNumber).GetField("Rng", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new System.Random(seed));
         }
 
         protected static void RunFrames(int count, float step = 1f / 60f)
