@@ -9,7 +9,6 @@ namespace Thinksquirrel.CShake
     {
         public enum ShakeType
         {
-            LocalPosition
         }
 
         private class ActiveShake

@@ -1,4 +1,4 @@
-// Stand-in for spine-csharp's Spine.Skin (attachments by slot index and name).
+// Stand-in for spine-csharp's Spine.Skin (attachments by slot index).
 using System.Collections.Generic;
 
 namespace Spine
@@ -9,14 +9,6 @@ namespace Spine
 
         public Skin(string name)
         {
-            Name = name;
-        }
-
-        public string Name { get; private set; }
-
-        public void AddAttachment(int slotIndex, Attachment attachment)
-        {
-            attachments.Add(new KeyValuePair<int, Attachment>(slotIndex, attachment));
         }
 
         public void FindAttachmentsForSlot(int slotIndex, List<Attachment> attachments)

@@ -1,15 +1,8 @@
-// Stand-in for spine-csharp's Spine.SlotData (index and name of a slot).
+// Stand-in for spine-csharp's Spine.SlotData (the name of a slot).
 namespace Spine
 {
     public class SlotData
     {
-        public SlotData(int index, string name)
-        {
-            Index = index;
-            Name = name;
-        }
-
-        public int Index { get; private set; }
-        public string Name { get; private set; }
+        public string Name { get; }
     }
 }

@@ -16,17 +16,6 @@ namespace Steamworks
             return true;
         }
 
-        public static void Shutdown()
-        {
-            Initialized = false;
-            pending.Clear();
-        }
-
-        public static bool RestartAppIfNecessary(AppId_t unOwnAppID)
-        {
-            return false;
-        }
-
         public static void RunCallbacks()
         {
             for (int count = pending.Count; count > 0; count--)

@@ -8,11 +8,8 @@ namespace UnityEngine.UI
     {
         public class OptionData
         {
-            public string text;
-
             public OptionData(string text)
             {
-                this.text = text;
             }
         }
 

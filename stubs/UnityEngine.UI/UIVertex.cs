@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public struct UIVertex
     {
-        public Vector3 position;
         public Color32 color;
     }
 }

@@ -3,8 +3,6 @@ namespace UnityEngine
 {
 	public enum AnimatorUpdateMode
 	{
-		Normal,
-		AnimatePhysics,
-		UnscaledTime
+		UnscaledTime = 2
 	}
 }

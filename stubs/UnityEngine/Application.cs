@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Application: paths under HOME, platform facts and Quit.
+// Stand-in for UnityEngine's Application: the persistent data path under HOME, and Quit.
 using System;
 using System.IO;
 
@@ -17,27 +17,13 @@ namespace UnityEngine
 			}
 		}
 
-		public static string dataPath { get { return Path.Combine(AppContext.BaseDirectory, "Data"); } }
-
 		const string companyName = "DefaultCompany";
 		const string productName = "StoryOfAGladiator";
-
-		public static string version { get { return "1.0"; } }
-
-		public static bool isEditor { get { return false; } }
-
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 
 		public static void Quit()
 		{
 			Console.WriteLine("[Application] quit");
 			EngineHost.QuitRequested = true;
 		}
-	}
-
-	public enum RuntimePlatform
-	{
-		WindowsPlayer = 2,
-		LinuxPlayer = 13
 	}
 }

@@ -15,8 +15,6 @@ namespace UnityEngine
 		public float minDistance { get; set; } = 1f;
 		public float maxDistance { get; set; } = 500f;
 
-		internal AudioClip lastOneShot;
-
 		public bool isPlaying
 		{
 			get
@@ -54,15 +52,11 @@ namespace UnityEngine
 			startOffset = 0f;
 		}
 
-		public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
-
-		public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; }
+		public void PlayOneShot(AudioClip clip) { }
 	}
 
 	public enum AudioRolloffMode
 	{
-		Logarithmic = 0,
-		Linear = 1,
-		Custom = 2
+		Linear = 1
 	}
 }

@@ -4,21 +4,9 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize { get; set; } = 5f;
-		public bool orthographic { get; set; } = true;
 		public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 		public TransparencySortMode transparencySortMode { get; set; }
-		public RenderTexture targetTexture { get; set; }
-
-		public static Camera main
-		{
-			get
-			{
-				foreach (Camera c in FindObjectsOfType<Camera>())
-					if (c.gameObjectField.tag == "MainCamera") return c;
-				return null;
-			}
-		}
 
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
@@ -52,16 +40,11 @@ namespace UnityEngine
 	public enum CameraClearFlags
 	{
 		Skybox = 1,
-		SolidColor = 2,
 		Depth = 3,
 		Nothing = 4
 	}
 
 	public enum TransparencySortMode
 	{
-		Default = 0,
-		Perspective = 1,
-		Orthographic = 2,
-		CustomAxis = 3
 	}
 }

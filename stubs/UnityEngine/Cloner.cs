@@ -12,7 +12,7 @@ namespace UnityEngine
 		static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 		static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
-		internal static Object Clone(Object original, Transform parent, bool placed, Vector3 position, Quaternion rotation, bool instantiateInWorldSpace = false)
+		internal static Object Clone(Object original)
 		{
 			if (!(original is GameObject) && !(original is Component))
 			{
@@ -35,18 +35,9 @@ namespace UnityEngine
 			Transform t = root.transformField;
 			root.objectName = source.objectName + "(Clone)";
 			root.sceneData = EngineHost.SceneForNewObject();
-			t.parentField = parent;
-			if (parent != null) parent.children.Add(t);
-			if (placed)
-			{
-				t.position = position;
-				t.rotation = rotation;
-			}
-			else if (parent == null || instantiateInWorldSpace)
-			{
-				t.position = source.transformField.position;
-				t.rotation = source.transformField.rotation;
-			}
+			t.parentField = null;
+			t.position = source.transformField.position;
+			t.rotation = source.transformField.rotation;
 			foreach (GameObject go in tree) EngineHost.RegisterClone((GameObject)map[go]);
 			EngineHost.RefreshTree(root);
 			return (Object)map[original];

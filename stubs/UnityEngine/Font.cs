@@ -3,8 +3,5 @@ namespace UnityEngine
 {
 	public class Font : Object
 	{
-		public Font() { }
-
-		public Font(string name) { objectName = name; }
 	}
 }

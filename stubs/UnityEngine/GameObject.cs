@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's GameObject: name, active state, layer, scene, its components and the component lookups.
+// Stand-in for UnityEngine's GameObject: name, active state, scene, its components and the component lookups.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,9 +13,6 @@ namespace UnityEngine
 		internal bool activeSelfField = true;
 		internal SceneData sceneData;
 		internal bool isAsset;
-
-		public int layer;
-		public string tag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
 
@@ -53,8 +50,6 @@ namespace UnityEngine
 			EngineHost.RefreshTree(this);
 		}
 
-		public bool CompareTag(string tag) { return this.tag == tag; }
-
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
 		public Component AddComponent(Type componentType)
@@ -65,8 +60,7 @@ namespace UnityEngine
 				return transformField;
 			}
 			foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-					if (t != null && GetComponent(t) == null) AddComponent(t);
+				if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			c.gameObjectField = this;
 			components.Add(c);
@@ -90,8 +84,6 @@ namespace UnityEngine
 
 		public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
 
-		public Component[] GetComponents(Type type) { return components.Where(type.IsInstanceOfType).ToArray(); }
-
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 
 		public T GetComponentInChildren<T>(bool includeInactive)
@@ -99,8 +91,6 @@ namespace UnityEngine
 			foreach (T t in GetComponentsInChildren<T>(includeInactive)) return t;
 			return default(T);
 		}
-
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
@@ -128,21 +118,6 @@ namespace UnityEngine
 				if (found != null) return found;
 			}
 			return default(T);
-		}
-
-		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-
-		public T[] GetComponentsInParent<T>(bool includeInactive)
-		{
-			List<T> list = new List<T>();
-			for (Transform t = transformField; t != null; t = t.parentField)
-				if (includeInactive || t.gameObjectField.activeInHierarchy) list.AddRange(t.gameObjectField.components.OfType<T>());
-			return list.ToArray();
-		}
-
-		public static GameObject Find(string name)
-		{
-			return EngineHost.AllGameObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
 		}
 
 		internal override void DestroyNow()

@@ -31,10 +31,6 @@ namespace UnityEngine
 
 		public static bool GetKeyUp(KeyCode key) { return previous.Contains(key) && !current.Contains(key); }
 
-		public static bool anyKeyDown { get { return current.Count > 0; } }
-
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
-
 		public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
 
 		public static float GetAxisRaw(string axisName)

@@ -46,7 +46,6 @@ namespace UnityEngine
 		public void SetColor(string name, Color value) { colors[name] = value; }
 		public Color GetColor(string name) { return colors.TryGetValue(name, out Color c) ? c : Color.white; }
 		public void SetFloat(string name, float value) { floats[name] = value; }
-		public float GetFloat(string name) { return floats.TryGetValue(name, out float f) ? f : 0f; }
 		public void SetTexture(string name, Texture value) { textures[name] = value; }
 		public Texture GetTexture(string name) { return textures.TryGetValue(name, out Texture t) ? t : null; }
 		public void SetTextureOffset(string name, Vector2 value) { offsets[name] = value; }

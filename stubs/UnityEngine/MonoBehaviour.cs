@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine's MonoBehaviour: a script component with message methods and coroutines.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
@@ -22,8 +21,6 @@ namespace UnityEngine
 			coroutines = new List<Coroutine>();
 		}
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return StartCoroutine(routine, null); }
-
 		public Coroutine StartCoroutine(string methodName)
 		{
 			MethodInfo m = EngineHost.FindMessage(GetType(), methodName);
@@ -32,17 +29,17 @@ namespace UnityEngine
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 				return null;
 			}
-			return StartCoroutine((IEnumerator)m.Invoke(this, null), methodName);
+			return StartCoroutine((IEnumerator)m.Invoke(this, null));
 		}
 
-		Coroutine StartCoroutine(IEnumerator routine, string methodName)
+		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			if (!gameObjectField.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
 				return null;
 			}
-			Coroutine c = new Coroutine(this, routine, methodName);
+			Coroutine c = new Coroutine(this, routine);
 			coroutines.Add(c);
 			c.Step();
 			return c;
@@ -51,18 +48,6 @@ namespace UnityEngine
 		public void StopCoroutine(Coroutine routine)
 		{
 			if (routine != null) routine.Stop();
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in coroutines.ToArray())
-				if (c.routine == routine) c.Stop();
-		}
-
-		public void StopCoroutine(string methodName)
-		{
-			foreach (Coroutine c in coroutines.ToArray())
-				if (c.methodName == methodName) c.Stop();
 		}
 
 		public void StopAllCoroutines()

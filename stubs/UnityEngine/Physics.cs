@@ -6,8 +6,6 @@ namespace UnityEngine
 		public static RaycastHit[] RaycastAll(Ray ray) { return new RaycastHit[0]; }
 
 		public static void IgnoreCollision(Collider collider1, Collider collider2) { }
-
-		public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore) { }
 	}
 
 	public struct Ray
@@ -20,14 +18,11 @@ namespace UnityEngine
 			this.origin = origin;
 			this.direction = direction.normalized;
 		}
-
-		public Vector3 GetPoint(float distance) { return origin + direction * distance; }
 	}
 
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
-		public Vector3 point { get; internal set; }
 		public Vector2 textureCoord { get; internal set; }
 	}
 }

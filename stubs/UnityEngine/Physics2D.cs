@@ -4,7 +4,5 @@ namespace UnityEngine
 	public static class Physics2D
 	{
 		public static void IgnoreCollision(Collider2D collider1, Collider2D collider2) { }
-
-		public static void IgnoreCollision(Collider2D collider1, Collider2D collider2, bool ignore) { }
 	}
 }

@@ -19,8 +19,6 @@ namespace UnityEngine
 
 	public enum AnisotropicFiltering
 	{
-		Disable = 0,
-		Enable = 1,
-		ForceEnable = 2
+		Enable = 1
 	}
 }

@@ -5,10 +5,8 @@ namespace UnityEngine
 	{
 		bool ownsMaterial;
 
-		public bool enabled { get; set; } = true;
 		public Material sharedMaterial { get; set; }
 		public int sortingLayerID { get; set; }
-		public int sortingOrder { get; set; }
 
 		// Like Unity, reading material gives this renderer its own copy of the shared one.
 		public Material material

@@ -6,7 +6,6 @@ namespace UnityEngine
 		Vector2 target;
 
 		public Vector2 velocity { get; set; }
-		public float angularVelocity { get; set; }
 		public float mass { get; set; } = 1f;
 		public float angularDrag { get; set; } = 0.05f;
 		public bool isKinematic { get; set; }

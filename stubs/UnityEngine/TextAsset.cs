@@ -3,10 +3,6 @@ namespace UnityEngine
 {
 	public class TextAsset : Object
 	{
-		public string text { get; private set; }
-
-		public TextAsset() : this("") { }
-
-		public TextAsset(string text) { this.text = text; }
+		public string text { get; }
 	}
 }

@@ -1,9 +1,8 @@
-// Stand-in for UnityEngine's TextMesh: 3D text that keeps its text and color.
+// Stand-in for UnityEngine's TextMesh: 3D text that keeps its text.
 namespace UnityEngine
 {
 	public sealed class TextMesh : Component
 	{
 		public string text { get; set; } = "";
-		public Color color { get; set; } = Color.white;
 	}
 }

@@ -34,22 +34,7 @@ namespace UnityEngine
 			return pixels[y * widthField + x];
 		}
 
-		public void SetPixel(int x, int y, Color color)
-		{
-			if (x >= 0 && y >= 0 && x < widthField && y < heightField) pixels[y * widthField + x] = color;
-		}
-
 		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
-
-		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-		{
-			Color[] block = new Color[blockWidth * blockHeight];
-			for (int row = 0; row < blockHeight; row++)
-				Array.Copy(pixels, (y + row) * widthField + x, block, row * blockWidth, blockWidth);
-			return block;
-		}
-
-		public void SetPixels(Color[] colors) { SetPixels(0, 0, widthField, heightField, colors); }
 
 		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
 		{
@@ -58,14 +43,10 @@ namespace UnityEngine
 		}
 
 		public void Apply() { }
-
-		public void Apply(bool updateMipmaps) { }
 	}
 
 	public enum TextureFormat
 	{
-		Alpha8 = 1,
-		RGB24 = 3,
 		RGBA32 = 4,
 		ARGB32 = 5
 	}

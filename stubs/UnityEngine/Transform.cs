@@ -37,24 +37,6 @@ namespace UnityEngine
 
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
-		public Transform Find(string n)
-		{
-			Transform t = this;
-			foreach (string part in n.Split('/'))
-			{
-				t = t.children.FirstOrDefault(c => c.name == part);
-				if (t == null) return null;
-			}
-			return t;
-		}
-
-		public bool IsChildOf(Transform other)
-		{
-			for (Transform t = this; t != null; t = t.parentField)
-				if (t == other) return true;
-			return false;
-		}
-
 		public void SetParent(Transform p) { SetParent(p, true); }
 
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -77,8 +59,6 @@ namespace UnityEngine
 			EngineHost.RefreshTree(gameObjectField);
 		}
 
-		public int GetSiblingIndex() { return parentField != null ? parentField.children.IndexOf(this) : 0; }
-
 		public void SetSiblingIndex(int index)
 		{
 			if (parentField == null) return;
@@ -93,7 +73,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return localPositionField; } set { localPositionField = value; } }
 		public Quaternion localRotation { get { return localRotationField; } set { localRotationField = value; } }
 		public Vector3 localScale { get { return localScaleField; } set { localScaleField = value; } }
-		public Vector3 localEulerAngles { get { return localRotationField.eulerAngles; } set { localRotationField = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{
@@ -106,8 +85,6 @@ namespace UnityEngine
 			get { return parentField == null ? localRotationField : parentField.rotation * localRotationField; }
 			set { localRotationField = parentField == null ? value : Quaternion.Inverse(parentField.rotation) * value; }
 		}
-
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 
 		public Vector3 lossyScale { get { return parentField == null ? localScaleField : Vector3.Scale(parentField.lossyScale, localScaleField); } }
 

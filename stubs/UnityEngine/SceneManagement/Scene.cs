@@ -11,19 +11,10 @@ namespace UnityEngine.SceneManagement
 
 		public string name { get { return data?.name; } }
 
-		public bool isLoaded { get { return data != null && data.isLoaded; } }
-
-		public bool IsValid() { return data != null; }
-
 		public GameObject[] GetRootGameObjects()
 		{
 			SceneData d = data;
 			return EngineHost.AllGameObjects().Where(g => g.transformField.parentField == null && g.sceneData == d).ToArray();
 		}
-
-		public static bool operator ==(Scene a, Scene b) { return a.data == b.data; }
-		public static bool operator !=(Scene a, Scene b) { return a.data != b.data; }
-		public override bool Equals(object other) { return other is Scene s && s.data == data; }
-		public override int GetHashCode() { return data == null ? 0 : data.GetHashCode(); }
 	}
 }

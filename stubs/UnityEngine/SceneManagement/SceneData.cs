@@ -4,7 +4,6 @@ namespace UnityEngine.SceneManagement
 	internal sealed class SceneData
 	{
 		internal readonly string name;
-		internal bool isLoaded;
 
 		internal SceneData(string name) { this.name = name; }
 	}

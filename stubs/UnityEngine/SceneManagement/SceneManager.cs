@@ -10,7 +10,6 @@ namespace UnityEngine.SceneManagement
 		static readonly List<SceneData> loaded = new List<SceneData>();
 		static readonly List<AsyncOperation> operations = new List<AsyncOperation>();
 		static SceneData active;
-		static SceneData dontDestroy;
 
 		public static event Action<Scene, LoadSceneMode> sceneLoaded;
 		public static event Action<Scene> sceneUnloaded;
@@ -21,20 +20,16 @@ namespace UnityEngine.SceneManagement
 			{
 				if (active == null)
 				{
-					active = new SceneData("") { isLoaded = true };
+					active = new SceneData("");
 					loaded.Add(active);
 				}
 				return active;
 			}
 		}
 
-		internal static SceneData DontDestroyScene { get { return dontDestroy ?? (dontDestroy = new SceneData("DontDestroyOnLoad") { isLoaded = true }); } }
-
 		public static int sceneCount { get { return loaded.Count; } }
 
 		public static Scene GetSceneAt(int index) { return new Scene(loaded[index]); }
-
-		public static Scene GetActiveScene() { return new Scene(ActiveSceneData); }
 
 		[Obsolete("Use SceneManager.sceneCount and SceneManager.GetSceneAt(int index) to loop the all scenes instead.")]
 		public static Scene[] GetAllScenes() { return loaded.Select(s => new Scene(s)).ToArray(); }
@@ -46,8 +41,6 @@ namespace UnityEngine.SceneManagement
 		{
 			operations.Add(new AsyncOperation(() => Load(sceneName, mode), true));
 		}
-
-		public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
 
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
 		{
@@ -98,7 +91,6 @@ namespace UnityEngine.SceneManagement
 			{
 				EngineHost.building = null;
 			}
-			scene.isLoaded = true;
 			Console.WriteLine("[Scene] loaded " + sceneName);
 			EngineHost.ActivateBuilt();
 			sceneLoaded?.Invoke(new Scene(scene), mode);
@@ -108,7 +100,6 @@ namespace UnityEngine.SceneManagement
 		{
 			foreach (GameObject root in new Scene(scene).GetRootGameObjects()) root.DestroyNow();
 			loaded.Remove(scene);
-			scene.isLoaded = false;
 			if (active == scene) active = loaded.FirstOrDefault();
 			if (scene.name != "") Console.WriteLine("[Scene] unloaded " + scene.name);
 			sceneUnloaded?.Invoke(new Scene(scene));
@@ -119,7 +110,6 @@ namespace UnityEngine.SceneManagement
 			loaded.Clear();
 			operations.Clear();
 			active = null;
-			dontDestroy = null;
 			sceneLoaded = null;
 			sceneUnloaded = null;
 		}
