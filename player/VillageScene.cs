@@ -74,10 +74,16 @@ public static class VillageScene
 		return hero;
 	}
 
+	// The pet that follows the hero: a skeleton that stands and walks, skinned with the bought animal's texture.
 	static VillagePet Pet()
 	{
 		VillagePet pet = BootScenes.Make<VillagePet>();
-		new GameObject("Visuals").transform.SetParent(pet.transform, false);
+		GameObject visuals = new GameObject("Visuals");
+		visuals.transform.SetParent(pet.transform, false);
+		SkeletonAnimation skeleton = BootScenes.Skeleton(visuals);
+		skeleton.skeletonDataAsset.GetSkeletonData(false).Animations.Add(new Spine.Animation("walk", 1f));
+		pet.gameObject.AddComponent<AvatarClothesSystem>().SkeletonRendererRef = skeleton;
+		pet.gameObject.AddComponent<CreatureAnimationClientObject>().SkeletonAnimationRef = skeleton;
 		return pet;
 	}
 
@@ -187,10 +193,12 @@ public static class VillageScene
 		return tavern;
 	}
 
-	// Only what the temple borrows and the page's scroll reads: the render-texture stage (animals 0-2, temple statues 4), its camera and scroll.
+	// The animals for sale (Resources "Gladiators/Animals/<pet>"), shown on the render-texture stage (animals 0-2, temple statues 4) that its camera scrolls along.
 	static PetShopBuilding PetShop(GameObject pages)
 	{
 		PetShopBuilding shop = Shop<PetShopBuilding>(pages, 6f);
+		shop.Animals = new[] { Animal("Dog", 150), Animal("Wolf", 300), Animal("Bear", 500) };
+		shop.AnimalScroller = BootScenes.Ui("AnimalScroller", BootScenes.Ui("Animals", shop.UIPageRoot, true), true);
 		shop.RTRoot = new GameObject("RTRoot");
 		for (int i = 0; i < 5; i++)
 		{
@@ -199,8 +207,27 @@ public static class VillageScene
 		shop.RTRoot.SetActive(false);
 		shop.RTCamera = new GameObject("RTCamera");
 		shop.RTCamera.AddComponent<Camera>();
-		shop.HorizontalScrollPerGod = new[] { 0f };
+		shop.HorizontalScrollPerGod = new[] { 0f, 4f, 8f };
+		GameObject food = BootScenes.Ui("Food", shop.UIPageRoot, true);
+		shop.SelectionList = new[] { BootScenes.Ui("Bone", food, true), BootScenes.Ui("Meat", food, true) };
+		shop.FoodNames = new[] { "Bone", "Meat" };
+		shop.FoodDescriptions = new[] { "Keeps your pet keen.", "Makes your pet strong." };
+		shop.FoodBonusPerItem = new[] { (PetFoodBonusId)0, (PetFoodBonusId)1 };
+		shop.CostPerFood = new[] { 20, 40 };
 		return shop;
+	}
+
+	static GladiatorTemplateData Animal(string name, int price)
+	{
+		GladiatorTemplateData animal = ScriptableObject.CreateInstance<GladiatorTemplateData>();
+		animal.name = name;
+		animal.DisplayName = name;
+		animal.Description = "A loyal beast of the arena.";
+		animal.Price = price;
+		animal.StartingAttributes = new CreatureAttributes();
+		animal.GeneratedTexture = new Texture2D(AtlasSize, AtlasSize);
+		EngineHost.RegisterResource("Gladiators/Animals/" + name, animal);
+		return animal;
 	}
 
 	static AmuletStoreBuilding Amulets(GameObject pages)

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Spine.Unity;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -162,6 +163,35 @@ namespace Game.Tests
             Press(KeyCode.Escape);
             Assert.Null(Village.BuildingCurrentlyShopping);
             Assert.False(PetShopBuilding.Instance.RTRoot.activeSelf);
+        }
+
+        [Fact]
+        public void PetShopSellsAWolfThatAppearsBesideTheHero()
+        {
+            Boot();
+            PlayerProfile.CampaignData campaign = Campaign(1000, MatchId.GreekMatch1, MatchId.AfrikanMatch1);
+            GoToVillage(campaign);
+            VillagePet pet = Village.MyPet;
+            Assert.False(pet.gameObject.activeSelf);
+
+            Approach(PetShopBuilding.Instance);
+            Press(KeyCode.Return, 1f);
+            Press(KeyCode.RightArrow);
+            Press(KeyCode.Return, 1f);
+            GladiatorTemplateData wolf = PetShopBuilding.Instance.Animals[1];
+            Assert.Equal("Wolf", campaign.Pet);
+            Assert.Contains("Wolf", campaign.UnlockedPets);
+            Assert.Equal(1000 - wolf.Price, campaign.Dinari);
+            Assert.True(pet.gameObject.activeInHierarchy);
+            Assert.Equal(Village.MyGladiator.transform.position, pet.transform.position);
+            SkeletonAnimation skin = pet.GetComponentInChildren<SkeletonAnimation>();
+            Assert.Same(wolf.GeneratedTexture, skin.CustomMaterialOverride[skin.GetComponent<MeshRenderer>().sharedMaterial].mainTexture);
+
+            Press(KeyCode.DownArrow);
+            Press(KeyCode.RightArrow);
+            Press(KeyCode.Return);
+            Assert.Equal(new[] { PetShopBuilding.Instance.FoodBonusPerItem[1] }, campaign.PetBonuses);
+            Assert.Equal(1000 - wolf.Price - 40, campaign.Dinari);
         }
 
         [Fact]
