@@ -8,10 +8,7 @@ namespace Game.Tests
         [Fact]
         public void UnlockedAchievementIsStoredOnSteam()
         {
-            UIMainMenu.IsFirstTimeBoot = true;
-            BootScenes.Register();
-            UnityEngine.SceneManagement.SceneManager.LoadScene("Splash");
-            RunSeconds(3f);
+            BootToMenu();
             SteamUserStats.GetAchievement(Achievement.MAXLEVEL_ACH.ToString(), out bool before);
             Assert.False(before);
 

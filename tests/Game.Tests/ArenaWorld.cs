@@ -22,10 +22,7 @@ namespace Game.Tests
         // loads it the game's way; runs until the hero has walked in and the battle is on.
         protected static void LoadMatch(int chapter, int match, bool tutorialSeen)
         {
-            UIMainMenu.IsFirstTimeBoot = true;
-            BootScenes.Register();
-            SceneManager.LoadScene("Splash");
-            RunSeconds(4f);
+            BootToMenu();
             var profile = SingletonMonoBehaviour<PlayerProfile>.Instance;
             profile.CreateNewCampaign(0, ProfileDifficultyId.Normal, GladiatorRaceId.Gladiator);
             profile.PlayCampaign(0);

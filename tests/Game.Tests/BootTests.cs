@@ -7,18 +7,10 @@ namespace Game.Tests
 {
     public class BootTests : TestWorld
     {
-        static void Boot()
-        {
-            UIMainMenu.IsFirstTimeBoot = true;
-            BootScenes.Register();
-            SceneManager.LoadScene("Splash");
-            RunSeconds(4f);
-        }
-
         [Fact]
         public void BootChainReachesTheMainMenuWithAProfileReady()
         {
-            Boot();
+            BootToMenu();
 
             var manager = SingletonMonoBehaviour<GameSceneManager>.Instance;
             Assert.True(manager.IsSceneLoaded("Boot"));
@@ -39,7 +31,7 @@ namespace Game.Tests
         [Fact]
         public void NewCampaignIsSavedAndTheNextBootLoadsIt()
         {
-            Boot();
+            BootToMenu();
             foreach (var key in new[] { KeyCode.Return, KeyCode.Return, KeyCode.DownArrow, KeyCode.Return, KeyCode.Return })
             {
                 EngineHost.PressKeys(key);
@@ -49,7 +41,7 @@ namespace Game.Tests
             Assert.NotNull(campaign);
 
             EngineHost.Reset();
-            Boot();
+            BootToMenu();
             var loaded = SingletonMonoBehaviour<PlayerProfile>.Instance.Data.Campaign[0];
             Assert.NotNull(loaded);
             Assert.Equal(campaign.Difficulty, loaded.Difficulty);

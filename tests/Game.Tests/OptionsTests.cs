@@ -32,14 +32,6 @@ namespace Game.Tests
 
         static OptionsManager Options => SingletonMonoBehaviour<OptionsManager>.Instance;
 
-        static void BootToMenu()
-        {
-            UIMainMenu.IsFirstTimeBoot = true;
-            BootScenes.Register();
-            SceneManager.LoadScene("Splash");
-            RunSeconds(4f);
-        }
-
         static void Press(params KeyCode[] keys)
         {
             foreach (KeyCode key in keys)

@@ -9,14 +9,6 @@ namespace Game.Tests
 {
     public class StoryTests : TestWorld
     {
-        static void Boot()
-        {
-            UIMainMenu.IsFirstTimeBoot = true;
-            BootScenes.Register();
-            SceneManager.LoadScene("Splash");
-            RunSeconds(4f);
-        }
-
         static void Press(params KeyCode[] keys)
         {
             foreach (var key in keys)
@@ -40,7 +32,7 @@ namespace Game.Tests
         // The end of a chapter's last arena: the game and arena scenes give way to the outro.
         static PlayerProfile.CampaignData PlayOutro(string scene, ProfileDifficultyId difficulty, int lionLives)
         {
-            Boot();
+            BootToMenu();
             var profile = SingletonMonoBehaviour<PlayerProfile>.Instance;
             profile.CreateNewCampaign(0, difficulty, GladiatorRaceId.Greek);
             profile.PlayCampaign(0);
@@ -60,7 +52,7 @@ namespace Game.Tests
         [Fact]
         public void NewCampaignPlaysTheIntroShotByShotThenLoadsTheFirstArena()
         {
-            Boot();
+            BootToMenu();
             Press(KeyCode.Return, KeyCode.Return, KeyCode.DownArrow, KeyCode.Return, KeyCode.Return);
             RunUntil(() => Loaded("introNew"));
             Assert.False(Loaded("Menu"));
@@ -87,7 +79,7 @@ namespace Game.Tests
         [Fact]
         public void IntroChosenFromTheMainMenuReturnsToTheMenu()
         {
-            Boot();
+            BootToMenu();
             Press(KeyCode.DownArrow, KeyCode.Return);
             RunUntil(() => Loaded("introNew"));
             RunUntil(() => Loaded("Menu") && !Loaded("introNew"));

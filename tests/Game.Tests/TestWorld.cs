@@ -31,6 +31,15 @@ namespace Game.Tests
             typeof(RandomNumber).GetField("Rng", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new System.Random(seed));
         }
 
+        // Boots through the player's scene registration, as `dotnet run --project player` does, up to the main menu.
+        protected static void BootToMenu()
+        {
+            UIMainMenu.IsFirstTimeBoot = true;
+            BootScenes.Register();
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Splash");
+            RunSeconds(4f);
+        }
+
         protected static void RunFrames(int count, float step = 1f / 60f)
         {
             for (int i = 0; i < count; i++)

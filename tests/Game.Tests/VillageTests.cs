@@ -17,14 +17,6 @@ namespace Game.Tests
         static PlayerProfile Profile => SingletonMonoBehaviour<PlayerProfile>.Instance;
         static VillageActionsManager Village => SingletonMonoBehaviour<VillageActionsManager>.Instance;
 
-        static void Boot()
-        {
-            UIMainMenu.IsFirstTimeBoot = true;
-            BootScenes.Register();
-            SceneManager.LoadScene("Splash");
-            RunSeconds(4f);
-        }
-
         // A campaign in slot 0 past its first match, with these battles won (3 stars each).
         static PlayerProfile.CampaignData Campaign(int dinari, params MatchId[] won)
         {
@@ -78,7 +70,7 @@ namespace Game.Tests
         [Fact]
         public void MenuTakesTheCampaignToRomeWhereTheBlacksmithSellsASword()
         {
-            Boot();
+            BootToMenu();
             PlayerProfile.CampaignData campaign = Campaign(300, MatchId.GreekMatch1, MatchId.GreekMatch2);
             Press(KeyCode.Return, 1f);
             Press(KeyCode.Return, 10f);
@@ -134,7 +126,7 @@ namespace Game.Tests
         [Fact]
         public void TempleGivesMarsUltimateAndFavouringHimTithesTheDinari()
         {
-            Boot();
+            BootToMenu();
             PlayerProfile.CampaignData campaign = Campaign(1000, MatchId.GreekMatch1, MatchId.GreekMatch4, MatchId.AfrikanMatch8);
             GoToVillage(campaign);
             TempleBuilding temple = TempleBuilding.Instance;
@@ -168,7 +160,7 @@ namespace Game.Tests
         [Fact]
         public void PetShopSellsAWolfThatAppearsBesideTheHero()
         {
-            Boot();
+            BootToMenu();
             PlayerProfile.CampaignData campaign = Campaign(1000, MatchId.GreekMatch1, MatchId.AfrikanMatch1);
             GoToVillage(campaign);
             VillagePet pet = Village.MyPet;
@@ -197,7 +189,7 @@ namespace Game.Tests
         [Fact]
         public void TrainerTeachesASkillForTheSkillPointOfANewLevel()
         {
-            Boot();
+            BootToMenu();
             PlayerProfile.CampaignData campaign = Campaign(0, MatchId.GreekMatch1);
             campaign.MyGladiator.Level = 2;
             GoToVillage(campaign);
@@ -216,7 +208,7 @@ namespace Game.Tests
         [Fact]
         public void SkillPointAmuletPaysForASkillOnlyWhileWorn()
         {
-            Boot();
+            BootToMenu();
             PlayerProfile.CampaignData campaign = Campaign(0, MatchId.GreekMatch1, MatchId.GreekMatch5);
             GoToVillage(campaign);
             AmuletStoreBuilding store = AmuletStoreBuilding.Instance;
@@ -247,7 +239,7 @@ namespace Game.Tests
         [Fact]
         public void LockedShopsAndWaresAreRefused()
         {
-            Boot();
+            BootToMenu();
             PlayerProfile.CampaignData campaign = Campaign(1000, MatchId.GreekMatch1, MatchId.GreekMatch2);
             GoToVillage(campaign);
 
@@ -279,7 +271,7 @@ namespace Game.Tests
         [Fact]
         public void WaresDearerThanThePurseAreRefused()
         {
-            Boot();
+            BootToMenu();
             PlayerProfile.CampaignData campaign = Campaign(30, MatchId.GreekMatch2, MatchId.GreekMatch6);
             GoToVillage(campaign);
 
