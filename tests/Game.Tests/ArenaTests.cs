@@ -61,6 +61,14 @@ namespace Game.Tests
             Assert.Equal(10, Campaign.MyGladiator.Experience);
             Assert.True(EndScreen.MenuRoot.activeSelf);
             Assert.Same(EndScreen.MenuButtons[1], SingletonMonoBehaviour<SelectorManager>.Instance.SelectedButtonForSelector);
+
+            // Its Village button takes the hero home to Rome, the victory saved.
+            EngineHost.PressKeys(KeyCode.J);
+            var scenes = SingletonMonoBehaviour<GameSceneManager>.Instance;
+            Assert.True(RunUntil(() => scenes.IsVillageLoaded() && !scenes.IsGameLoaded(), 15f));
+            RunSeconds(3f);
+            var saved = (PlayerProfile.ProfileData)AbstractStorage.Load(System.IO.Directory.GetFiles(Home, "GladiatorProfile*", System.IO.SearchOption.AllDirectories)[0]);
+            Assert.Equal(1, saved.Campaign[0].GetMatch(PlayerProfile.MatchId.GreekMatch1).TimesVictorious);
         }
 
         [Fact]
