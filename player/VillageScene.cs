@@ -47,6 +47,11 @@ public static class VillageScene
 			Shop<ArenaBuilding>(pages, 12f), Blacksmith(pages), Tavern(pages), PetShop(pages), Amulets(pages), Temple(pages), Training(pages),
 			Shop<GeneralStoreBuilding>(pages, 8f), Shop<LibraryBuilding>(pages, 10f)
 		};
+		TriggerContacts contacts = village.MyGladiator.AddComponent<TriggerContacts>();
+		foreach (VillageBuilding building in village.AllBuildings)
+		{
+			contacts.Triggers.Add(building.GetComponent<Collider2D>());
+		}
 		EngineHost.RegisterResource("GrayscaleShader", new Shader("GrayscaleShader"));
 	}
 

@@ -88,8 +88,15 @@ namespace Game.Tests
             Press(KeyCode.Escape, 1.5f);
             Assert.False(tutorials.IsThereActiveTutorial());
 
+            // He walks right past the temple into the blacksmith's range, as physics reports it.
             WeaponsArmorBuilding smith = WeaponsArmorBuilding.Instance;
-            Approach(smith);
+            bool passedTemple = false;
+            for (int frame = 0; frame < 120 && Village.BuildingInShopingRange != smith; frame++)
+            {
+                Press(KeyCode.D, 1f / 60f);
+                passedTemple |= Village.BuildingInShopingRange == TempleBuilding.Instance;
+            }
+            Assert.True(passedTemple);
             Assert.Same(smith, Village.BuildingInShopingRange);
             Press(KeyCode.Return, 1f);
             Assert.Same(smith, Village.BuildingCurrentlyShopping);
