@@ -13,6 +13,10 @@ public static class VillageScene
 	public const long GladiusId = 131733357027471300L;
 	public const long SpathaId = 131733357027471301L;
 
+	// The shields: the starting one and the one the menu's showcase gladiator carries.
+	const long StartingShieldId = 131733356995752264L;
+	const long ScutumId = 131835601596745904L;
+
 	// The ultimates of Jupiter, Mars and Juno, in the temple's order (Jupiter's id is not named in the scripts).
 	public static readonly long[] GodUltimateIds = { 131866286411000000L, 131866286411001163L, 132070961801011540L };
 
@@ -44,7 +48,7 @@ public static class VillageScene
 		GameObject pages = village.InsideBuildingUIRootPages;
 		village.AllBuildings = new VillageBuilding[]
 		{
-			Shop<ArenaBuilding>(pages, 12f), Blacksmith(pages), Tavern(pages), PetShop(pages), Amulets(pages), Temple(pages), Training(pages),
+			Arena(pages), Blacksmith(pages), Tavern(pages), PetShop(pages), Amulets(pages), Temple(pages), Training(pages),
 			Shop<GeneralStoreBuilding>(pages, 8f), Shop<LibraryBuilding>(pages, 10f)
 		};
 		TriggerContacts contacts = village.MyGladiator.AddComponent<TriggerContacts>();
@@ -115,6 +119,51 @@ public static class VillageScene
 		return shop;
 	}
 
+	// The arena: the three chapters (child 0 the lit backdrop, child 1 the statue), then a page of twelve battle slots, four to a row.
+	static ArenaBuilding Arena(GameObject pages)
+	{
+		ArenaBuilding arena = Shop<ArenaBuilding>(pages, 12f);
+		arena.ChaptersRootCanvas = BootScenes.Ui("Chapters", arena.UIPageRoot, true);
+		arena.SelectorForChapters = arena.Selector;
+		arena.SelectorContentRootForChapters = arena.ChaptersRootCanvas;
+		arena.Chapters = new GameObject[3];
+		for (int i = 0; i < 3; i++)
+		{
+			arena.Chapters[i] = BootScenes.Ui("Chapter" + i, arena.ChaptersRootCanvas, true);
+			BootScenes.Ui("Backdrop", arena.Chapters[i], false).AddComponent<RawImage>().texture = new Texture2D(16, 16);
+			BootScenes.Ui("Statue", arena.Chapters[i], true).AddComponent<RawImage>().texture = new Texture2D(16, 16);
+		}
+		arena.StoryRootCanvas = BootScenes.Ui("Story", arena.UIPageRoot, false);
+
+		arena.ArenaBattlesRootCanvas = BootScenes.Ui("Battles", arena.UIPageRoot, false);
+		arena.SelectorForBattles = BootScenes.Ui("Selector", arena.ArenaBattlesRootCanvas, false);
+		arena.SelectorContentRootForBattles = arena.ArenaBattlesRootCanvas;
+		arena.ArenaTitleTextUI = BootScenes.Ui("ArenaTitle", arena.ArenaBattlesRootCanvas, true);
+		arena.ArenaTitleTextUI.AddComponent<Text>();
+		BootScenes.Ui("Shadow", arena.ArenaTitleTextUI, true).AddComponent<Text>();
+		arena.ArenaTitles = new[] { "Arena of Capua", "Arena of Neapolis", "Colosseum" };
+		arena.UIBattlesContentRoot = BootScenes.Ui("Slots", arena.ArenaBattlesRootCanvas, true);
+		for (int i = 0; i < 12; i++)
+		{
+			UIArenaBattleSlot slot = BootScenes.Ui("Battle" + (i + 1), arena.UIBattlesContentRoot, true).AddComponent<UIArenaBattleSlot>();
+			slot.Icon = BootScenes.Ui("Icon", slot.gameObject, true);
+			slot.Icon.AddComponent<RawImage>();
+			slot.TextIcon = Label("Number", slot.gameObject);
+			slot.Stars = new GameObject[3];
+			for (int star = 0; star < 3; star++)
+			{
+				slot.Stars[star] = BootScenes.Ui("Star" + star, slot.gameObject, true);
+				BootScenes.Ui("Won", slot.Stars[star], false);
+			}
+			slot.NumberIcon = BootScenes.Ui("NumberIcon", slot.gameObject, true);
+			slot.HardLevelIcon = BootScenes.Ui("HardLevel", slot.gameObject, false);
+			slot.GreekBossIcon = BootScenes.Ui("GreekBoss", slot.gameObject, false);
+			slot.AfrikaBossIcon = BootScenes.Ui("AfrikaBoss", slot.gameObject, false);
+			slot.RomeBossIcon = BootScenes.Ui("RomeBoss", slot.gameObject, false);
+		}
+		return arena;
+	}
+
 	// Categories (armor, shields, weapons), then a page of slots per category; a second hero skeleton dresses in the shop.
 	static WeaponsArmorBuilding Blacksmith(GameObject pages)
 	{
@@ -142,9 +191,22 @@ public static class VillageScene
 		smith.AllAvailableArmorSkinParts = Grid("ArmorParts", smith.RootUI_WeaponsArmorShields);
 		smith.AllAvailableWeaponsUIRoot = Grid("Weapons", smith.RootUI_WeaponsArmorShields);
 		GameObject weapons = smith.AllAvailableWeaponsUIRoot.transform.GetChild(0).gameObject;
-		WeaponSlot(weapons, StartingWeaponId, "Rusty sword", 0);
-		UISelectWeaponArmorToEquipSlot gladius = WeaponSlot(weapons, GladiusId, "Gladius", 100);
-		WeaponSlot(weapons, SpathaId, "Spatha", 50).RequiresItemUnlocked = gladius;
+		Slot<WeaponItemData>(weapons, StartingWeaponId, "Rusty sword", 0);
+		UISelectWeaponArmorToEquipSlot gladius = Slot<WeaponItemData>(weapons, GladiusId, "Gladius", 100);
+		Slot<WeaponItemData>(weapons, SpathaId, "Spatha", 50).RequiresItemUnlocked = gladius;
+		GameObject shields = smith.AllAvailableShieldsAndNetsUIRoot.transform.GetChild(0).gameObject;
+		Slot<EquipmentItemData>(shields, StartingShieldId, "Wooden shield", 0);
+		Slot<EquipmentItemData>(shields, ScutumId, "Scutum", 150);
+		HeroGladiatorWeaponArmorSkin[] skins = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.PreloadedHeroSkins;
+		ArmorSlot(smith.AllAvailableArmorUIRoot, skins[0], "Tunic", 0);
+		ArmorSlot(smith.AllAvailableArmorUIRoot, skins[1], "Lorica", 200);
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject frame = BootScenes.Ui("Frame", BootScenes.Ui("Part" + i, smith.AllAvailableArmorSkinParts.transform.GetChild(0).gameObject, true), true);
+			BootScenes.Ui("Back", frame, true);
+			BootScenes.Ui("Preview", frame, true).AddComponent<RawImage>();
+			BootScenes.Ui("Worn", frame, false);
+		}
 		smith.MaxArmorPages = smith.MaxShieldPages = smith.MaxWeaponPages = 1;
 
 		smith.ClothesRT = new GameObject("ClothesRT");
@@ -162,10 +224,10 @@ public static class VillageScene
 		return root;
 	}
 
-	static UISelectWeaponArmorToEquipSlot WeaponSlot(GameObject grid, long id, string name, int cost)
+	static UISelectWeaponArmorToEquipSlot Slot<T>(GameObject grid, long id, string name, int cost) where T : EquipmentItemData
 	{
 		GameObject asset = new GameObject(name);
-		WeaponItemData weapon = asset.AddComponent<WeaponItemData>();
+		T weapon = asset.AddComponent<T>();
 		weapon.UniqueAssetId = new AssetId(id);
 		weapon.DisplayName = name;
 		weapon.ItemLevel = grid.transform.childCount + 1;
@@ -180,6 +242,18 @@ public static class VillageScene
 		slot.IconRef.AddComponent<RawImage>();
 		slot.LockedIcon = BootScenes.Ui("Locked", button, false);
 		return slot;
+	}
+
+	// An armor on sale is one of the ArenaBattleGenerator's hero skins, with a helmet to wear or not.
+	static void ArmorSlot(GameObject grid, HeroGladiatorWeaponArmorSkin skin, string name, int cost)
+	{
+		skin.DisplayName = name;
+		skin.Cost = cost;
+		skin.Level = grid.transform.GetChild(0).childCount + 1;
+		HeroGladiatorSubskin bare = new HeroGladiatorSubskin { PreviewOnGladiator = new Texture2D(16, 16), Textures = new Texture2D[0], IsDefault = true };
+		HeroGladiatorSubskin helmet = new HeroGladiatorSubskin { PreviewOnGladiator = new Texture2D(16, 16), Textures = new Texture2D[0] };
+		skin.Subskins = new[] { new HeroGladiatorGroupSubskin { GroupId = "Helmet", SkinParts = new[] { bare, helmet } } };
+		BootScenes.Ui(name, grid.transform.GetChild(0).gameObject, true).AddComponent<UIHeroArmorSlot>().Skin = skin;
 	}
 
 	// The butcher's five meals: two on the top row, three below, as its MoveUp/MoveDown expect.

@@ -301,5 +301,44 @@ namespace Game.Tests
             Assert.Equal(UITavernMealSlot.MealId.Apple, campaign.MyGladiator.ActiveMeal);
             Assert.Equal(60, campaign.Dinari);
         }
+
+        [Fact]
+        public void ArenaSendsTheHeroToTheChosenBattle()
+        {
+            BootToMenu();
+            PlayerProfile.CampaignData campaign = Campaign(0, MatchId.GreekMatch1);
+            GoToVillage(campaign);
+            ArenaBuilding arena = ArenaBuilding.Instance;
+            for (int frame = 0; frame < 600 && Village.BuildingInShopingRange != arena; frame++)
+            {
+                Press(KeyCode.D, 1f / 60f);
+            }
+            Assert.Same(arena, Village.BuildingInShopingRange);
+
+            // Return opens the chapters; Return on the greek one lists its battles, the right arrow picks the second.
+            Press(KeyCode.Return, 1f);
+            Assert.True(arena.ChaptersRootCanvas.activeInHierarchy);
+            Press(KeyCode.Return, 1.5f);
+            Assert.True(arena.ArenaBattlesRootCanvas.activeInHierarchy);
+            Assert.Equal("Battle1", Selected());
+            Press(KeyCode.RightArrow);
+            Assert.Equal("Battle2", Selected());
+            Assert.StartsWith("Arena of Capua", arena.TooltipTitle.GetComponent<TMPro.TextMeshProUGUI>().text);
+
+            ArenaBattleGenerator.MatchGenerationData second = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.Chapters[0].Matches[1];
+            Press(KeyCode.Return);
+            GameSceneManager scenes = SingletonMonoBehaviour<GameSceneManager>.Instance;
+            AlsaRa.Server.GameServer Server() => SingletonMonoBehaviour<AlsaRa.Server.GameServer>.Instance;
+            for (int frame = 0; frame < 900 && Server()?.State != AlsaRa.Server.GameServer.StateId.Playing; frame++)
+            {
+                RunFrames(1);
+            }
+            Assert.Same(second, SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch);
+            Assert.Equal(MatchId.GreekMatch2, campaign.LastPlayedMatch);
+            Assert.True(scenes.IsGameLoaded());
+            Assert.True(scenes.IsSceneLoaded(second.ArenaScene));
+            Assert.False(scenes.IsVillageLoaded());
+            Assert.Equal(AlsaRa.Server.GameServer.StateId.Playing, Server().State);
+        }
     }
 }
