@@ -329,7 +329,7 @@ namespace Game.Tests
             Press(KeyCode.Return);
             GameSceneManager scenes = SingletonMonoBehaviour<GameSceneManager>.Instance;
             AlsaRa.Server.GameServer Server() => SingletonMonoBehaviour<AlsaRa.Server.GameServer>.Instance;
-            for (int frame = 0; frame < 900 && Server()?.State != AlsaRa.Server.GameServer.StateId.Playing; frame++)
+            for (int frame = 0; frame < 900 && (Server() == null || Server().State != AlsaRa.Server.GameServer.StateId.Playing); frame++)
             {
                 RunFrames(1);
             }
