@@ -27,6 +27,12 @@ namespace Steamworks
         {
             foreach (Callback<T> callback in registered.ToArray())
             {
+                // A handler of a destroyed script is gone, as Steamworks.NET's callbacks go with their owner.
+                if (callback.func.Target is UnityEngine.Object owner && owner == null)
+                {
+                    registered.Remove(callback);
+                    continue;
+                }
                 callback.func(param);
             }
         }
