@@ -14,9 +14,6 @@ public class UIEgyptAmuletSlot : MonoBehaviour
         PlayerProfile.Instance.ActiveCampaign.MyGladiator.AmuletWearing = Id;
 
         AmuletStoreBuilding.Instance.ShowTooltip(this);
-        if (AmuletStoreBuilding.Instance.AcceptPurchaseSfx != null)
-        {
-            AudioManager.Instance.PlaySfx(AmuletStoreBuilding.Instance.AcceptPurchaseSfx);
-        }
+        AudioManager.Instance.PlaySfx(AmuletStoreBuilding.Instance.AcceptPurchaseSfx);
     }
 }

@@ -82,8 +82,7 @@ public class VillageBuilding : MonoBehaviour
         UIPageRoot.SetActive(true);
         VillageActionsManager.Instance.InsideBuildingUIRoot.SetActive(true);
 
-        if (Selector != null)
-            Selector.SetActive(true);
+        Selector.SetActive(true);
 
         if (rootToFade == null)
             rootToFade = UIPageRoot;
@@ -94,8 +93,7 @@ public class VillageBuilding : MonoBehaviour
     public void CloseUI()
     {
         CloseTooltip();
-        if (Selector != null)
-            Selector.SetActive(false);
+        Selector.SetActive(false);
         UIPageRoot.SetActive(false);
         VillageActionsManager.Instance.InsideBuildingUIRoot.SetActive(false);
     }
