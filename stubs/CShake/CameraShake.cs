@@ -7,10 +7,6 @@ namespace Thinksquirrel.CShake
 {
     public class CameraShake : MonoBehaviour
     {
-        public enum ShakeType
-        {
-        }
-
         private class ActiveShake
         {
             public int NumberOfShakes;
@@ -24,13 +20,13 @@ namespace Thinksquirrel.CShake
             public float Elapsed;
         }
 
-        public ShakeType shakeType;
+        public int shakeType;
 
         private readonly List<ActiveShake> shakes = new List<ActiveShake>();
         private Vector3 restPosition;
         private Quaternion restRotation;
 
-        public void Shake(ShakeType shakeType, int numberOfShakes, Vector3 shakeAmount, Vector3 rotationAmount, float distance, float speed, float decay, float uiShakeModifier, bool multiplyByTimeScale, Action callback)
+        public void Shake(int shakeType, int numberOfShakes, Vector3 shakeAmount, Vector3 rotationAmount, float distance, float speed, float decay, float uiShakeModifier, bool multiplyByTimeScale, Action callback)
         {
             if (shakes.Count == 0)
             {

@@ -27,7 +27,7 @@ namespace Steamworks
         {
             foreach (Callback<T> callback in registered.ToArray())
             {
-                // A handler of a destroyed script is gone, as Steamworks.NET's callbacks go with their owner.
+                // A handler whose script has been destroyed is dropped, not called.
                 if (callback.func.Target is UnityEngine.Object owner && owner == null)
                 {
                     registered.Remove(callback);

@@ -8,14 +8,12 @@ namespace UnityEngine
 		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 		public TransparencySortMode transparencySortMode { get; set; }
 
-		public float aspect { get { return (float)Screen.width / Screen.height; } }
-
 		public void Render() { }
 
 		public Vector3 WorldToViewportPoint(Vector3 position)
 		{
 			Vector3 local = position - transform.position;
-			return new Vector3((local.x / (orthographicSize * aspect) + 1f) / 2f, (local.y / orthographicSize + 1f) / 2f, local.z);
+			return new Vector3((local.x / (orthographicSize * Screen.width / Screen.height) + 1f) / 2f, (local.y / orthographicSize + 1f) / 2f, local.z);
 		}
 
 		public Vector3 WorldToScreenPoint(Vector3 position)
@@ -27,7 +25,7 @@ namespace UnityEngine
 		public Vector3 ScreenToWorldPoint(Vector3 position)
 		{
 			Vector3 c = transform.position;
-			return new Vector3(c.x + (position.x / Screen.width * 2f - 1f) * orthographicSize * aspect,
+			return new Vector3(c.x + (position.x / Screen.width * 2f - 1f) * orthographicSize * Screen.width / Screen.height,
 				c.y + (position.y / Screen.height * 2f - 1f) * orthographicSize, c.z + position.z);
 		}
 

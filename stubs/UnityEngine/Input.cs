@@ -31,9 +31,7 @@ namespace UnityEngine
 
 		public static bool GetKeyUp(KeyCode key) { return previous.Contains(key) && !current.Contains(key); }
 
-		public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
-
-		public static float GetAxisRaw(string axisName)
+		public static float GetAxis(string axisName)
 		{
 			switch (axisName)
 			{

@@ -7,8 +7,7 @@ namespace AlsaRa.Server
     {
         public enum PetStrategyId
         {
-            AttackNearestEnemy,
-            DefendMaster
+            AttackNearestEnemy
         }
 
         public GameObject PetMaster;
@@ -33,7 +32,7 @@ namespace AlsaRa.Server
             {
                 if (me.State == StateId.Stopped || me.IsInMovingState())
                 {
-                    Creature enemy = FindEnemyToFight(me, master);
+                    Creature enemy = FindEnemyToFight(me);
                     if (enemy != null && myAi.IsInHitRange(enemy, 1))
                     {
                         myAi.MakeAttack(enemy);
@@ -55,21 +54,8 @@ namespace AlsaRa.Server
             }
         }
 
-        private Creature FindEnemyToFight(Creature me, Creature master)
+        private Creature FindEnemyToFight(Creature me)
         {
-            if (MyStrategy == PetStrategyId.DefendMaster)
-            {
-                if (master.State == StateId.Dead)
-                {
-                    return null;
-                }
-                var enemyNearMaster = ZoneManager.Instance.FindNearestEnemyInRangeThatCanBeAttacked(master, MaxDistanceFromMaster + master.Attributes.HorizontalRange);
-                if (enemyNearMaster != null && me.CanAttack(enemyNearMaster))
-                {
-                    return enemyNearMaster;
-                }
-                return null;
-            }
             return ZoneManager.Instance.FindNearestEnemyInRangeThatCanBeAttacked(me, me.Attributes.ThreatRange);
         }
     }

@@ -33,7 +33,7 @@ public class PlayerProfile : SingletonMonoBehaviour<PlayerProfile>
 		base.Awake();
 
 		//Test for the path, reset it if there is an issue with the save folder
-		var directory = System.Environment.GetFolderPath( System.Environment.SpecialFolder.MyDocuments ) + "\\Story of a Gladiator\\";
+		var directory = Path.Combine( System.Environment.GetFolderPath( System.Environment.SpecialFolder.MyDocuments ), "Story of a Gladiator" );
 
 		SavePath = directory;
 
@@ -44,7 +44,7 @@ public class PlayerProfile : SingletonMonoBehaviour<PlayerProfile>
 
 		try
 		{
-			FileStream fileForSpecelChars = new FileStream( SavePath + "\\special.binary", FileMode.Create, FileAccess.Write );
+			FileStream fileForSpecelChars = new FileStream( Path.Combine( SavePath, "special.binary" ), FileMode.Create, FileAccess.Write );
 
 			using( BinaryWriter memWriter = new BinaryWriter( fileForSpecelChars ) )
 			{
