@@ -42,6 +42,28 @@ public static class AbilityPrefabs
 		hera.TimeLength = 10f;
 	}
 
+	// The general store's wares: potions drunk with H in battle, paid in dinari, a few charges each. The store sells them in this order.
+	public static readonly long[] StoreWareIds = { 131990500000000001L, 131990500000000002L };
+
+	public static void AddStoreWares(PrefabDatabase database)
+	{
+		Ware(database, StoreWareIds[0], "Healing potion", 25f, 3, 100);
+		Ware(database, StoreWareIds[1], "Elixir of life", 60f, 1, 150);
+	}
+
+	static void Ware(PrefabDatabase database, long id, string name, float healPercent, int charges, int cost)
+	{
+		HealingScriptData potion = Ability<HealingScriptData, HealingScript>(database, id, HotkeyId.SixthActionButton);
+		potion.HealingAmount = new[] { 0f };
+		potion.HealingAmountPercent = new[] { healPercent };
+		AbilityData ware = potion.GetComponent<AbilityData>();
+		ware.DisplayName = name;
+		ware.BasicDescription = "A draught for the arena.";
+		ware.UsesCharges = true;
+		ware.Charges = charges;
+		ware.UnlockCost = cost;
+	}
+
 	// A skill of three levels that costs a skill point.
 	static TData Skill<TData, TScript>(PrefabDatabase database, long id, HotkeyId hotkey, float cooldown, int energySlots) where TData : BaseScriptData where TScript : BaseScript
 	{

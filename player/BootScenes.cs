@@ -60,6 +60,7 @@ public static class BootScenes
 		Prefab<AbilityData>(database, 131680390409050537L).UnlockCost = 1;
 		Prefab<AbilityData>(database, 131763423319484357L).UnlockCost = 1;
 		AbilityPrefabs.Add(database);
+		AbilityPrefabs.AddStoreWares(database);
 
 		ArenaBattleGenerator arena = Make<ArenaBattleGenerator>();
 		arena.DefaultGladiatorTexture = new Texture2D(AtlasSize, AtlasSize);

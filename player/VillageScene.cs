@@ -49,7 +49,7 @@ public static class VillageScene
 		village.AllBuildings = new VillageBuilding[]
 		{
 			Arena(pages), Blacksmith(pages), Tavern(pages), PetShop(pages), Amulets(pages), Temple(pages), Training(pages),
-			Shop<GeneralStoreBuilding>(pages, 8f), Shop<LibraryBuilding>(pages, 10f)
+			GeneralStore(pages), Shop<LibraryBuilding>(pages, 10f)
 		};
 		TriggerContacts contacts = village.MyGladiator.AddComponent<TriggerContacts>();
 		foreach (VillageBuilding building in village.AllBuildings)
@@ -364,6 +364,21 @@ public static class VillageScene
 			}
 		}
 		return training;
+	}
+
+	// The general store's wares on one shelf, a slot each.
+	static GeneralStoreBuilding GeneralStore(GameObject pages)
+	{
+		GeneralStoreBuilding store = Shop<GeneralStoreBuilding>(pages, 8f);
+		store.Wares = new AbilityData[AbilityPrefabs.StoreWareIds.Length];
+		for (int i = 0; i < store.Wares.Length; i++)
+		{
+			store.Wares[i] = Ability(AbilityPrefabs.StoreWareIds[i]);
+			UIAbilityBrowserSlot slot = BootScenes.Ui("Ware" + i, store.RootChildrenToBeSelected, true).AddComponent<UIAbilityBrowserSlot>();
+			slot.IconRef = BootScenes.Ui("Icon", slot.gameObject, false).AddComponent<RawImage>();
+			slot.EmptySlotIcon = BootScenes.Ui("Empty", slot.gameObject, true);
+		}
+		return store;
 	}
 
 	static AbilityData Ability(long id)

@@ -53,6 +53,17 @@ namespace Game.Tests
                 .Invoke(shop, new object[] { Village.MyGladiator.GetComponent<Collider2D>() });
         }
 
+        static AlsaRa.Server.GameServer Server => SingletonMonoBehaviour<AlsaRa.Server.GameServer>.Instance;
+
+        // Runs until the battle is on (a dead server from an earlier world is no server: Unity null, not ?.).
+        static void WaitForBattle()
+        {
+            for (int frame = 0; frame < 900 && (Server == null || Server.State != AlsaRa.Server.GameServer.StateId.Playing); frame++)
+            {
+                RunFrames(1);
+            }
+        }
+
         static string Selected()
         {
             return SingletonMonoBehaviour<SelectorManager>.Instance.SelectedButtonForSelector.name;
@@ -213,6 +224,61 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TrainerUnlearnsASkillWithTheSecondActionKeyAndGivesItsPointBack()
+        {
+            BootToMenu();
+            PlayerProfile.CampaignData campaign = Campaign(0, MatchId.GreekMatch1);
+            campaign.MyGladiator.Level = 2;
+            campaign.UpgradedSkills.Add(SecondSkill);
+            GoToVillage(campaign);
+            Assert.Equal(0, campaign.GetSkillPointsAvailable());
+
+            Approach(CombatTrainingBuilding.Instance);
+            Press(KeyCode.Return, 1f);
+            Press(KeyCode.RightArrow);
+            Press(KeyCode.I);
+            Assert.DoesNotContain(SecondSkill, campaign.UpgradedSkills);
+            Assert.Equal(1, campaign.GetSkillPointsAvailable());
+        }
+
+        [Fact]
+        public void GeneralStoreSellsAPotionWhoseChargesTheHeroSpendsInBattle()
+        {
+            BootToMenu();
+            PlayerProfile.CampaignData campaign = Campaign(120, MatchId.GreekMatch1, MatchId.GreekMatch7);
+            GoToVillage(campaign);
+            GeneralStoreBuilding store = GeneralStoreBuilding.Instance;
+            Approach(store);
+            Press(KeyCode.Return, 1f);
+
+            // The elixir costs more than the purse holds; the potion does not.
+            Press(KeyCode.RightArrow);
+            Press(KeyCode.Return);
+            Assert.Equal(AssetId.Nill, campaign.MyGladiator.GeneralStoreItem);
+            Press(KeyCode.LeftArrow);
+            Press(KeyCode.Return);
+            AbilityData potion = store.Wares[0];
+            Assert.Equal(potion.UniqueAssetId, campaign.MyGladiator.GeneralStoreItem);
+            Assert.Equal(potion.Charges, campaign.MyGladiator.GeneralStoreItemCharges);
+            Assert.Equal(120 - potion.UnlockCost, campaign.Dinari);
+            Press(KeyCode.Escape);
+            campaign.CompletedTutorials.Add(TutorialId.WinFavorOfCrownd);
+
+            // In battle the potion is the hero's first memory slot: H drinks it, healing him and spending a charge.
+            ArenaBattleGenerator arena = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance;
+            arena.ActiveMatch = arena.Chapters[0].Matches[1];
+            SingletonMonoBehaviour<GameSceneManager>.Instance.LoadGameFromVillage(arena.ActiveMatch.ArenaScene);
+            WaitForBattle();
+            RunSeconds(1f);
+            AlsaRa.Server.Creature hero = SingletonMonoBehaviour<InputManager>.Instance.MyActiveCharacter.GetComponent<AlsaRa.Server.Creature>();
+            Assert.Equal(potion.UniqueAssetId, hero.MemorizedAbilities[0].DataRef.UniqueAssetId);
+            hero.Attributes.Health = hero.Attributes.MaxHealth / 2f;
+            Press(KeyCode.H, 1f);
+            Assert.Equal(potion.Charges - 1, campaign.MyGladiator.GeneralStoreItemCharges);
+            Assert.Equal(hero.Attributes.MaxHealth * 0.75f, hero.Attributes.Health, 3);
+        }
+
+        [Fact]
         public void SkillPointAmuletPaysForASkillOnlyWhileWorn()
         {
             BootToMenu();
@@ -328,17 +394,13 @@ namespace Game.Tests
             ArenaBattleGenerator.MatchGenerationData second = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.Chapters[0].Matches[1];
             Press(KeyCode.Return);
             GameSceneManager scenes = SingletonMonoBehaviour<GameSceneManager>.Instance;
-            AlsaRa.Server.GameServer Server() => SingletonMonoBehaviour<AlsaRa.Server.GameServer>.Instance;
-            for (int frame = 0; frame < 900 && (Server() == null || Server().State != AlsaRa.Server.GameServer.StateId.Playing); frame++)
-            {
-                RunFrames(1);
-            }
+            WaitForBattle();
             Assert.Same(second, SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch);
             Assert.Equal(MatchId.GreekMatch2, campaign.LastPlayedMatch);
             Assert.True(scenes.IsGameLoaded());
             Assert.True(scenes.IsSceneLoaded(second.ArenaScene));
             Assert.False(scenes.IsVillageLoaded());
-            Assert.Equal(AlsaRa.Server.GameServer.StateId.Playing, Server().State);
+            Assert.Equal(AlsaRa.Server.GameServer.StateId.Playing, Server.State);
         }
     }
 }

@@ -1,8 +1,7 @@
-using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 
-// The combat trainer: the hero spends skill points to learn and level up the skills shown in its browser.
+// The combat trainer: the hero spends skill points to learn and level up the skills shown in its browser, and unlearns them to get the points back.
 public class CombatTrainingBuilding : VillageBuilding
 {
     private static CombatTrainingBuilding _instance;
@@ -38,19 +37,7 @@ public class CombatTrainingBuilding : VillageBuilding
         base.OnActivate();
         ShowUI();
 
-        for (int i = 0; i < RootChildrenToBeSelected.transform.childCount; i++)
-        {
-            UIAbilityBrowserSlot slot = RootChildrenToBeSelected.transform.GetChild(i).GetComponent<UIAbilityBrowserSlot>();
-            slot.gameObject.SetActive(i < Skills.Length);
-            if (i >= Skills.Length)
-                continue;
-
-            slot.SlotType = UIAbilityBrowserSlot.SlotTypeId.Combat;
-            slot.AbilityRef = Skills[i];
-            slot.IconRef.texture = Skills[i].Icon;
-            slot.IconRef.gameObject.SetActive(true);
-            slot.EmptySlotIcon.SetActive(false);
-        }
+        ShowInSlots(Skills, UIAbilityBrowserSlot.SlotTypeId.Combat);
         UpdateBrowserStatus();
 
         GameObject first = RootChildrenToBeSelected.transform.GetChild(0).gameObject;
@@ -63,25 +50,17 @@ public class CombatTrainingBuilding : VillageBuilding
         if (UIScreenFader.Instance.IsPerformingAnyKindOfFade())
             return;
 
-        List<GameObject> buttons = new List<GameObject>();
-        for (int i = 0; i < RootChildrenToBeSelected.transform.childCount; i++)
+        if (MoveAlongSlots(id))
         {
-            buttons.Add(RootChildrenToBeSelected.transform.GetChild(i).gameObject);
-        }
-
-        if (id == HotkeyId.MoveLeft || id == HotkeyId.MoveUp)
-        {
-            SelectorManager.Instance.SetSelectToPrevious(Selector, buttons.ToArray(), SelectorRootCanvas);
-            ShowTooltip(SelectorManager.Instance.SelectedButtonForSelector.GetComponent<UIAbilityBrowserSlot>());
-        }
-        else if (id == HotkeyId.MoveRight || id == HotkeyId.MoveDown)
-        {
-            SelectorManager.Instance.SetSelectToNext(Selector, buttons.ToArray(), SelectorRootCanvas);
             ShowTooltip(SelectorManager.Instance.SelectedButtonForSelector.GetComponent<UIAbilityBrowserSlot>());
         }
         else if (id == HotkeyId.MainActionButton)
         {
             SelectorManager.Instance.SelectedButtonForSelector.GetComponent<UIAbilityBrowserSlot>().OnActivate();
+        }
+        else if (id == HotkeyId.ThirdActionButton)
+        {
+            SelectorManager.Instance.SelectedButtonForSelector.GetComponent<UIAbilityBrowserSlot>().Unlearn();
         }
         else if (id == HotkeyId.FourthActionButton)
         {

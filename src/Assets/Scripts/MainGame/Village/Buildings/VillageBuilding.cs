@@ -103,6 +103,42 @@ public class VillageBuilding : MonoBehaviour
         TooltipTitle.transform.parent.gameObject.SetActive(false);
     }
 
+    // The browser's slots (children of RootChildrenToBeSelected) show these abilities; the slots left over are hidden.
+    protected void ShowInSlots(AbilityData[] abilities, UIAbilityBrowserSlot.SlotTypeId slotType)
+    {
+        for (int i = 0; i < RootChildrenToBeSelected.transform.childCount; i++)
+        {
+            UIAbilityBrowserSlot slot = RootChildrenToBeSelected.transform.GetChild(i).GetComponent<UIAbilityBrowserSlot>();
+            slot.gameObject.SetActive(i < abilities.Length);
+            if (i >= abilities.Length)
+                continue;
+
+            slot.SlotType = slotType;
+            slot.AbilityRef = abilities[i];
+            slot.IconRef.texture = abilities[i].Icon;
+            slot.IconRef.gameObject.SetActive(true);
+            slot.EmptySlotIcon.SetActive(false);
+        }
+    }
+
+    // Left or up, right or down move the selector along the browser's slots; true when the key was one of these.
+    protected bool MoveAlongSlots(HotkeyId id)
+    {
+        List<GameObject> buttons = new List<GameObject>();
+        for (int i = 0; i < RootChildrenToBeSelected.transform.childCount; i++)
+        {
+            buttons.Add(RootChildrenToBeSelected.transform.GetChild(i).gameObject);
+        }
+
+        if (id == HotkeyId.MoveLeft || id == HotkeyId.MoveUp)
+            SelectorManager.Instance.SetSelectToPrevious(Selector, buttons.ToArray(), SelectorRootCanvas);
+        else if (id == HotkeyId.MoveRight || id == HotkeyId.MoveDown)
+            SelectorManager.Instance.SetSelectToNext(Selector, buttons.ToArray(), SelectorRootCanvas);
+        else
+            return false;
+        return true;
+    }
+
     public void SetActiveItemTo(GameObject item, int siblingIndex = 0)
     {
         ActiveItemGraphicUI.SetActive(true);

@@ -6,5 +6,6 @@ public enum ArtifactAmuletOfEgyptId
 	BonusSkillPoint,
 	ExtraTimeForGods,
 	TheChosenOne,
-	FoundryLeadEngravedAmulet
+	// The plain lead amulet a hero wears until he buys one (VillageActionsManager's mark): the same state as None.
+	FoundryLeadEngravedAmulet = None
 }
