@@ -215,6 +215,7 @@ public static class ArenaScene
 		skeleton.atlasAssets = new[] { ScriptableObject.CreateInstance<AtlasAsset>() };
 		Spine.SkeletonData data = skeleton.GetSkeletonData(false);
 		data.Skins.Add(new Spine.Skin("default"));
+		Clothes.Rig(skeleton);
 		foreach (var clip in Clips)
 		{
 			data.Animations.Add(new Spine.Animation(clip.Name, clip.Length));

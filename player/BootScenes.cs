@@ -69,6 +69,7 @@ public static class BootScenes
 		arena.PreloadedHeroSkins = new[] { Prefab<HeroGladiatorWeaponArmorSkin>(database, 131874508197317004L), Prefab<HeroGladiatorWeaponArmorSkin>(database, 131875117835239710L) };
 		arena.PreloadedHeroSkins[0].Health = 200;
 		arena.PreloadedHeroWeaponsAndShields = new[] { Equipment(database, 131733356995752264L), Equipment(database, 131733357027471198L), Equipment(database, 131835601596745904L), Equipment(database, 131835601736045265L) };
+		Clothes.Dress(arena);
 		arena.Chapters = new List<ArenaBattleGenerator.BattleChapter>();
 		foreach (string chapter in new[] { "CreateGreekChapter", "CreateAfrikanChapter", "CreateRomanChapter" })
 		{
@@ -115,13 +116,13 @@ public static class BootScenes
 		scrollExit.Event = tutorials.BigScrollRoot.AddComponent<AnimationEventsCallbacks>().DisableFullTutorialScreenObjects;
 		tutorials.RootUI = Ui("TutorialRoot", tutorials.BigScrollRoot, true);
 		tutorials.Screens = new TutorialManager.TutorialScreenData[0];
-		tutorials.ScreensForTimeBased = new TutorialManager.TutorialTimedScreenData[0];
 		tutorials.UISteamPlatofrm_HotkeyParams = new[] { HotkeyId.MoveUp, HotkeyId.MoveLeft, HotkeyId.MoveDown, HotkeyId.MoveRight, HotkeyId.MainActionButton };
 		tutorials.PCMovementTutorialText = "Move with {0} {1} {2} {3}, attack with {4}";
 		tutorials.PCMovementTextObject = Ui("MovementText", tutorials.RootUI, true);
 		tutorials.PCMovementTextObject.AddComponent<Text>();
 		Ui("Shadow", tutorials.PCMovementTextObject, true).AddComponent<Text>();
 		tutorials.TimerUIRoot = Ui("TimedTutorial", tutorials.gameObject, false);
+		NewShopBanners(tutorials);
 
 		UIScreenFader fader = Make<UIScreenFader>();
 		fader.UIStartScale = 1.2f;
@@ -130,6 +131,40 @@ public static class BootScenes
 
 		BuildOptions();
 		BuildCameraRig();
+	}
+
+	// The "new shop" banner after a first win, one entry per shop a match opens (PlayerProfile's Is*Unlocked): its title and message (each over a shadow), the hands that smash in and the mask between them.
+	static void NewShopBanners(TutorialManager tutorials)
+	{
+		tutorials.ScreensForTimeBased = new[]
+		{
+			Banner(PlayerProfile.MatchId.GreekMatch1, "The combat trainer", ShopId.Training),
+			Banner(PlayerProfile.MatchId.GreekMatch2, "The blacksmith", ShopId.WeaponsArmor),
+			Banner(PlayerProfile.MatchId.GreekMatch4, "The temple", ShopId.Temple),
+			Banner(PlayerProfile.MatchId.GreekMatch5, "The amulets of Egypt", ShopId.Amulets),
+			Banner(PlayerProfile.MatchId.GreekMatch6, "The butcher", ShopId.Butcher),
+			Banner(PlayerProfile.MatchId.GreekMatch7, "The general store", ShopId.GeneralStore),
+			Banner(PlayerProfile.MatchId.AfrikanMatch1, "The wild animals", ShopId.Petshop)
+		};
+		tutorials.TimedTutorialTitleTextUI = ShadowedText("Title", tutorials.TimerUIRoot);
+		tutorials.TimedTutorialMessageTextUI = ShadowedText("Message", tutorials.TimerUIRoot);
+		tutorials.WaveHandLeft = Ui("HandLeft", tutorials.TimerUIRoot, true);
+		tutorials.WaveHandRight = Ui("HandRight", tutorials.TimerUIRoot, true);
+		tutorials.WaveMiddleMask = Ui("Mask", tutorials.TimerUIRoot, true);
+		tutorials.HandSmashInAnimationLength = 0.4f;
+	}
+
+	static TutorialManager.TutorialTimedScreenData Banner(PlayerProfile.MatchId match, string shop, ShopId mark)
+	{
+		return new TutorialManager.TutorialTimedScreenData { ShowAfterMatch = match, Message = shop, ShowExclamationMark = mark };
+	}
+
+	static GameObject ShadowedText(string name, GameObject parent)
+	{
+		GameObject text = Ui(name, parent, true);
+		text.AddComponent<Text>();
+		Ui("Shadow", text, true).AddComponent<Text>();
+		return text;
 	}
 
 	// The options screen: main page, graphics (a dropdown per row), audio, and the keyboard and gamepad pages sharing one scroll view.
@@ -309,6 +344,7 @@ public static class BootScenes
 		skeleton.skeletonDataAsset.atlasAssets = new[] { ScriptableObject.CreateInstance<AtlasAsset>() };
 		Spine.SkeletonData data = skeleton.skeletonDataAsset.GetSkeletonData(false);
 		data.Skins.Add(new Spine.Skin("default"));
+		Clothes.Rig(skeleton.skeletonDataAsset);
 		data.Animations.Add(new Spine.Animation("stand", 1f));
 		data.Animations.Add(new Spine.Animation("run", 0.6f));
 		Material material = new Material(new Shader("Spine/Skeleton"));

@@ -57,6 +57,7 @@ public static class VillageScene
 			contacts.Triggers.Add(building.GetComponent<Collider2D>());
 		}
 		EngineHost.RegisterResource("GrayscaleShader", new Shader("GrayscaleShader"));
+		Citizens();
 	}
 
 	// The hero: a skinned skeleton that runs and stands, with a body the shops' triggers meet.
@@ -94,6 +95,58 @@ public static class VillageScene
 		pet.gameObject.AddComponent<AvatarClothesSystem>().SkeletonRendererRef = skeleton;
 		pet.gameObject.AddComponent<CreatureAnimationClientObject>().SkeletonAnimationRef = skeleton;
 		return pet;
+	}
+
+	// Life in the street: citizens walk along a path below the shops once the third greek battle is won, and a goat pen
+	// (a village object shown once the fourth greek battle can be fought) holds a goat that wanders inside it.
+	static void Citizens()
+	{
+		RomanCitizen citizens = BootScenes.Make<RomanCitizen>();
+		GameObject path = Point("CitizenPath", -6f, -1f);
+		foreach (float x in new[] { -6f, 3f, 12f })
+		{
+			Point("Waypoint", x, -1f).transform.SetParent(path.transform, true);
+		}
+		citizens.Paths = new[] { path };
+		citizens.PathsAvailableAfterMatch = new[] { PlayerProfile.MatchId.GreekMatch3 };
+		citizens.CitizenSkins = new[] { Skin("Citizen1"), Skin("Citizen2") };
+		citizens.RomanSoldier = Skin("RomanSoldier");
+		citizens.RomanCenturion = Skin("RomanCenturion");
+		citizens.CommonRomanSoldiers = new[] { Skin("Legionary") };
+		GameObject citizen = Walker("Citizen");
+		citizen.SetActive(false);
+		EngineHost.RegisterResource("Village/Citizen", citizen);
+		citizen.SetActive(true);
+		citizens.CitizenPrefab = citizen;
+
+		VillageAvailableObject pen = BootScenes.Make<VillageAvailableObject>();
+		pen.VisibleAfterMatch = PlayerProfile.MatchId.GreekMatch4;
+		pen.transform.position = new Vector3(1.5f, -2f, 0f);
+		BoxCollider2D area = pen.gameObject.AddComponent<BoxCollider2D>();
+		area.size = new Vector2(3f, 1f);
+		GameObject goat = Walker("Goat");
+		goat.transform.SetParent(pen.transform, false);
+		VillageCharacterMoveAround wander = goat.AddComponent<VillageCharacterMoveAround>();
+		wander.BoxAreaToMove = area;
+		wander.SfxToPlayWhenHeroInRange = new[] { new AudioClip() };
+	}
+
+	// Someone who walks about the village: a skeleton that stands and walks under its visuals root (child 0).
+	static GameObject Walker(string name)
+	{
+		GameObject walker = new GameObject(name);
+		GameObject visuals = new GameObject("Visuals");
+		visuals.transform.SetParent(walker.transform, false);
+		SkeletonAnimation skeleton = BootScenes.Skeleton(visuals);
+		skeleton.skeletonDataAsset.GetSkeletonData(false).Animations.Add(new Spine.Animation("walk", 1f));
+		walker.AddComponent<AvatarClothesSystem>().SkeletonRendererRef = skeleton;
+		walker.AddComponent<CreatureAnimationClientObject>().SkeletonAnimationRef = skeleton;
+		return walker;
+	}
+
+	static Texture2D Skin(string name)
+	{
+		return new Texture2D(AtlasSize, AtlasSize) { name = name };
 	}
 
 	// A shop: its trigger range, the NPC's speech, and its page inside the building UI (list, selector, tooltip).
@@ -251,7 +304,7 @@ public static class VillageScene
 		skin.Cost = cost;
 		skin.Level = grid.transform.GetChild(0).childCount + 1;
 		HeroGladiatorSubskin bare = new HeroGladiatorSubskin { PreviewOnGladiator = new Texture2D(16, 16), Textures = new Texture2D[0], IsDefault = true };
-		HeroGladiatorSubskin helmet = new HeroGladiatorSubskin { PreviewOnGladiator = new Texture2D(16, 16), Textures = new Texture2D[0] };
+		HeroGladiatorSubskin helmet = new HeroGladiatorSubskin { PreviewOnGladiator = new Texture2D(16, 16), Textures = new[] { Clothes.Piece("helmet", new Color(0.5f, 0.5f, 0.5f, 1f)) } };
 		skin.Subskins = new[] { new HeroGladiatorGroupSubskin { GroupId = "Helmet", SkinParts = new[] { bare, helmet } } };
 		BootScenes.Ui(name, grid.transform.GetChild(0).gameObject, true).AddComponent<UIHeroArmorSlot>().Skin = skin;
 	}

@@ -1,4 +1,4 @@
-// Stand-in for spine-csharp's Spine.Skeleton (the slots of one skeleton instance; no bones are posed).
+// Stand-in for spine-csharp's Spine.Skeleton (the slots of one skeleton instance in the setup pose; no bones are posed).
 namespace Spine
 {
     public class Skeleton
@@ -6,9 +6,16 @@ namespace Spine
         public Skeleton(SkeletonData data)
         {
             Data = data;
-            foreach (SlotData slotData in data.Slots.Items)
+            // The setup pose: each slot shows its attachment from the default (first) skin.
+            for (int i = 0; i < data.Slots.Items.Length; i++)
             {
-                Slots.Add(new Slot(slotData));
+                SlotData slotData = data.Slots.Items[i];
+                Slot slot = new Slot(slotData);
+                if (slotData.AttachmentName != null)
+                {
+                    slot.Attachment = data.Skins.Items[0].GetAttachment(i, slotData.AttachmentName);
+                }
+                Slots.Add(slot);
             }
         }
 

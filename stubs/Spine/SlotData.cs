@@ -1,8 +1,14 @@
-// Stand-in for spine-csharp's Spine.SlotData (the name of a slot).
+// Stand-in for spine-csharp's Spine.SlotData (a slot's name and the attachment it shows in the setup pose).
 namespace Spine
 {
     public class SlotData
     {
+        public SlotData(string name)
+        {
+            Name = name;
+        }
+
         public string Name { get; }
+        public string AttachmentName { get; set; }
     }
 }

@@ -142,6 +142,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void BuyingTheLoricaPaintsItOverTheTunicInTheHerosAtlas()
+        {
+            BootToMenu();
+            PlayerProfile.CampaignData campaign = Campaign(300, MatchId.GreekMatch1, MatchId.GreekMatch2);
+            GoToVillage(campaign);
+            AvatarClothesSystem clothes = Village.MyGladiator.GetComponent<AvatarClothesSystem>();
+            Vector4 body = clothes.GetUV(clothes.GetSlot("body").Attachments[0]);
+            Color BodyPixel() => clothes.DynamicAtlas.GetPixel((int)(body.x * clothes.DynamicAtlas.width), (int)(body.y * clothes.DynamicAtlas.height));
+            HeroGladiatorWeaponArmorSkin[] armours = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.PreloadedHeroSkins;
+            Assert.Equal(armours[0].Textures[0].GetPixel(0, 0), BodyPixel());
+
+            Approach(WeaponsArmorBuilding.Instance);
+            Press(KeyCode.Return, 1f);
+            Press(KeyCode.Return, 1.5f);
+            Press(KeyCode.RightArrow);
+            Press(KeyCode.Return);
+            Assert.Equal(armours[1].UniqueAssetId, campaign.MyGladiator.ArmorWearing);
+            Assert.Equal(armours[1].Textures[0].GetPixel(0, 0), BodyPixel());
+        }
+
+        [Fact]
         public void TempleGivesMarsUltimateAndFavouringHimTithesTheDinari()
         {
             BootToMenu();
