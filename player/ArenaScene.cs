@@ -10,6 +10,11 @@ public static class ArenaScene
 {
 	const long HeroId = 131718268015648527L;
 	const string EffectPath = "Assets/MobileMmorpg/Resources/Prefabs/Effects/";
+	const int MatchesPerChapter = 12;
+	const int AbilitySlots = 10;
+
+	// The trap triggers of the map loaded: what the creatures' feet ("Position Collider") meet (copied into each creature as it spawns).
+	static readonly System.Collections.Generic.List<Collider2D> TrapTriggers = new System.Collections.Generic.List<Collider2D>();
 
 	// The clips a creature plays: name, length in seconds, hit point in the clip.
 	static readonly (string Name, float Length, float Trigger)[] Clips =
@@ -64,7 +69,8 @@ public static class ArenaScene
 		effects.EffectPrefabs = new[]
 		{
 			TextEffect("DamageTextEffect"), TextEffect("CriticalStrikeTextEffect"), TextEffect("BlockTextEffect"), TextEffect("DefaultTextEffect"), TextEffect("HealTextEffect"),
-			Effect("BloodHit"), Effect("BloodFloorForever"), Effect("DustImpact"), Effect("StunEffect"), Shake("EarthquakeEffect")
+			Effect("BloodHit"), Effect("BloodFloorForever"), Effect("DustImpact"), Effect("StunEffect"), Shake("EarthquakeEffect"),
+			Effect("FallInHole")
 		};
 		effects.MaxPoolItems = new int[effects.EffectPrefabs.Length];
 
@@ -94,6 +100,7 @@ public static class ArenaScene
 		ultimate.IconPerGodStatue = new[] { new Texture2D(8, 8), new Texture2D(8, 8), new Texture2D(8, 8) };
 
 		BuildVictoryDefeatMenu(canvas);
+		BuildHud(canvas);
 	}
 
 	// The end-of-battle screen: title, stars, a banner of counters (killed, gold, score) that turns into the level and experience bar, then the menu.
@@ -141,6 +148,82 @@ public static class ArenaScene
 		menu.MenuSelector = BootScenes.Ui("Selector", menu.MenuRoot, false);
 	}
 
+	// The battle HUD: the hero's portrait (level, health bar with the last hit's part, energy bar, the general store item and its charges), the ability bar (the attack's slot, then one per memorized ability) and the tooltip.
+	static void BuildHud(GameObject canvas)
+	{
+		UIPortait portrait = BootScenes.Make<UIPortait>();
+		GameObject root = BootScenes.Ui("Portrait", canvas, true);
+		portrait.CurrentLevelText = Label("Level", root).gameObject;
+		Label("Shadow", portrait.CurrentLevelText);
+		portrait.OutBar = Bar("HealthBar", root, out portrait.InnerBar);
+		portrait.LastHitDamageBar = BootScenes.Ui("LastHit", portrait.OutBar.transform.parent.gameObject, false);
+		Left(portrait.LastHitDamageBar);
+		portrait.HealthInText = Label("HealthText", portrait.OutBar.transform.parent.parent.gameObject).gameObject;
+		portrait.EnergyOutterBar = Bar("EnergyBar", root, out portrait.EnergyInnerBar);
+		portrait.HealthBaseForBar = portrait.EnergyBaseForBar = 100f;
+		portrait.EnergyMultiplierForBar = 4f;
+		portrait.GeneralStoreItems = BootScenes.Ui("GeneralStoreItem", root, false);
+		portrait.GeneralStoreIcons = new[] { BootScenes.Ui("Icon", portrait.GeneralStoreItems, true) };
+		portrait.GeneralStoreIcons[0].AddComponent<Image>();
+		portrait.AmmoText = Label("Charges", portrait.GeneralStoreItems);
+		// The general store's wares and their icons: connected when the store's ability prefabs exist.
+		portrait.GeneralStorePerPrefab = new GameObject[0];
+		portrait.GeneralStoreSpritePerPrefab = new Sprite[0];
+
+		UIAbilityManager abilities = BootScenes.Make<UIAbilityManager>();
+		abilities.UIAbilitySlotRoot = BootScenes.Ui("AbilityBar", canvas, true);
+		for (int i = 0; i <= AbilitySlots; i++)
+		{
+			UIAbilitySlot slot = BootScenes.Ui(i == 0 ? "Attack" : "Slot" + i, abilities.UIAbilitySlotRoot, true).AddComponent<UIAbilitySlot>();
+			slot.IconRef = BootScenes.Ui("Icon", slot.gameObject, true);
+			slot.IconRef.AddComponent<RawImage>();
+			slot.CooldownUI = BootScenes.Ui("Cooldown", slot.gameObject, false);
+			slot.CooldownUI.AddComponent<Image>();
+			slot.ButtonIconHotkey = Label("Key", BootScenes.Ui("KeyFrame", slot.gameObject, true)).gameObject;
+			slot.ChargesTextRef = Label("Charges", BootScenes.Ui("ChargesFrame", slot.gameObject, true)).gameObject;
+		}
+
+		UITooltip tooltip = BootScenes.Make<UITooltip>();
+		tooltip.TooltipRoot = BootScenes.Ui("Tooltip", canvas, false);
+		tooltip.TooltipDescription = BootScenes.Ui("Description", tooltip.TooltipRoot, true);
+		tooltip.TooltipDescription.AddComponent<TextMeshProUGUI>();
+		tooltip.UseButton = BootScenes.Ui("Use", tooltip.TooltipRoot, false);
+		tooltip.EquipButton = BootScenes.Ui("Equip", tooltip.TooltipRoot, false);
+		tooltip.UnEquipButton = BootScenes.Ui("UnEquip", tooltip.TooltipRoot, false);
+		tooltip.DropButton = BootScenes.Ui("Drop", tooltip.TooltipRoot, false);
+		tooltip.CloseButton = BootScenes.Ui("Close", tooltip.TooltipRoot, false);
+		tooltip.MemorizeButton = BootScenes.Ui("Memorize", tooltip.TooltipRoot, false);
+		tooltip.CraftButton = BootScenes.Ui("Craft", tooltip.TooltipRoot, false);
+	}
+
+	// A bar the portrait sizes (its frame's width is the base plus the maximum times the multiplier): the full bar (out) stretched over the frame, the filled part (inner) growing from the left.
+	static GameObject Bar(string name, GameObject parent, out GameObject inner)
+	{
+		GameObject mask = Stretched(BootScenes.Ui("Mask", BootScenes.Ui(name, parent, true), true));
+		inner = Left(BootScenes.Ui("Inner", mask, true));
+		return Stretched(BootScenes.Ui("Out", mask, true));
+	}
+
+	static GameObject Stretched(GameObject ui)
+	{
+		RectTransform rect = ui.GetComponent<RectTransform>();
+		rect.anchorMin = Vector2.zero;
+		rect.anchorMax = Vector2.one;
+		rect.sizeDelta = Vector2.zero;
+		ui.AddComponent<Image>();
+		return ui;
+	}
+
+	static GameObject Left(GameObject ui)
+	{
+		RectTransform rect = ui.GetComponent<RectTransform>();
+		rect.anchorMin = new Vector2(0f, 0f);
+		rect.anchorMax = new Vector2(0f, 1f);
+		rect.pivot = new Vector2(0f, 0.5f);
+		ui.AddComponent<Image>();
+		return ui;
+	}
+
 	// An arena map: a 16 x 5 floor, the hero's start (walking in to the centre), a gate on each side where gladiators enter, and waypoints they roam between.
 	static void BuildArena()
 	{
@@ -179,6 +262,92 @@ public static class ArenaScene
 			completed.StartLocationTrigger = start;
 			completed.WaveManagerRef = waves;
 		}
+		Surroundings();
+		Traps(zone, factions.FactionB);
+	}
+
+	// What the map holds around the battle: the camera's values and bounds, the arena's own music, and the rain (off until a raining match starts it; its storm plays the AudioManager's thunder sources and flashes the lightning).
+	static void Surroundings()
+	{
+		CameraSetup(4f, new Vector2(0f, -1f), new Vector2(-11f, 4.5f), new Vector2(11f, -5f));
+		BootScenes.Make<ArenaSpecificAudio>().BackgroundMusic = new[] { new AudioClip { name = "ArenaMusic" } };
+
+		RainEffect rain = BootScenes.Make<RainEffect>();
+		rain.RainRoot = BootScenes.Ui("Rain", rain.gameObject, false);
+		rain.RainAudio = BootScenes.Ui("RainAudio", rain.RainRoot, true);
+		rain.RainAudio.AddComponent<AudioSource>().clip = new AudioClip { name = "Rain" };
+		rain.LightningBolt = BootScenes.Ui("LightningBolt", rain.gameObject, false);
+		rain.MinThunderStormVolume = 0.3f;
+		rain.MaxThunderStormVolume = 1f;
+	}
+
+	// A scene's camera values: its zoom, the point it first looks at, and the corners of what it may show (it stops at them).
+	internal static void CameraSetup(float size, Vector2 lookAt, Vector2 topLeft, Vector2 bottomRight)
+	{
+		WorldCameraSceneSetup setup = BootScenes.Make<WorldCameraSceneSetup>();
+		setup.OrthographicSize = size;
+		setup.DefaultDistance = -10f;
+		setup.DefaultTargetPositionToLookAt = lookAt;
+		setup.TopLeftBounds = Point("TopLeftBounds", setup.gameObject, topLeft.x, topLeft.y);
+		setup.BottomRightBounds = Point("BottomRightBounds", setup.gameObject, bottomRight.x, bottomRight.y);
+	}
+
+	// The traps: one child per match that the ZoneManager turns on for the match played. The fourth match holds one of each kind, off the hero's way in:
+	// a spike pole to his right, a ground spear up and burning ground down to his left, a hole down to his right, and a caged animal (of the gladiators' side) by the top wall.
+	static void Traps(ZoneManager zone, FactionData gladiators)
+	{
+		TrapTriggers.Clear();
+		zone.Traps = Point("Traps", zone.gameObject, 0f, 0f);
+		for (int i = 1; i <= MatchesPerChapter; i++)
+		{
+			Point("Match" + i, zone.Traps, 0f, 0f);
+		}
+		GameObject match = zone.Traps.transform.GetChild(3).gameObject;
+
+		Trap<TrapSpikePole>(match, 2.5f, -1f, 0.6f).DamagePerImpact = 15f;
+
+		TrapGroundSpear spear = Trap<TrapGroundSpear>(match, -2f, 0.5f, 1f);
+		spear.DamagePerImpact = 20f;
+		spear.SpearStayInAttackPositionTime = 1f;
+		spear.UVNoAttack = new Vector2(0f, 0.5f);
+		spear.SpearAttackSpeed = 4f;
+		spear.TriggerFx = Sounds();
+		spear.SpearMesh = Point("Spears", spear.gameObject, -2f, 0.5f).AddComponent<DefaultMeshRenderer>();
+		spear.SpearMesh.gameObject.AddComponent<MeshRenderer>();
+		spear.SpearMesh.DefaultMaterial = new Material(new Shader("Unlit/Texture"));
+
+		TrapBurningGround fire = Trap<TrapBurningGround>(match, -2f, -2.5f, 1.2f);
+		fire.HealthPercentAsDamagePerTick = 5f;
+		fire.TickUpdate = 0.5f;
+		fire.HumanFallIntoHole = Sounds();
+
+		Trap<TrapHole>(match, 2.5f, -2.5f, 1f).HumanFallIntoHole = Sounds();
+
+		TrapCagedAnimal cage = Trap<TrapCagedAnimal>(match, 0f, 0.8f, 1.2f);
+		cage.AnimalCaged = ScriptableObject.CreateInstance<GladiatorTemplateData>();
+		cage.AnimalCaged.name = cage.AnimalCaged.DisplayName = "Lion";
+		cage.AnimalCaged.StartingAttributes = new CreatureAttributes { Health = 30, MaxHealth = 30, MinDamage = 2, MaxDamage = 4 };
+		cage.AnimalCaged.AIBehaviour = new AIGladiatorBehaviourSettings();
+		cage.AnimalCaged.AvatarTemplate = Resources.Load<GameObject>("Prefabs/Gladiator").GetComponent<AvatarData>();
+		cage.AnimalCaged.Tactics = new GladiatorTemplateData.StartingAbilityData[0];
+		cage.AnimalCaged.GeneratedTexture = new Texture2D(8, 8);
+		cage.SpawnPosition = Point("Spawn", cage.gameObject, 0f, 1.4f);
+		cage.ExitPosition = Point("Exit", cage.gameObject, 0f, 0f);
+		cage.Door = Point("Door", cage.gameObject, 0f, 1.4f);
+		cage.DoorUVEnd = 1f;
+		cage.ForwardDirectionForAnimal = CreatureForwardDirectionId.Left;
+		cage.FactionRef = gladiators;
+	}
+
+	// A trap: its script on a square trigger of the given side.
+	static T Trap<T>(GameObject match, float x, float y, float side) where T : MonoBehaviour
+	{
+		GameObject trap = Point(typeof(T).Name, match, x, y);
+		BoxCollider2D box = trap.AddComponent<BoxCollider2D>();
+		box.isTrigger = true;
+		box.size = new Vector2(side, side);
+		TrapTriggers.Add(box);
+		return trap.AddComponent<T>();
 	}
 
 	static T Trigger<T>(ZoneManager zone, float x, float y) where T : BaseTrigger
@@ -284,6 +453,9 @@ public static class ArenaScene
 		}
 		data.HitboxForHorizontalAndHeight = data.HitboxForVertical = root.AddComponent<BoxCollider2D>();
 		data.HitboxForVertical.size = new Vector2(0.6f, 0.4f);
+		GameObject feet = Point("Position Collider", root, 0f, 0f);
+		feet.AddComponent<BoxCollider2D>().size = new Vector2(0.3f, 0.2f);
+		feet.AddComponent<TriggerContacts>().Triggers = TrapTriggers;
 		root.AddComponent<Avatar>();
 
 		GameObject visuals = Point("Visuals", root, 0f, 0f);

@@ -89,6 +89,10 @@ public static class BootScenes
 		audio.OneOffSourceForCrowds = audio.gameObject.AddComponent<AudioSource>();
 		audio.FootstepsSource = audio.gameObject.AddComponent<AudioSource>();
 		audio.ThunderBoltSfxSources = new[] { audio.gameObject.AddComponent<AudioSource>(), audio.gameObject.AddComponent<AudioSource>(), audio.gameObject.AddComponent<AudioSource>(), audio.gameObject.AddComponent<AudioSource>() };
+		foreach (AudioSource thunder in audio.ThunderBoltSfxSources)
+		{
+			thunder.clip = new AudioClip { name = "Thunder" };
+		}
 		audio.UISelectorMoveClip = new[] { new AudioClip() };
 		audio.UISelectAcceptClip = new[] { new AudioClip() };
 		audio.UIErrorClip = new[] { new AudioClip() };
@@ -170,7 +174,7 @@ public static class BootScenes
 		cameras.ShakeEffect = Make<CameraShake>();
 		Make<CameraTarget>();
 		Make<CameraPositionEffect>();
-		Make<CameraRandomMovementAnimation>();
+		Make<CameraRandomMovementAnimation>().enabled = false; // the earthquake's shake turns it on
 		Make<WorldCameraZoomEffect>();
 	}
 

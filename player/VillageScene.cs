@@ -57,6 +57,7 @@ public static class VillageScene
 			contacts.Triggers.Add(building.GetComponent<Collider2D>());
 		}
 		EngineHost.RegisterResource("GrayscaleShader", new Shader("GrayscaleShader"));
+		ArenaScene.CameraSetup(4f, new Vector2(-6f, 0f), new Vector2(-10f, 5f), new Vector2(16f, -4f)); // Rome's street, from the gate to past the arena
 	}
 
 	// The hero: a skinned skeleton that runs and stands, with a body the shops' triggers meet.

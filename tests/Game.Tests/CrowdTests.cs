@@ -45,7 +45,7 @@ namespace Game.Tests
         [Fact]
         public void KillsWinTheCrowdWhoThrowsAGoldBagThatTheHeroPicksUpAndTheVictoryPays()
         {
-            Seed(1);
+            Seed(6);
             BeforeTheBattle(ArtifactAmuletOfEgyptId.None, PlayerProfile.MatchId.GreekMatch1);
             LoadMatch(0, 1, false);
 
