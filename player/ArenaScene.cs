@@ -181,6 +181,15 @@ public static class ArenaScene
 			slot.CooldownUI.AddComponent<Image>();
 			slot.ButtonIconHotkey = Label("Key", BootScenes.Ui("KeyFrame", slot.gameObject, true)).gameObject;
 			slot.ChargesTextRef = Label("Charges", BootScenes.Ui("ChargesFrame", slot.gameObject, true)).gameObject;
+			if (i > 0)
+			{
+				// The slot's EventTrigger: the tooltip while the mouse is over it, a click casts its ability.
+				PointerEvents pointer = slot.gameObject.AddComponent<PointerEvents>();
+				int index = i - 1;
+				pointer.Enter = () => slot.OnPointerEnter(null);
+				pointer.Exit = () => slot.OnPointerExit(null);
+				pointer.Click = () => abilities.CastSpell(index);
+			}
 		}
 
 		UITooltip tooltip = BootScenes.Make<UITooltip>();

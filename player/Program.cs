@@ -1,4 +1,4 @@
-// The player: loads "Splash" and runs frames at a fixed step of game time. Each line of standard input names the keys pressed on the next frame (e.g. "Return", "DownArrow", "S J"), or "wait N" lets N seconds pass; when input ends a few more seconds run. Application.Quit stops it at once.
+// The player: loads "Splash" and runs frames at a fixed step of game time. Each line of standard input names the keys pressed on the next frame (e.g. "Return", "DownArrow", "S J"), or "wait N" lets N seconds pass, or "point NAME" / "click NAME" moves the mouse onto the UI object of that name / clicks it; when input ends a few more seconds run. Application.Quit stops it at once.
 using System;
 using System.Globalization;
 using System.IO;
@@ -23,6 +23,13 @@ public static class Program
 			if (words.Length == 2 && words[0] == "wait" && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
 			{
 				Run(seconds);
+				continue;
+			}
+			if (words.Length == 2 && (words[0] == "point" || words[0] == "click"))
+			{
+				Console.WriteLine("[Pointer] " + line.Trim());
+				PointerEvents.Point(words[1], words[0] == "click");
+				EngineHost.Frame(Step);
 				continue;
 			}
 			foreach (string word in words)
