@@ -160,8 +160,6 @@ public static class ArenaScene
 		Left(portrait.LastHitDamageBar);
 		portrait.HealthInText = Label("HealthText", portrait.OutBar.transform.parent.parent.gameObject).gameObject;
 		portrait.EnergyOutterBar = Bar("EnergyBar", root, out portrait.EnergyInnerBar);
-		portrait.HealthBaseForBar = portrait.EnergyBaseForBar = 100f;
-		portrait.EnergyMultiplierForBar = 4f;
 		portrait.GeneralStoreItems = BootScenes.Ui("GeneralStoreItem", root, false);
 		portrait.GeneralStoreIcons = new[] { BootScenes.Ui("Icon", portrait.GeneralStoreItems, true) };
 		portrait.GeneralStoreIcons[0].AddComponent<Image>();
@@ -205,7 +203,7 @@ public static class ArenaScene
 		tooltip.CraftButton = BootScenes.Ui("Craft", tooltip.TooltipRoot, false);
 	}
 
-	// A bar the portrait sizes (its frame's width is the base plus the maximum times the multiplier): the full bar (out) stretched over the frame, the filled part (inner) growing from the left.
+	// A bar the portrait sizes (its frame's width is the maximum, at the script's default base and multiplier): the full bar (out) stretched over the frame, the filled part (inner) growing from the left.
 	static GameObject Bar(string name, GameObject parent, out GameObject inner)
 	{
 		GameObject mask = Stretched(BootScenes.Ui("Mask", BootScenes.Ui(name, parent, true), true));
