@@ -58,6 +58,7 @@ public static class VillageScene
 		}
 		EngineHost.RegisterResource("GrayscaleShader", new Shader("GrayscaleShader"));
 		Citizens();
+		ArenaScene.CameraSetup(4f, new Vector2(-6f, 0f), new Vector2(-10f, 5f), new Vector2(16f, -4f)); // Rome's street, from the gate to past the arena
 	}
 
 	// The hero: a skinned skeleton that runs and stands, with a body the shops' triggers meet.
