@@ -162,6 +162,9 @@ public static class ArenaScene
 		{
 			Point("Waypoint", zone.Waypoints, waypoint.x, waypoint.y);
 		}
+		// Where a formation wave marches to, each point 4 or more from another (a group's next march), lines kept clear of the walls.
+		zone.GroupWaypoints = Waypoints("GroupWaypoints", zone, -4f, 0f, 4f, 0f, -4f, -2f, 4f, -2f, 0f, -1f);
+		zone.LineFormationWaypoints = Waypoints("LineFormationWaypoints", zone, -4.5f, -1f, 0f, -1f, 4.5f, -1f);
 		zone.CrowdThrowItemsToArenaFrom = new[] { Point("CrowdLeft", zone.gameObject, -7f, 1f), Point("CrowdRight", zone.gameObject, 7f, 1f) };
 		BootScenes.Make<PathfindingEngine>();
 
@@ -179,6 +182,17 @@ public static class ArenaScene
 			completed.StartLocationTrigger = start;
 			completed.WaveManagerRef = waves;
 		}
+	}
+
+	// A root of waypoints at the x, y pairs given.
+	static GameObject Waypoints(string name, ZoneManager zone, params float[] xy)
+	{
+		GameObject root = Point(name, zone.gameObject, 0f, 0f);
+		for (int i = 0; i < xy.Length; i += 2)
+		{
+			Point("Waypoint", root, xy[i], xy[i + 1]);
+		}
+		return root;
 	}
 
 	static T Trigger<T>(ZoneManager zone, float x, float y) where T : BaseTrigger

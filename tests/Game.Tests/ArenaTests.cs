@@ -152,6 +152,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AFormationWaveMarchesInLinesUpAndFightsUntilTheBattleIsWon()
+        {
+            LoadMatch(2, 0, true);
+            for (int wave = 0; wave < 2; wave++)
+            {
+                Assert.True(RunUntil(() => AI.AliveGladiators.Count == 4, 10f));
+                var formation = AI.AliveGladiators.ToArray();
+                Assert.All(formation, g => Assert.Equal(AIGladiatorWhatIAmDoingNowId.EnteringArena, g.GetComponent<AIBaseGladiator>().WhatIAmDoingNow));
+
+                // Lined up at the gate, they march to a group waypoint and strike the hero there.
+                float health = Hero.Attributes.Health;
+                Assert.True(RunUntil(() => Array.TrueForAll(formation, g => g.GetComponent<AIBaseGladiator>().WhatIAmDoingNow == AIGladiatorWhatIAmDoingNowId.MovingToStrategicLocation), 15f));
+                Assert.True(RunUntil(() => Hero.Attributes.Health < health, 20f));
+                foreach (var gladiator in formation)
+                {
+                    Kill(gladiator, Hero);
+                }
+            }
+            Assert.Contains("Formation ready to fight", Log.ToString());
+            Assert.True(RunUntil(() => Server.State == GameServer.StateId.Completed, 5f));
+            Assert.Equal(1, Campaign.GetMatch(PlayerProfile.MatchId.RomanMatch1).TimesVictorious);
+        }
+
+        [Fact]
         public void AGladiatorStrikesTheHeroOnlyWhenTheHeroIsInReachOnTheSideHeLooksAt()
         {
             LoadMatch(0, 0, true);
