@@ -407,7 +407,7 @@ namespace AlsaRa.Server.Scripts
             for (int i = 0; i < creatureRoot.childCount; i++)
             {
                 var creature = creatureRoot.transform.GetChild(i).GetComponent<Creature>();
-                if (creature == null)
+                if (creature == null || creature == attacker)
                 {
                     continue;
                 }
