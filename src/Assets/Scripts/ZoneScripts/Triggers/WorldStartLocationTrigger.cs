@@ -150,7 +150,7 @@ namespace AlsaRa.Server.Triggers
 
 			//move glad to start
 			instanceHero.transform.position = transform.position;
-			if (PlayerProfile.Instance.ActiveCampaign.MyGladiator.Race == GladiatorRaceId.Gladiator)
+			if (PlayerProfile.Instance.ActiveCampaign.MyGladiator.Race == GladiatorRaceId.Greek)
 			{
 				mainGlad.Attributes.TotalBonusPercentDamage += 8f;
 			}
