@@ -9,6 +9,8 @@ public static class AbilityPrefabs
 	public const long CriticalStrikeId = 131763423319484401L;
 	public const long DecapitationId = 131763423319484402L;
 	public const long MoraleId = 131763423319484403L;
+	// A boss's reinforcements, one prefab per boss from this id on.
+	public const long ReleaseManualWaveId = 131763423319484410L;
 
 	public static void Add(PrefabDatabase database)
 	{
@@ -40,6 +42,19 @@ public static class AbilityPrefabs
 		hera.MovementSpeed = 6f;
 		hera.AttackSpeed = 0.5f;
 		hera.TimeLength = 10f;
+	}
+
+	// A passive that calls in a boss's manual waves one by one as his health falls below even steps (two waves: 66 %, 33 %).
+	public static AbilityData ReleaseManualWave(PrefabDatabase database, long id, int waves)
+	{
+		ReleaseManualWaveOnHealthLossScriptData data = Ability<ReleaseManualWaveOnHealthLossScriptData, ReleaseManualWaveOnHealthLossScript>(database, id, HotkeyId.Count);
+		data.HealthPercentToTrigger = new int[waves];
+		for (int i = 0; i < waves; i++)
+		{
+			data.HealthPercentToTrigger[i] = 100 * (waves - i) / (waves + 1);
+		}
+		data.GetComponent<AbilityData>().CastMethod = SuperAbilityCastMethodId.Passive;
+		return data.GetComponent<AbilityData>();
 	}
 
 	// A skill of three levels that costs a skill point.

@@ -279,8 +279,34 @@ public static class ArenaScene
 			template.AvatarTemplate = gladiator;
 			template.Tactics = new GladiatorTemplateData.StartingAbilityData[0];
 			template.GeneratedTexture = new Texture2D(8, 8);
+			if (bosses.Contains(path))
+			{
+				template.Tactics = BossReinforcements(database, template.Tactics, path, bosses.IndexOf(path));
+			}
 			EngineHost.RegisterResource("Gladiators/" + path, template);
 		}
+	}
+
+	// A boss's tactics gain the passive that releases his battle's manual waves (his reinforcements) as he loses health.
+	static GladiatorTemplateData.StartingAbilityData[] BossReinforcements(PrefabDatabase database, GladiatorTemplateData.StartingAbilityData[] tactics, string boss, int index)
+	{
+		int waves = 0;
+		foreach (ArenaBattleGenerator.BattleChapter chapter in SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.Chapters)
+		{
+			foreach (ArenaBattleGenerator.MatchGenerationData match in chapter.Matches)
+			{
+				foreach (ArenaBattleGenerator.MatchGenerationData.WaveData wave in match.Waves)
+				{
+					if (wave.IsBossWave && wave.GladiatorsToAppearThisWave[0].GladiatorTemplateId == boss)
+					{
+						waves = wave.ManualWaves.Count;
+					}
+				}
+			}
+		}
+		System.Array.Resize(ref tactics, tactics.Length + 1);
+		tactics[tactics.Length - 1] = new GladiatorTemplateData.StartingAbilityData { AbilityRef = AbilityPrefabs.ReleaseManualWave(database, AbilityPrefabs.ReleaseManualWaveId + index, waves) };
+		return tactics;
 	}
 
 	// A creature prefab: body with its data, client objects and a skeleton under the visuals root.

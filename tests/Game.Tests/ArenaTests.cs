@@ -125,7 +125,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheBossWaveShowsTheBossAndLastsUntilHisReinforcementsFallToo()
+        public void TheBossCallsInHisReinforcementsAsHeLosesHealthAndHisFallWinsTheBattle()
         {
             LoadMatch(0, 11, true);
             Campaign.AttemptedMatches.Add(new PlayerProfile.CompletedMatchData { Id = PlayerProfile.MatchId.GreekMatch1, TimesVictorious = 1 });
@@ -141,14 +141,18 @@ namespace Game.Tests
             RunFrames(1);
             Assert.True(game.BossHealthBar.activeSelf);
 
-            Kill(boss, Hero);
-            RunSeconds(2f);
-            Assert.False(game.BossHealthBar.activeSelf);
-            Assert.False(Waves.IsGameFinished());
+            // Below two thirds of his health the first manual wave (three gladiators) comes in, below one third the second.
+            boss.ReceiveDamageSource(boss.Attributes.MaxHealth / 2f, Hero, DamageType.Physical, true);
+            Assert.True(RunUntil(() => AI.AliveGladiators.Count == 4, 15f));
+            boss.ReceiveDamageSource(boss.Attributes.MaxHealth / 4f, Hero, DamageType.Physical, true);
+            Assert.True(RunUntil(() => AI.AliveGladiators.Count == 7, 15f));
             Assert.Equal(GameServer.StateId.Playing, Server.State);
 
-            Waves.ReleaseManualWave(0);
-            Assert.True(RunUntil(() => AI.AliveGladiators.Count == 3, 5f));
+            // His fall makes his men surrender and wins the battle.
+            Kill(boss, Hero);
+            Assert.Empty(AI.AliveGladiators);
+            Assert.True(RunUntil(() => Server.State == GameServer.StateId.Completed, 2f));
+            Assert.Equal(1, Campaign.GetMatch(PlayerProfile.MatchId.GreekMatch12).TimesVictorious);
         }
 
         [Fact]
