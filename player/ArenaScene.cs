@@ -9,6 +9,7 @@ using UnityEngine.UI;
 public static class ArenaScene
 {
 	const long HeroId = 131718268015648527L;
+	const long PetId = 131854805072532491L;
 	const string EffectPath = "Assets/MobileMmorpg/Resources/Prefabs/Effects/";
 
 	// The clips a creature plays: name, length in seconds, hit point in the clip.
@@ -252,6 +253,9 @@ public static class ArenaScene
 		database.Prefabs.Add(new PrefabDatabase.WorldPrefabData { AssetPath = heroPath, UniqueAssetId = new AssetId(HeroId), PrefabName = hero.name });
 		Asset(heroPath, hero);
 
+		// The pet: one creature of the hero's side for every animal; the bought animal's template (the pet shop's) gives its stats, skin and strategy.
+		Registered(database, PetId, Creature("Pet", heroes, skeleton, material, healthbar, overhead));
+
 		// Every gladiator is a level 1 one; those who lead a boss wave are bosses.
 		AvatarData gladiator = Asset("Prefabs/Gladiator", Creature("Gladiator", null, skeleton, material, healthbar, overhead)).GetComponent<AvatarData>();
 		System.Collections.Generic.List<string> bosses = new System.Collections.Generic.List<string>();
@@ -307,6 +311,14 @@ public static class ArenaScene
 		System.Array.Resize(ref tactics, tactics.Length + 1);
 		tactics[tactics.Length - 1] = new GladiatorTemplateData.StartingAbilityData { AbilityRef = AbilityPrefabs.ReleaseManualWave(database, AbilityPrefabs.ReleaseManualWaveId + index, waves) };
 		return tactics;
+	}
+
+	// A prefab that the PrefabDatabase lists under its id.
+	static void Registered(PrefabDatabase database, long id, GameObject prefab)
+	{
+		prefab.GetComponent<WorldObjectData>().UniqueAssetId = new AssetId(id);
+		database.Prefabs.Add(new PrefabDatabase.WorldPrefabData { AssetPath = "Prefabs/" + id, UniqueAssetId = new AssetId(id), PrefabName = prefab.name });
+		Asset("Prefabs/" + id, prefab);
 	}
 
 	// A creature prefab: body with its data, client objects and a skeleton under the visuals root.

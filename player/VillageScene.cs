@@ -304,6 +304,7 @@ public static class VillageScene
 		animal.Description = "A loyal beast of the arena.";
 		animal.Price = price;
 		animal.StartingAttributes = new CreatureAttributes();
+		animal.AIBehaviour = new AlsaRa.Server.AIGladiatorBehaviourSettings();
 		animal.GeneratedTexture = new Texture2D(AtlasSize, AtlasSize);
 		EngineHost.RegisterResource("Gladiators/Animals/" + name, animal);
 		return animal;

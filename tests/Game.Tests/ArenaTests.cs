@@ -180,6 +180,46 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ADogBoughtInRomeWalksInWithTheHeroAndFightsForHim()
+        {
+            // Past the first African battle, in Rome: the hero walks to the pet shop and buys its first animal, the dog.
+            BootToMenu();
+            var profile = SingletonMonoBehaviour<PlayerProfile>.Instance;
+            profile.CreateNewCampaign(0, ProfileDifficultyId.Normal, GladiatorRaceId.Greek);
+            profile.PlayCampaign(0);
+            Campaign.PlayedFirstMatch = true;
+            Campaign.Dinari = 150;
+            Campaign.CompletedTutorials.AddRange(new[] { TutorialId.Movement, TutorialId.WinFavorOfCrownd });
+            Campaign.AttemptedMatches.Add(new PlayerProfile.CompletedMatchData { Id = PlayerProfile.MatchId.AfrikanMatch1, TimesVictorious = 1 });
+            var scenes = SingletonMonoBehaviour<GameSceneManager>.Instance;
+            scenes.LoadVillageFromMenu();
+            RunSeconds(8f);
+            var village = VillageActionsManager.Instance;
+            Assert.True(RunUntil(() =>
+            {
+                EngineHost.PressKeys(village.MyGladiator.transform.position.x < PetShopBuilding.Instance.transform.position.x ? KeyCode.D : KeyCode.A);
+                return village.BuildingInShopingRange == PetShopBuilding.Instance;
+            }, 10f));
+            EngineHost.PressKeys(KeyCode.Return);
+            RunSeconds(1f);
+            EngineHost.PressKeys(KeyCode.Return);
+            RunSeconds(1f);
+            Assert.Equal("Dog", Campaign.Pet);
+
+            // Sent to battle as the arena building does: the dog walks in after the hero, then goes for the gladiator while the hero stands still.
+            var arena = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance;
+            arena.ActiveMatch = arena.Chapters[0].Matches[0];
+            scenes.LoadGameFromVillage(arena.ActiveMatch.ArenaScene);
+            Assert.True(RunUntil(() => Server != null && Server.State == GameServer.StateId.Playing, 15f));
+            var dog = InputManager.Instance.MyPet.GetComponent<Creature>();
+            var start = SingletonMonoBehaviour<ZoneManager>.Instance.GetTrigger<WorldStartLocationTrigger>();
+            Assert.True(RunUntil(() => dog.Position.x > start.transform.position.x + 1f, 5f));
+            Assert.True(RunUntil(() => AI.AliveGladiators.Count == 1, 10f));
+            var gladiator = AI.AliveGladiators[0];
+            Assert.True(RunUntil(() => gladiator.Attributes.Health < gladiator.Attributes.MaxHealth, 20f));
+        }
+
+        [Fact]
         public void AGladiatorStrikesTheHeroOnlyWhenTheHeroIsInReachOnTheSideHeLooksAt()
         {
             LoadMatch(0, 0, true);
