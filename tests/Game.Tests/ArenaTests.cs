@@ -156,7 +156,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AFormationWaveMarchesInLinesUpAndFightsUntilTheBattleIsWon()
+        public void FormationWavesMarchInLineUpAndStrikeAndTheirFallWinsTheBattle()
         {
             LoadMatch(2, 0, true);
             for (int wave = 0; wave < 2; wave++)
