@@ -9,6 +9,7 @@ using UnityEngine.UI;
 public static class ArenaScene
 {
 	const long HeroId = 131718268015648527L;
+	const long PetId = 131854805072532491L;
 	const string EffectPath = "Assets/MobileMmorpg/Resources/Prefabs/Effects/";
 	const int MatchesPerChapter = 12;
 	const int AbilitySlots = 10;
@@ -253,6 +254,9 @@ public static class ArenaScene
 		{
 			Point("Waypoint", zone.Waypoints, waypoint.x, waypoint.y);
 		}
+		// Where a formation wave marches to, each point 4 or more from another (a group's next march), lines kept clear of the walls.
+		zone.GroupWaypoints = Waypoints("GroupWaypoints", zone, -4f, 0f, 4f, 0f, -4f, -2f, 4f, -2f, 0f, -1f);
+		zone.LineFormationWaypoints = Waypoints("LineFormationWaypoints", zone, -4.5f, -1f, 0f, -1f, 4.5f, -1f);
 		zone.CrowdThrowItemsToArenaFrom = new[] { Point("CrowdLeft", zone.gameObject, -7f, 1f), Point("CrowdRight", zone.gameObject, 7f, 1f) };
 		BootScenes.Make<PathfindingEngine>();
 
@@ -358,6 +362,17 @@ public static class ArenaScene
 		return trap.AddComponent<T>();
 	}
 
+	// A root of waypoints at the x, y pairs given.
+	static GameObject Waypoints(string name, ZoneManager zone, params float[] xy)
+	{
+		GameObject root = Point(name, zone.gameObject, 0f, 0f);
+		for (int i = 0; i < xy.Length; i += 2)
+		{
+			Point("Waypoint", root, xy[i], xy[i + 1]);
+		}
+		return root;
+	}
+
 	static T Trigger<T>(ZoneManager zone, float x, float y) where T : BaseTrigger
 	{
 		return Point(typeof(T).Name, zone.TriggersRoot, x, y).AddComponent<T>();
@@ -416,6 +431,9 @@ public static class ArenaScene
 		database.Prefabs.Add(new PrefabDatabase.WorldPrefabData { AssetPath = heroPath, UniqueAssetId = new AssetId(HeroId), PrefabName = hero.name });
 		Asset(heroPath, hero);
 
+		// The pet: one creature of the hero's side for every animal; the bought animal's template (the pet shop's) gives its stats, skin and strategy.
+		Registered(database, PetId, Creature("Pet", heroes, skeleton, material, healthbar, overhead));
+
 		// Every gladiator is a level 1 one; those who lead a boss wave are bosses.
 		AvatarData gladiator = Asset("Prefabs/Gladiator", Creature("Gladiator", null, skeleton, material, healthbar, overhead)).GetComponent<AvatarData>();
 		System.Collections.Generic.List<string> bosses = new System.Collections.Generic.List<string>();
@@ -443,8 +461,42 @@ public static class ArenaScene
 			template.AvatarTemplate = gladiator;
 			template.Tactics = new GladiatorTemplateData.StartingAbilityData[0];
 			template.GeneratedTexture = new Texture2D(8, 8);
+			if (bosses.Contains(path))
+			{
+				template.Tactics = BossReinforcements(database, template.Tactics, path, bosses.IndexOf(path));
+			}
 			EngineHost.RegisterResource("Gladiators/" + path, template);
 		}
+	}
+
+	// A boss's tactics gain the passive that releases his battle's manual waves (his reinforcements) as he loses health.
+	static GladiatorTemplateData.StartingAbilityData[] BossReinforcements(PrefabDatabase database, GladiatorTemplateData.StartingAbilityData[] tactics, string boss, int index)
+	{
+		int waves = 0;
+		foreach (ArenaBattleGenerator.BattleChapter chapter in SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.Chapters)
+		{
+			foreach (ArenaBattleGenerator.MatchGenerationData match in chapter.Matches)
+			{
+				foreach (ArenaBattleGenerator.MatchGenerationData.WaveData wave in match.Waves)
+				{
+					if (wave.IsBossWave && wave.GladiatorsToAppearThisWave[0].GladiatorTemplateId == boss)
+					{
+						waves = wave.ManualWaves.Count;
+					}
+				}
+			}
+		}
+		System.Array.Resize(ref tactics, tactics.Length + 1);
+		tactics[tactics.Length - 1] = new GladiatorTemplateData.StartingAbilityData { AbilityRef = AbilityPrefabs.ReleaseManualWave(database, AbilityPrefabs.ReleaseManualWaveId + index, waves) };
+		return tactics;
+	}
+
+	// A prefab that the PrefabDatabase lists under its id.
+	static void Registered(PrefabDatabase database, long id, GameObject prefab)
+	{
+		prefab.GetComponent<WorldObjectData>().UniqueAssetId = new AssetId(id);
+		database.Prefabs.Add(new PrefabDatabase.WorldPrefabData { AssetPath = "Prefabs/" + id, UniqueAssetId = new AssetId(id), PrefabName = prefab.name });
+		Asset("Prefabs/" + id, prefab);
 	}
 
 	// A creature prefab: body with its data, client objects and a skeleton under the visuals root.

@@ -30,7 +30,7 @@ public static class Clothes
 		}
 	}
 
-	// The bare body; the african and egyptian heads; the tunic and the lorica (with its helmet); the starting and the showcase shield and sword, in the order the list holds them.
+	// The bare body; the african and egyptian heads; the tunic and the lorica (with its helmet); the starting and the showcase shield and sword, the Gladius and the Spatha, in the order the list holds them.
 	public static void Dress(ArenaBattleGenerator arena)
 	{
 		arena.DefaultGladiatorTexture.SetPixels(0, 0, AtlasSize, AtlasSize, Colour(AtlasSize * AtlasSize, new Color(0.9f, 0.7f, 0.55f, 1f)));
@@ -40,7 +40,7 @@ public static class Clothes
 		arena.PreloadedHeroSkins[1].Textures = new[] { Piece("body", new Color(0.7f, 0.1f, 0.1f, 1f)) };
 		Color wood = new Color(0.5f, 0.35f, 0.2f, 1f);
 		Color iron = new Color(0.6f, 0.6f, 0.65f, 1f);
-		(string Slot, Color Colour)[] pieces = { ("shield", wood), ("weapon", iron), ("shield", new Color(0.8f, 0.1f, 0.1f, 1f)), ("weapon", Color.yellow) };
+		(string Slot, Color Colour)[] pieces = { ("shield", wood), ("weapon", iron), ("shield", new Color(0.8f, 0.1f, 0.1f, 1f)), ("weapon", Color.yellow), ("weapon", Color.white), ("weapon", Color.black) };
 		for (int i = 0; i < pieces.Length; i++)
 		{
 			Texture2D texture = Piece(pieces[i].Slot, pieces[i].Colour);

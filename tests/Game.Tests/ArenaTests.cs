@@ -125,7 +125,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheBossWaveShowsTheBossAndLastsUntilHisReinforcementsFallToo()
+        public void TheBossCallsInHisReinforcementsAsHeLosesHealthAndHisFallWinsTheBattle()
         {
             LoadMatch(0, 11, true);
             Campaign.AttemptedMatches.Add(new PlayerProfile.CompletedMatchData { Id = PlayerProfile.MatchId.GreekMatch1, TimesVictorious = 1 });
@@ -141,14 +141,82 @@ namespace Game.Tests
             RunFrames(1);
             Assert.True(game.BossHealthBar.activeSelf);
 
-            Kill(boss, Hero);
-            RunSeconds(2f);
-            Assert.False(game.BossHealthBar.activeSelf);
-            Assert.False(Waves.IsGameFinished());
+            // Below two thirds of his health the first manual wave (three gladiators) comes in, below one third the second.
+            boss.ReceiveDamageSource(boss.Attributes.MaxHealth / 2f, Hero, DamageType.Physical, true);
+            Assert.True(RunUntil(() => AI.AliveGladiators.Count == 4, 15f));
+            boss.ReceiveDamageSource(boss.Attributes.MaxHealth / 4f, Hero, DamageType.Physical, true);
+            Assert.True(RunUntil(() => AI.AliveGladiators.Count == 7, 15f));
             Assert.Equal(GameServer.StateId.Playing, Server.State);
 
-            Waves.ReleaseManualWave(0);
-            Assert.True(RunUntil(() => AI.AliveGladiators.Count == 3, 5f));
+            // His fall makes his men surrender and wins the battle.
+            Kill(boss, Hero);
+            Assert.Empty(AI.AliveGladiators);
+            Assert.True(RunUntil(() => Server.State == GameServer.StateId.Completed, 2f));
+            Assert.Equal(1, Campaign.GetMatch(PlayerProfile.MatchId.GreekMatch12).TimesVictorious);
+        }
+
+        [Fact]
+        public void FormationWavesMarchInLineUpAndStrikeAndTheirFallWinsTheBattle()
+        {
+            LoadMatch(2, 0, true);
+            for (int wave = 0; wave < 2; wave++)
+            {
+                Assert.True(RunUntil(() => AI.AliveGladiators.Count == 4, 10f));
+                var formation = AI.AliveGladiators.ToArray();
+                Assert.All(formation, g => Assert.Equal(AIGladiatorWhatIAmDoingNowId.EnteringArena, g.GetComponent<AIBaseGladiator>().WhatIAmDoingNow));
+
+                // Lined up at the gate, they march to a group waypoint and strike the hero there.
+                float health = Hero.Attributes.Health;
+                Assert.True(RunUntil(() => Array.TrueForAll(formation, g => g.GetComponent<AIBaseGladiator>().WhatIAmDoingNow == AIGladiatorWhatIAmDoingNowId.MovingToStrategicLocation), 15f));
+                Assert.True(RunUntil(() => Hero.Attributes.Health < health, 20f));
+                foreach (var gladiator in formation)
+                {
+                    Kill(gladiator, Hero);
+                }
+            }
+            Assert.Contains("Formation ready to fight", Log.ToString());
+            Assert.True(RunUntil(() => Server.State == GameServer.StateId.Completed, 5f));
+            Assert.Equal(1, Campaign.GetMatch(PlayerProfile.MatchId.RomanMatch1).TimesVictorious);
+        }
+
+        [Fact]
+        public void ADogBoughtInRomeWalksInWithTheHeroAndFightsForHim()
+        {
+            // Past the first African battle, in Rome: the hero walks to the pet shop and buys its first animal, the dog.
+            BootToMenu();
+            var profile = SingletonMonoBehaviour<PlayerProfile>.Instance;
+            profile.CreateNewCampaign(0, ProfileDifficultyId.Normal, GladiatorRaceId.Greek);
+            profile.PlayCampaign(0);
+            Campaign.PlayedFirstMatch = true;
+            Campaign.Dinari = 150;
+            Campaign.CompletedTutorials.AddRange(new[] { TutorialId.Movement, TutorialId.WinFavorOfCrownd });
+            Campaign.AttemptedMatches.Add(new PlayerProfile.CompletedMatchData { Id = PlayerProfile.MatchId.AfrikanMatch1, TimesVictorious = 1 });
+            var scenes = SingletonMonoBehaviour<GameSceneManager>.Instance;
+            scenes.LoadVillageFromMenu();
+            RunSeconds(8f);
+            var village = VillageActionsManager.Instance;
+            Assert.True(RunUntil(() =>
+            {
+                EngineHost.PressKeys(village.MyGladiator.transform.position.x < PetShopBuilding.Instance.transform.position.x ? KeyCode.D : KeyCode.A);
+                return village.BuildingInShopingRange == PetShopBuilding.Instance;
+            }, 10f));
+            EngineHost.PressKeys(KeyCode.Return);
+            RunSeconds(1f);
+            EngineHost.PressKeys(KeyCode.Return);
+            RunSeconds(1f);
+            Assert.Equal("Dog", Campaign.Pet);
+
+            // Sent to battle as the arena building does: the dog walks in after the hero, then goes for the gladiator while the hero stands still.
+            var arena = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance;
+            arena.ActiveMatch = arena.Chapters[0].Matches[0];
+            scenes.LoadGameFromVillage(arena.ActiveMatch.ArenaScene);
+            Assert.True(RunUntil(() => Server != null && Server.State == GameServer.StateId.Playing, 15f));
+            var dog = InputManager.Instance.MyPet.GetComponent<Creature>();
+            var start = SingletonMonoBehaviour<ZoneManager>.Instance.GetTrigger<WorldStartLocationTrigger>();
+            Assert.True(RunUntil(() => dog.Position.x > start.transform.position.x + 1f, 5f));
+            Assert.True(RunUntil(() => AI.AliveGladiators.Count == 1, 10f));
+            var gladiator = AI.AliveGladiators[0];
+            Assert.True(RunUntil(() => gladiator.Attributes.Health < gladiator.Attributes.MaxHealth, 20f));
         }
 
         [Fact]
