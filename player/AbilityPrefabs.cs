@@ -9,6 +9,40 @@ public static class AbilityPrefabs
 	public const long CriticalStrikeId = 131763423319484401L;
 	public const long DecapitationId = 131763423319484402L;
 	public const long MoraleId = 131763423319484403L;
+	// The hero's skills and passives that the trainer teaches besides the four above.
+	public const long BlockId = 131763423319484404L;
+	public const long RollDodgeId = 131763423319484405L;
+	public const long PassiveRunId = 131763423319484406L;
+	public const long ShieldPushbackId = 131763423319484407L;
+	public const long PowerJumbAttackId = 131763423319484408L;
+	public const long BackstabStrikeId = 131763423319484409L;
+	public const long AthleticsId = 131763423319484410L;
+	public const long FasterAttackSpeedId = 131763423319484411L;
+	// The gladiators' tactics; the level-up blast keeps the id that Creature.CastLevelUpPower loads.
+	public const long ShieldBashId = 131763423319484412L;
+	public const long SprintStrikeId = 131763423319484413L;
+	public const long FrenzyStrikeId = 131763423319484414L;
+	public const long StrikeOfFearId = 131763423319484415L;
+	public const long BlindingRayId = 131763423319484416L;
+	public const long BattleCryId = 131763423319484417L;
+	public const long RageId = 131763423319484418L;
+	public const long LightingStormId = 131763423319484419L;
+	public const long LightingStrikeId = 131763423319484420L;
+	public const long HealingId = 131763423319484421L;
+	public const long MassHealId = 131763423319484422L;
+	public const long DivineShieldId = 131763423319484423L;
+	public const long CheatDeathId = 131763423319484424L;
+	public const long ThickSkinId = 131763423319484425L;
+	public const long DamageReductionId = 131763423319484426L;
+	public const long ImmunitiesId = 131763423319484427L;
+	public const long IncreaseMaxHealthId = 131763423319484428L;
+	public const long AmplifyDamageId = 131763423319484429L;
+	public const long AuraBonusId = 131763423319484430L;
+	public const long PassiveModifiersId = 131763423319484431L;
+	public const long KickPassiveId = 131763423319484432L;
+	public const long KnockbackAttackId = 131763423319484433L;
+	public const long PushbackAttackId = 131763423319484434L;
+	public const long LevelUpId = 131980849885835821L;
 
 	public static void Add(PrefabDatabase database)
 	{
@@ -40,6 +74,142 @@ public static class AbilityPrefabs
 		hera.MovementSpeed = 6f;
 		hera.AttackSpeed = 0.5f;
 		hera.TimeLength = 10f;
+
+		AddHeroSkills(database, kick.gameObject);
+		AddTactics(database, kick.gameObject);
+	}
+
+	// The trainer's other skills (H blocks while held, Space rolls, L runs; K while blocking pushes with the shield, I while running jumps) and passives.
+	static void AddHeroSkills(PrefabDatabase database, GameObject kick)
+	{
+		BlockScriptData block = Skill<BlockScriptData, BlockScript>(database, BlockId, HotkeyId.SixthActionButton, 0f, 1);
+		AbilityData blocking = block.GetComponent<AbilityData>();
+		blocking.IsChanneling = blocking.TriggersByHavingButtonDown = blocking.StopChannelingOnKeyUp = blocking.HasSpecialComboButtonWhenChanneling = blocking.CanMoveWhileChanneling = true;
+		blocking.MovePenalty = 0.5f;
+		block.CounterAttackRef = Instant<ShieldBashScriptData, ShieldBashScript>(database, ShieldBashId, HotkeyId.Count, 6f, 0).GetComponent<AbilityData>();
+		block.CounterAttackRef.GetComponent<ShieldBashScriptData>().StunLength = new[] { 1f, 1.5f, 2f };
+
+		RollDodgeScriptData roll = Instant<RollDodgeScriptData, RollDodgeScript>(database, RollDodgeId, HotkeyId.SeventhActionButton, 1f, 2);
+		roll.Speed = new[] { 1f, 1.25f, 1.5f };
+		roll.Distance = 2.5f;
+		roll.RunDistance = 3.5f;
+
+		PassiveRunScriptData run = Instant<PassiveRunScriptData, PassiveRunScript>(database, PassiveRunId, HotkeyId.FourthActionButton, 3f, 1);
+		run.TimeLength = new[] { 2f, 3f, 4f };
+		run.AccelerationDeceleration = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.2f, 1f), new Keyframe(0.8f, 1f), new Keyframe(1f, 0f));
+		run.RunAttackSkiteSpeed = 4f;
+		run.RunAttackSkiteDistance = 1f;
+
+		ShieldPushbackScriptData pushback = Instant<ShieldPushbackScriptData, ShieldPushbackScript>(database, ShieldPushbackId, HotkeyId.SecondaryActionButton, 5f, 2);
+		pushback.GetComponent<AbilityData>().TriggersAsCombo = ComboHotkeyId.BlockMustBeActive;
+		pushback.Radius = 1.5f;
+		pushback.OwnerSkiteSpeed = 4f;
+		pushback.OwnerSkiteDistance = new[] { 1f, 1.5f, 2f };
+		pushback.StunLengthPerLevel = new[] { 1f, 1.5f, 2f };
+		pushback.SelfPushDistance = 0.3f;
+		pushback.SelfPushSpeed = 3f;
+		pushback.RunPushDistance = 1f;
+		pushback.RunPushSpeed = 5f;
+
+		PowerJumbAttackScriptData jump = Instant<PowerJumbAttackScriptData, PowerJumbAttackScript>(database, PowerJumbAttackId, HotkeyId.ThirdActionButton, 5f, 2);
+		jump.GetComponent<AbilityData>().TriggersAsCombo = ComboHotkeyId.RunMustBeActive;
+		jump.DamageFactor = new[] { 50, 75, 100 };
+		jump.PiercesBlock = new[] { false, true, true };
+		jump.ImmuneToStunAndHurt = new[] { false, false, true };
+		jump.AttackAnimation = "attack2";
+		jump.BonusDamagePercentIfRunning = 25f;
+		jump.OwnerSkiteSpeed = 4f;
+		jump.OwnerSkiteDistance = 1.5f;
+
+		BackstabStrikeScriptData backstab = Passive<BackstabStrikeScriptData, BackstabStrikeScript>(database, BackstabStrikeId);
+		backstab.ExtraDamagePercent = new[] { 25, 50, 100 };
+		backstab.StunLengthPerLevel = new[] { 0f, 0f, 1f };
+		Passive<AthleticsScriptData, AthleticsScript>(database, AthleticsId).EnergySlots = new[] { 1, 2, 3 };
+		Passive<FasterAttackSpeedScriptData, FasterAttackSpeedScript>(database, FasterAttackSpeedId).NewAttackSpeed = new[] { 1.1f, 1.2f, 1.3f };
+	}
+
+	// What only the gladiators use: strikes and spells their AI casts before an attack or when idle, and passives on from their entrance.
+	static void AddTactics(PrefabDatabase database, GameObject kick)
+	{
+		SprintStrikeScriptData sprint = Instant<SprintStrikeScriptData, SprintStrikeScript>(database, SprintStrikeId, HotkeyId.Count, 4f, 0);
+		sprint.AttackAnimationName = "attack1";
+		sprint.AttackAnimationSpeed = 1f;
+		sprint.OwnerSkiteSpeed = 6f;
+		sprint.OwnerSkiteDistance = 2f;
+		sprint.ThrowThemOnGround = true;
+		FrenzyStrikeScriptData frenzy = Instant<FrenzyStrikeScriptData, FrenzyStrikeScript>(database, FrenzyStrikeId, HotkeyId.Count, 8f, 0);
+		frenzy.Attacks = new[] { 3, 4, 5 };
+		frenzy.AttackSpeed = 1.5f;
+		LevelUpScriptData blast = Instant<LevelUpScriptData, LevelUpScript>(database, LevelUpId, HotkeyId.Count, 10f, 0);
+		blast.TimeToStayOnGround = 1f;
+		blast.TimeToStunAfterGetUp = new[] { 1f, 1.5f, 2f };
+		blast.Range = 1.5f;
+
+		// Spells cast with the "skill" clip.
+		BlindingRayScriptData ray = Skill<BlindingRayScriptData, BlindingRayScript>(database, BlindingRayId, HotkeyId.Count, 12f, 0);
+		ray.Milliseconds = 3000;
+		ray.Range = 3f;
+		BattleCryScriptData cry = Skill<BattleCryScriptData, BattleCryScript>(database, BattleCryId, HotkeyId.Count, 15f, 0);
+		cry.DamageReductionPercent = 20;
+		cry.Milliseconds = 5000;
+		LightingStormScriptData storm = Skill<LightingStormScriptData, LightingStormScript>(database, LightingStormId, HotkeyId.Count, 60f, 0);
+		storm.LightingIntervalMin = 2f;
+		storm.LightingIntervalMax = 4f;
+		storm.MaxRange = 6f;
+		storm.MaxDamage = 3;
+		storm.MaxBolts = 5;
+		Skill<LightingStrikeScriptData, LightingStrikeScript>(database, LightingStrikeId, HotkeyId.Count, 8f, 0).Damage = 5;
+		HealingScriptData healing = Skill<HealingScriptData, HealingScript>(database, HealingId, HotkeyId.Count, 10f, 0);
+		healing.HealingAmount = new[] { 5f, 8f, 12f };
+		healing.HealingAmountPercent = new[] { 10f, 15f, 20f };
+		Skill<MassHealScriptData, MassHealScript>(database, MassHealId, HotkeyId.Count, 20f, 0).Amount = 5;
+		Skill<DivineShieldScriptData, DivineShieldScript>(database, DivineShieldId, HotkeyId.Count, 20f, 0);
+		Skill<ThickSkinScriptData, ThickSkinScript>(database, ThickSkinId, HotkeyId.Count, 15f, 0).TimeLength = new[] { 4f, 6f, 8f };
+
+		StrikeOfFearScriptData fear = Passive<StrikeOfFearScriptData, StrikeOfFearScript>(database, StrikeOfFearId);
+		fear.FearTime = 2f;
+		fear.MinAttacksToTrigger = 2;
+		fear.TotalAttacks = 4;
+		Passive<RageScriptData, RageScript>(database, RageId);
+		Passive<CheatDeathScriptData, CheatDeathScript>(database, CheatDeathId);
+		DamageReductionScriptData reduction = Passive<DamageReductionScriptData, DamageReductionScript>(database, DamageReductionId);
+		reduction.DamageReductionA = 1f;
+		reduction.DamageReductionB = 2f;
+		reduction.Formula = DamageReductionScriptData.DamageReductionFormulaId.RandomBetweenAndB;
+		Passive<ImmunitiesScriptData, ImmunitiesScript>(database, ImmunitiesId);
+		Passive<IncreaseMaxHealthScriptData, IncreaseMaxHealthScript>(database, IncreaseMaxHealthId).Amount = 10;
+		AmplifyDamageScriptData amplify = Passive<AmplifyDamageScriptData, AmplifyDamageScript>(database, AmplifyDamageId);
+		amplify.AmountInPercent = 10;
+		amplify.DamageType = new[] { DamageType.Physical };
+		AuraBonusScriptData aura = Passive<AuraBonusScriptData, AuraBonusScript>(database, AuraBonusId);
+		aura.BonusDamagePercent = 10;
+		aura.AuraEffectRef = new GameObject("GroundAura");
+		aura.AuraEffectRef.transform.SetParent(aura.transform);
+		PassiveModifiersScriptData modifiers = Passive<PassiveModifiersScriptData, PassiveModifiersScript>(database, PassiveModifiersId);
+		modifiers.PiercesBlock = true;
+		modifiers.StunAfterAttack = 0.5f;
+		KickPassiveScriptData kicks = Passive<KickPassiveScriptData, KickPassiveScript>(database, KickPassiveId);
+		kicks.MaxAttacks = 2;
+		kicks.KickRange = 1.5f;
+		kicks.GetComponent<KickPassiveScript>().KickAbilityRef = kick;
+		Passive<KnockbackAttackScriptData, KnockbackAttackScript>(database, KnockbackAttackId);
+		Passive<PushbackAttackScriptData, PushbackAttackScript>(database, PushbackAttackId);
+	}
+
+	// A skill cast at once, whose script plays its own clip and moves.
+	static TData Instant<TData, TScript>(PrefabDatabase database, long id, HotkeyId hotkey, float cooldown, int energySlots) where TData : BaseScriptData where TScript : BaseScript
+	{
+		TData data = Skill<TData, TScript>(database, id, hotkey, cooldown, energySlots);
+		data.GetComponent<AbilityData>().IsInstant = true;
+		return data;
+	}
+
+	// A skill that is on from the battle's start.
+	static TData Passive<TData, TScript>(PrefabDatabase database, long id) where TData : BaseScriptData where TScript : BaseScript
+	{
+		TData data = Skill<TData, TScript>(database, id, HotkeyId.Count, 0f, 0);
+		data.GetComponent<AbilityData>().CastMethod = SuperAbilityCastMethodId.Passive;
+		return data;
 	}
 
 	// A skill of three levels that costs a skill point.
@@ -57,6 +227,7 @@ public static class AbilityPrefabs
 	static TData Ability<TData, TScript>(PrefabDatabase database, long id, HotkeyId hotkey) where TData : BaseScriptData where TScript : BaseScript
 	{
 		AbilityData ability = BootScenes.Prefab<AbilityData>(database, id);
+		ability.DisplayName = typeof(TScript).Name.Replace("Script", "");
 		ability.TriggersWithHotkey_Keyboard = ability.TriggersWithHotkey_ControllerForPC = hotkey;
 		ability.gameObject.AddComponent<Ability>();
 		TData data = ability.gameObject.AddComponent<TData>();

@@ -15,7 +15,8 @@ public static class ArenaScene
 	static readonly (string Name, float Length, float Trigger)[] Clips =
 	{
 		("stand", 1f, 0f), ("walk", 0.8f, 0f), ("aggressive_walk", 0.8f, 0f), ("run", 0.6f, 0f), ("attack1", 0.6f, 0.5f), ("attack2", 0.7f, 0.5f),
-		("hurt", 0.4f, 0f), ("death", 0.8f, 0f), ("skill", 0.8f, 0.5f), ("victory", 1.2f, 0f)
+		("hurt", 0.4f, 0f), ("death", 0.8f, 0f), ("skill", 0.8f, 0.5f), ("victory", 1.2f, 0f),
+		("block", 0.5f, 0f), ("block_attack", 0.5f, 0f), ("bash", 0.6f, 0.3f), ("rollover", 0.5f, 0f)
 	};
 
 	public static void Register()
@@ -66,6 +67,7 @@ public static class ArenaScene
 			TextEffect("DamageTextEffect"), TextEffect("CriticalStrikeTextEffect"), TextEffect("BlockTextEffect"), TextEffect("DefaultTextEffect"), TextEffect("HealTextEffect"),
 			Effect("BloodHit"), Effect("BloodFloorForever"), Effect("DustImpact"), Effect("StunEffect"), Shake("EarthquakeEffect")
 		};
+		effects.EffectPrefabs = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(effects.EffectPrefabs, AbilityEffects()));
 		effects.MaxPoolItems = new int[effects.EffectPrefabs.Length];
 
 		GameObject canvas = BootScenes.Ui("GameCanvas", null, true);
@@ -240,6 +242,8 @@ public static class ArenaScene
 
 		// Every gladiator is a level 1 one; those who lead a boss wave are bosses.
 		AvatarData gladiator = Asset("Prefabs/Gladiator", Creature("Gladiator", null, skeleton, material, healthbar, overhead)).GetComponent<AvatarData>();
+		AvatarData decapitable = Asset("Prefabs/DecapitableGladiator", Creature("DecapitableGladiator", null, skeleton, material, healthbar, overhead)).GetComponent<AvatarData>();
+		decapitable.CanBeDecapitated = true;
 		System.Collections.Generic.List<string> bosses = new System.Collections.Generic.List<string>();
 		foreach (ArenaBattleGenerator.BattleChapter chapter in SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.Chapters)
 		{
@@ -265,6 +269,7 @@ public static class ArenaScene
 			template.AvatarTemplate = gladiator;
 			template.Tactics = new GladiatorTemplateData.StartingAbilityData[0];
 			template.GeneratedTexture = new Texture2D(8, 8);
+			GladiatorTactics.Assign(template, path, decapitable);
 			EngineHost.RegisterResource("Gladiators/" + path, template);
 		}
 	}
@@ -359,6 +364,78 @@ public static class ArenaScene
 		effect.AddComponent<AudioSource>().clip = new AudioClip();
 		effect.AddComponent<ShakeEffectLoopClientObject>().PrefabPath = EffectPath + name + ".prefab";
 		return Asset(EffectPath + name + ".prefab", effect);
+	}
+
+	// The effects the ability scripts and deaths play: camera shakes, the rolling head and the dropped gear of a decapitable gladiator, sprite flashes, the ground aura.
+	static GameObject[] AbilityEffects()
+	{
+		GameObject shake = new GameObject("DefaultShakeEffect");
+		shake.AddComponent<ShakeEffectClientObject>().PrefabPath = EffectPath + shake.name + ".prefab";
+		GameObject single = new GameObject("OneOffSingleShakeEffect");
+		single.AddComponent<SingleShakeClientObject>().PrefabPath = EffectPath + single.name + ".prefab";
+		GameObject aura = new GameObject("GroundAura");
+		aura.AddComponent<UIAlphaFader>();
+		aura.AddComponent<GroundAuraEffect>().PrefabPath = EffectPath + aura.name + ".prefab";
+		return new[]
+		{
+			Asset(EffectPath + shake.name + ".prefab", shake), Asset(EffectPath + single.name + ".prefab", single), Asset(EffectPath + aura.name + ".prefab", aura), HeadRoll(), Dismember(),
+			Effect("ShieldBashEffect"), Effect("ShieldSplash1"), Effect("Healing"), Effect("DivineShield"), Effect("LightingStrikeEffect"), Effect("ShieldBlockImpactFx")
+		};
+	}
+
+	// The head that rolls off: child 0 the head (a body with a collider and a quad showing the gladiator's atlas), child 1 the floor it lands on.
+	static GameObject HeadRoll()
+	{
+		GameObject effect = new GameObject("DecapitateHeadRoll");
+		HeadRollEffect roll = effect.AddComponent<HeadRollEffect>();
+		roll.PrefabPath = EffectPath + effect.name + ".prefab";
+		roll.Roothead = Point("Head", effect, 0f, 1f);
+		roll.Roothead.AddComponent<Rigidbody>();
+		roll.Roothead.AddComponent<MeshCollider>();
+		roll.MeshRegions = new[] { new HeadRollEffect.MeshRegionData { MeshFilterMesh = Quad(roll.Roothead), Name = "head", QuadUVEnd = Vector2.one } };
+		roll.SlotsToHide = new[] { "head" };
+		roll.FloorCollider = Point("Floor", effect, 0f, 0f);
+		roll.FloorCollider.AddComponent<MeshCollider>();
+		roll.AnimationLength = 1f;
+		roll.Force = new Vector3(150f, 250f, 0f);
+		roll.DefaultAngular = 0.5f;
+		return Asset(roll.PrefabPath, effect);
+	}
+
+	// The gear a dying decapitable gladiator drops: groups head and helmet, shield, weapons, helmet alone, each a falling body whose child 0 lists the slots it hides.
+	static GameObject Dismember()
+	{
+		GameObject effect = new GameObject("BodyDismemberEffect");
+		BodyPartDismemberEffect dismember = effect.AddComponent<BodyPartDismemberEffect>();
+		dismember.PrefabPath = EffectPath + effect.name + ".prefab";
+		dismember.MeshRegions = new HeadRollEffect.MeshRegionData[0];
+		dismember.Groups = new GameObject[4];
+		string[][] slots = { new[] { "head", "helmet" }, new[] { "shield" }, new[] { "weapon" }, new[] { "helmet" } };
+		string[] names = { "HelmetAndHead", "Shield", "Weapons", "HelmetOnly" };
+		for (int i = 0; i < names.Length; i++)
+		{
+			dismember.Groups[i] = Point(names[i], effect, 0f, 0.5f);
+			dismember.Groups[i].AddComponent<Rigidbody2D>();
+			dismember.Groups[i].AddComponent<BoxCollider2D>();
+			GameObject parts = Point("Parts", dismember.Groups[i], 0f, 0f);
+			foreach (string slot in slots[i])
+			{
+				Point(slot, parts, 0f, 0f);
+			}
+		}
+		dismember.FloorCollider = Point("Floor", effect, 0f, 0f);
+		dismember.FloorCollider.AddComponent<BoxCollider2D>();
+		dismember.Force = new Vector3(100f, 200f, 0f);
+		dismember.DefaultAngular = 0.5f;
+		return Asset(dismember.PrefabPath, effect);
+	}
+
+	static MeshFilter Quad(GameObject parent)
+	{
+		GameObject quad = Point("Quad", parent, 0f, 0f);
+		quad.AddComponent<MeshRenderer>();
+		quad.AddComponent<DefaultMeshRenderer>().DefaultMaterial = new Material(new Shader("Unlit/Texture"));
+		return quad.AddComponent<MeshFilter>();
 	}
 
 	static Text Label(string name, GameObject parent)

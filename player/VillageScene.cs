@@ -350,8 +350,10 @@ public static class VillageScene
 	static CombatTrainingBuilding Training(GameObject pages)
 	{
 		CombatTrainingBuilding training = Shop<CombatTrainingBuilding>(pages, -4.5f);
-		training.Skills = new[] { Ability(131680390409050537L), Ability(131763423319484357L) };
-		for (int i = 0; i < 3; i++)
+		long[] skills = { 131680390409050537L, 131763423319484357L, AbilityPrefabs.KickId, AbilityPrefabs.DecapitationId, AbilityPrefabs.CriticalStrikeId, AbilityPrefabs.MoraleId, AbilityPrefabs.BlockId, AbilityPrefabs.RollDodgeId,
+			AbilityPrefabs.PassiveRunId, AbilityPrefabs.ShieldPushbackId, AbilityPrefabs.PowerJumbAttackId, AbilityPrefabs.BackstabStrikeId, AbilityPrefabs.AthleticsId, AbilityPrefabs.FasterAttackSpeedId };
+		training.Skills = System.Array.ConvertAll(skills, Ability);
+		for (int i = 0; i < training.Skills.Length; i++)
 		{
 			UIAbilityBrowserSlot slot = BootScenes.Ui("Skill" + i, training.RootChildrenToBeSelected, true).AddComponent<UIAbilityBrowserSlot>();
 			slot.IconRef = BootScenes.Ui("Icon", slot.gameObject, false).AddComponent<RawImage>();
