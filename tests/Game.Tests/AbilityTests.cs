@@ -194,6 +194,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ALearnedRollDodgeRollsTheHeroForwardUntouchable()
+        {
+            LoadMatch(0, 0, campaign => Learn(campaign, AbilityPrefabs.RollDodgeId));
+            Creature gladiator = GladiatorAt(1f);
+            gladiator.FaceDirection(CreatureForwardDirectionId.Left);
+            float health = Hero.Attributes.Health;
+            float x = Hero.Position.x;
+
+            // Space: the hero rolls two and a half steps the way he looks; through the gladiator in front, whose strike does him no harm.
+            EngineHost.PressKeys(KeyCode.Space);
+            RunFrames(1);
+            Assert.True(Hero.IsInModifiedState(ModifiedStateId.RollDodge));
+            gladiator.AttackForward();
+            Assert.True(RunUntil(() => !Hero.IsInModifiedState(ModifiedStateId.RollDodge), 1f));
+            Assert.InRange(Hero.Position.x, x + 2.3f, x + 2.7f);
+            Assert.Equal(health, Hero.Attributes.Health);
+        }
+
+        [Fact]
         public void ForwardAttackRangeLooksBehindTheAttackerOnlyWhenTheCallerAllowsIt()
         {
             LoadMatch(0, 0, true);

@@ -177,5 +177,19 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Hero.Attributes.Health < Hero.Attributes.MaxHealth, 1f));
             Assert.Equal(StateId.Hurt, Hero.State);
         }
-    }
+
+        [Fact]
+        public void EliteGladiatorsBlockTheHerosStrikesAndRollInToAttack()
+        {
+            // The fifth Greek match opens with an elite swordsman, who blocks and rolls.
+            LoadMatch(0, 4, true);
+            bool blocked = false, rolled = false;
+            Hero.SubscribeEvent(GameServerObjectEventId.OnAfterPerformBasicAttack, (sender, args) => blocked |= ((PerformBasicAttackEventData)args).CreaturesWhoBlockedAttack.Count > 0);
+            Assert.True(FightUntil(() =>
+            {
+                rolled |= AI.AliveGladiators.Exists(gladiator => gladiator.IsInModifiedState(ModifiedStateId.RollDodge));
+                return blocked && rolled;
+            }, 60f));
+        }
+}
 }
