@@ -101,7 +101,7 @@ public static class AbilityPrefabs
 		run.RunAttackSkiteDistance = 1f;
 
 		ShieldPushbackScriptData pushback = Instant<ShieldPushbackScriptData, ShieldPushbackScript>(database, ShieldPushbackId, HotkeyId.SecondaryActionButton, 5f, 2);
-		pushback.GetComponent<AbilityData>().TriggersAsCombo = ComboHotkeyId.BlockMustBeActive;
+		pushback.GetComponent<AbilityData>().TriggersAsCombo = pushback.GetComponent<AbilityData>().AlternativeTriggersAsCombo = ComboHotkeyId.BlockMustBeActive;
 		pushback.Radius = 1.5f;
 		pushback.OwnerSkiteSpeed = 4f;
 		pushback.OwnerSkiteDistance = new[] { 1f, 1.5f, 2f };
@@ -112,7 +112,7 @@ public static class AbilityPrefabs
 		pushback.RunPushSpeed = 5f;
 
 		PowerJumbAttackScriptData jump = Instant<PowerJumbAttackScriptData, PowerJumbAttackScript>(database, PowerJumbAttackId, HotkeyId.ThirdActionButton, 5f, 2);
-		jump.GetComponent<AbilityData>().TriggersAsCombo = ComboHotkeyId.RunMustBeActive;
+		jump.GetComponent<AbilityData>().TriggersAsCombo = jump.GetComponent<AbilityData>().AlternativeTriggersAsCombo = ComboHotkeyId.RunMustBeActive;
 		jump.DamageFactor = new[] { 50, 75, 100 };
 		jump.PiercesBlock = new[] { false, true, true };
 		jump.ImmuneToStunAndHurt = new[] { false, false, true };

@@ -6,17 +6,17 @@ using Id = AbilityPrefabs;
 
 public static class GladiatorTactics
 {
-	// Ways: decapitable, taunt, flee (when an enemy comes near while moving), shy (runs when an enemy is too close), hitandrun, sprint, roll, inrange (the ability before an attack waits for hit range), tooclose (that ability is cast at an enemy too close instead).
+	// Ways: decapitable, taunt, flee (when an enemy comes near while moving), shy (runs when an enemy is too close), hitandrun, sprint, roll, flurry (two or three strikes an attack), inrange (the ability before an attack waits for hit range), tooclose (that ability is cast at an enemy too close instead).
 	static readonly (string Name, string Ways, long BeforeAttack, long Idle, long[] Tactics)[] Kits =
 	{
 		("GreekSlave", "taunt", 0, 0, new[] { Id.PassiveRunId }),
-		("GreekShieldSword", "decapitable inrange", Id.ShieldBashId, 0, new[] { Id.BlockId, Id.DamageReductionId, Id.ShieldBashId }),
+		("GreekShieldSword", "decapitable inrange", Id.ShieldBashId, 0, new[] { Id.BlockId, Id.DamageReductionId, Id.ShieldBashId, Id.KickPassiveId }),
 		("GreekSpearmanThrow", "flee shy", Id.LightingStrikeId, 0, new[] { Id.RollDodgeId, Id.LightingStrikeId }),
 		("GreekSpearman", "", 0, 0, new[] { Id.PushbackAttackId, Id.IncreaseMaxHealthId, Id.BlockId }),
 		("GreekEliteSword", "roll", 0, 0, new[] { Id.BlockId, Id.RollDodgeId, Id.CheatDeathId }),
-		("GreekDoubleSwords", "inrange hitandrun", Id.FrenzyStrikeId, 0, new[] { Id.FrenzyStrikeId, Id.RollDodgeId, Id.BackstabStrikeId }),
+		("GreekDoubleSwords", "inrange hitandrun flurry", Id.FrenzyStrikeId, 0, new[] { Id.FrenzyStrikeId, Id.RollDodgeId, Id.BackstabStrikeId }),
 		("GreekSpartanSpear", "sprint", 0, 0, new[] { Id.BlockId, Id.SprintStrikeId, Id.PassiveRunId }),
-		("GreekSpartanThrow", "", 0, 0, new[] { Id.BlockId, Id.KickPassiveId }),
+		("GreekSpartanThrow", "flurry", 0, 0, new[] { Id.BlockId, Id.KickPassiveId }),
 		("GreekBulldozer", "", Id.PowerJumbAttackId, Id.ThickSkinId, new[] { Id.ImmunitiesId, Id.PowerJumbAttackId, Id.ThickSkinId }),
 		("GreekCommander", "taunt", 0, Id.BattleCryId, new[] { Id.BlockId, Id.AuraBonusId, Id.BattleCryId }),
 		("AfricanBeastmaster", "", 0, Id.LightingStormId, new[] { Id.LightingStormId }),
@@ -35,7 +35,7 @@ public static class GladiatorTactics
 		("RomanBoss", "inrange", Id.LevelUpId, 0, new[] { Id.BlockId, Id.LevelUpId, Id.IncreaseMaxHealthId }),
 		("RomanDoubleHammer", "", 0, 0, new[] { Id.KnockbackAttackId, Id.ImmunitiesId, Id.BlockId }),
 		("RomanDoubleAxe", "inrange", Id.FrenzyStrikeId, 0, new[] { Id.FrenzyStrikeId, Id.RageId }),
-		("RomanDoubleSword", "roll hitandrun", 0, 0, new[] { Id.RollDodgeId, Id.PassiveModifiersId, Id.BackstabStrikeId }),
+		("RomanDoubleSword", "roll hitandrun flurry", 0, 0, new[] { Id.RollDodgeId, Id.PassiveModifiersId, Id.BackstabStrikeId }),
 		("RomanEliteWarrior", "inrange", Id.ShieldPushbackId, 0, new[] { Id.BlockId, Id.RollDodgeId, Id.ShieldPushbackId, Id.CheatDeathId }),
 		("RomanFlag", "taunt", 0, Id.BattleCryId, new[] { Id.AuraBonusId, Id.BattleCryId, Id.BlockId }),
 		("RomanTuba", "tooclose", Id.DivineShieldId, Id.MassHealId, new[] { Id.AmplifyDamageId, Id.MassHealId, Id.DivineShieldId })
@@ -51,6 +51,12 @@ public static class GladiatorTactics
 		}
 		int power = path.StartsWith("Greeks") ? 0 : path.StartsWith("Afrikans") ? 1 : 2;
 		template.Tactics = kit.Tactics.Select(id => new GladiatorTemplateData.StartingAbilityData { Power = power, AbilityRef = Ability(id) }).ToArray();
+		if (kit.Tactics.Contains(Id.BlockId))
+		{
+			// The shield that blocks carries the half to four fifths of a strike.
+			template.StartingAttributes.ShieldDamageBlockPercentageMin = 50f;
+			template.StartingAttributes.ShieldDamageBlockPercentageMax = 80f;
+		}
 		if (kit.Ways.Contains("decapitable"))
 		{
 			template.AvatarTemplate = decapitable;
@@ -78,6 +84,10 @@ public static class GladiatorTactics
 		behave.FleeIfEnemyComesNearWhenMoving = kit.Ways.Contains("flee");
 		behave.RunAwayAfterSuccesfullAttack = kit.Ways.Contains("hitandrun");
 		behave.UseRollDodgeToSupriseAttack = kit.Ways.Contains("roll");
+		if (kit.Ways.Contains("flurry"))
+		{
+			behave.AttackStrikesPerAttackInitiation = new AIGladiatorBehaviourSettings.StrikesPerAttack { Min = 2, Max = 3 };
+		}
 		if (kit.Ways.Contains("sprint"))
 		{
 			behave.AttackMethod = AIGladiatorBehaviourSettings.AttackMethodId.SprintStrike;
