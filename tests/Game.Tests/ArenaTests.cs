@@ -165,10 +165,14 @@ namespace Game.Tests
                 var formation = AI.AliveGladiators.ToArray();
                 Assert.All(formation, g => Assert.Equal(AIGladiatorWhatIAmDoingNowId.EnteringArena, g.GetComponent<AIBaseGladiator>().WhatIAmDoingNow));
 
-                // Lined up at the gate, they march to a group waypoint and strike the hero there.
+                // Lined up at the gate, they march to a group waypoint and strike the hero who walks up to them.
                 float health = Hero.Attributes.Health;
                 Assert.True(RunUntil(() => Array.TrueForAll(formation, g => g.GetComponent<AIBaseGladiator>().WhatIAmDoingNow == AIGladiatorWhatIAmDoingNowId.MovingToStrategicLocation), 15f));
-                Assert.True(RunUntil(() => Hero.Attributes.Health < health, 20f));
+                Assert.True(RunUntil(() =>
+                {
+                    EngineHost.PressKeys(formation[0].Position.x > Hero.Position.x ? KeyCode.D : KeyCode.A, formation[0].Position.y > Hero.Position.y ? KeyCode.W : KeyCode.S);
+                    return Hero.Attributes.Health < health;
+                }, 20f));
                 foreach (var gladiator in formation)
                 {
                     Kill(gladiator, Hero);
@@ -245,5 +249,19 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Hero.Attributes.Health < Hero.Attributes.MaxHealth, 1f));
             Assert.Equal(StateId.Hurt, Hero.State);
         }
-    }
+
+        [Fact]
+        public void EliteGladiatorsBlockTheHerosStrikesAndRollInToAttack()
+        {
+            // The fifth Greek match opens with an elite swordsman, who blocks and rolls.
+            LoadMatch(0, 4, true);
+            bool blocked = false, rolled = false;
+            Hero.SubscribeEvent(GameServerObjectEventId.OnAfterPerformBasicAttack, (sender, args) => blocked |= ((PerformBasicAttackEventData)args).CreaturesWhoBlockedAttack.Count > 0);
+            Assert.True(FightUntil(() =>
+            {
+                rolled |= AI.AliveGladiators.Exists(gladiator => gladiator.IsInModifiedState(ModifiedStateId.RollDodge));
+                return blocked && rolled;
+            }, 60f));
+        }
+}
 }

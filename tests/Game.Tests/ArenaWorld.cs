@@ -71,9 +71,13 @@ namespace Game.Tests
             }, seconds);
         }
 
+        // Strikes until the victim falls: a gladiator's block or damage reduction may take part of a blow.
         protected static void Kill(Creature victim, Creature attacker)
         {
-            victim.ReceiveDamageSource(victim.Attributes.Health, attacker, DamageType.Physical, true);
+            for (int blow = 0; blow < 10 && victim.State != StateId.Dead; blow++)
+            {
+                victim.ReceiveDamageSource(victim.Attributes.MaxHealth, attacker, DamageType.Physical, true);
+            }
         }
     }
 }
