@@ -57,8 +57,13 @@ public static class BootScenes
 
 		PrefabDatabase database = ScriptableObject.CreateInstance<PrefabDatabase>();
 		Make<GameDataManager>().PrefabDatabaseRef = database;
-		Prefab<AbilityData>(database, 131680390409050537L).UnlockCost = 1;
-		Prefab<AbilityData>(database, 131763423319484357L).UnlockCost = 1;
+		// The two skills the scripts name by id alone (a new hero's free one first): what they do is not known, so a cast only plays out.
+		foreach (long skill in new[] { 131680390409050537L, 131763423319484357L })
+		{
+			AbilityData data = Prefab<AbilityData>(database, skill);
+			data.UnlockCost = 1;
+			data.gameObject.AddComponent<Ability>();
+		}
 		AbilityPrefabs.Add(database);
 		AbilityPrefabs.AddStoreWares(database);
 
