@@ -73,6 +73,7 @@ public static class BootScenes
 		arena.EgyptBodyTextures = new Texture2D[0];
 		arena.PreloadedHeroSkins = new[] { Prefab<HeroGladiatorWeaponArmorSkin>(database, 131874508197317004L), Prefab<HeroGladiatorWeaponArmorSkin>(database, 131875117835239710L) };
 		arena.PreloadedHeroSkins[0].Health = 200;
+		arena.PreloadedHeroSkins[1].Health = 250; // the Lorica, a level above the tunic
 		arena.PreloadedHeroWeaponsAndShields = new[] { Equipment(database, 131733356995752264L), Equipment(database, 131733357027471198L), Equipment(database, 131835601596745904L), Equipment(database, 131835601736045265L), Equipment(database, VillageScene.GladiusId), Equipment(database, VillageScene.SpathaId) };
 		Clothes.Dress(arena);
 		arena.Chapters = new List<ArenaBattleGenerator.BattleChapter>();
