@@ -74,6 +74,8 @@ public static class BootScenes
 		arena.PreloadedHeroSkins = new[] { Prefab<HeroGladiatorWeaponArmorSkin>(database, 131874508197317004L), Prefab<HeroGladiatorWeaponArmorSkin>(database, 131875117835239710L) };
 		arena.PreloadedHeroSkins[0].Health = 200;
 		arena.PreloadedHeroWeaponsAndShields = new[] { Equipment(database, 131733356995752264L), Equipment(database, 131733357027471198L), Equipment(database, 131835601596745904L), Equipment(database, 131835601736045265L), Equipment(database, VillageScene.GladiusId), Equipment(database, VillageScene.SpathaId) };
+		Shield(arena.PreloadedHeroWeaponsAndShields[0], 50f, 80f);
+		Shield(arena.PreloadedHeroWeaponsAndShields[2], 60f, 90f);
 		Clothes.Dress(arena);
 		arena.Chapters = new List<ArenaBattleGenerator.BattleChapter>();
 		foreach (string chapter in new[] { "CreateGreekChapter", "CreateAfrikanChapter", "CreateRomanChapter" })
@@ -343,6 +345,15 @@ public static class BootScenes
 	static EquipableItem Equipment(PrefabDatabase database, long id)
 	{
 		return Prefab<EquipmentItemData>(database, id).gameObject.AddComponent<EquipableItem>();
+	}
+
+	// The hero's shields (the wooden one he starts with, the scutum): blocking takes this share, in percent, of a strike from the front.
+	static void Shield(EquipableItem shield, float min, float max)
+	{
+		EquipmentItemData data = shield.GetComponent<EquipmentItemData>();
+		data.Class = EquipmentClass.Shield;
+		data.ShieldDamageBlockPercentageMin = min;
+		data.ShieldDamageBlockPercentageMax = max;
 	}
 
 	// A Spine skeleton that stands and runs, with its renderer's material.
