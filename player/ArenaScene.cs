@@ -331,8 +331,9 @@ public static class ArenaScene
 		spear.SpearMesh.DefaultMaterial = new Material(new Shader("Unlit/Texture"));
 
 		TrapBurningGround fire = Trap<TrapBurningGround>(match, -2f, -2.5f, 1.2f);
-		fire.HealthPercentAsDamagePerTick = 5f;
-		fire.TickUpdate = 0.5f;
+		// A tick large enough to pass a gladiator's flat damage reduction (1-2 of his 20 health), as often as keeps the hero's loss at 20 a second.
+		fire.HealthPercentAsDamagePerTick = 15f;
+		fire.TickUpdate = 1.5f;
 		fire.HumanFallIntoHole = Sounds();
 
 		Trap<TrapHole>(match, 2.5f, -2.5f, 1f).HumanFallIntoHole = Sounds();

@@ -43,5 +43,19 @@ namespace Game.Tests
             RunSeconds(1f);
             Assert.True(Hero.Position.x < pole.transform.position.x - 1f);
         }
+
+        [Fact]
+        public void TheBurningGroundOfTheFourthMatchBurnsAGladiatorWhoWalksOntoIt()
+        {
+            LoadMatch(0, 3, true);
+            Assert.True(RunUntil(() => AI.AliveGladiators.Count > 0, 10f));
+            AI.StopAllCoroutines();
+            var gladiator = AI.AliveGladiators[0];
+            var fire = Object.FindObjectOfType<TrapBurningGround>();
+            float health = gladiator.Attributes.Health;
+            gladiator.Stop();
+            gladiator.Move(fire.transform.position);
+            Assert.True(RunUntil(() => gladiator.Attributes.Health < health, 5f));
+        }
     }
 }
