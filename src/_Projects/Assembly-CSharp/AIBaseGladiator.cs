@@ -193,32 +193,20 @@ namespace AlsaRa.Server
 
         public Creature IsThereAnEnemyThatICanAttackRightNow(bool fromMyFront, bool fromMyBack)
         {
-            Creature nearest = null;
-            float nearestDistance = float.MaxValue;
-            var creatures = ZoneManager.Instance.CreaturesRoot.transform;
-            for (int i = 0; i < creatures.childCount; i++)
+            return NearestHostile(enemy =>
             {
-                var enemy = creatures.GetChild(i).GetComponent<Creature>();
-                if (!IsHostile(enemy) || !Me.CanAttack(enemy) || !IsInHitRange(enemy, 1))
-                {
-                    continue;
-                }
                 bool isInFront = IsInFrontOfMe(enemy);
-                if (!((isInFront && fromMyFront) || (!isInFront && fromMyBack)))
-                {
-                    continue;
-                }
-                float distance = Vector2.Distance(Me.Position, enemy.Position);
-                if (distance < nearestDistance)
-                {
-                    nearestDistance = distance;
-                    nearest = enemy;
-                }
-            }
-            return nearest;
+                return IsInHitRange(enemy, 1) && ((isInFront && fromMyFront) || (!isInFront && fromMyBack));
+            });
         }
 
         public Creature IsThereAnEnemyTooCloseToMe()
+        {
+            return NearestHostile(enemy => BaseScript.IsCreatureInHitRange(enemy, Me, enemy.Attributes.HorizontalRange, enemy.Attributes.VerticalRange));
+        }
+
+        // The nearest living enemy I can attack that also fits.
+        private Creature NearestHostile(System.Predicate<Creature> fits)
         {
             Creature nearest = null;
             float nearestDistance = float.MaxValue;
@@ -226,11 +214,7 @@ namespace AlsaRa.Server
             for (int i = 0; i < creatures.childCount; i++)
             {
                 var enemy = creatures.GetChild(i).GetComponent<Creature>();
-                if (!IsHostile(enemy) || !Me.CanAttack(enemy))
-                {
-                    continue;
-                }
-                if (!BaseScript.IsCreatureInHitRange(enemy, Me, enemy.Attributes.HorizontalRange, enemy.Attributes.VerticalRange))
+                if (!IsHostile(enemy) || !Me.CanAttack(enemy) || !fits(enemy))
                 {
                     continue;
                 }
