@@ -77,12 +77,12 @@ public static class AbilityPrefabs
 		hera.AttackSpeed = 0.5f;
 		hera.TimeLength = 10f;
 
-		AddHeroSkills(database, kick.gameObject);
+		AddHeroSkills(database);
 		AddTactics(database, kick.gameObject);
 	}
 
 	// The trainer's other skills (H blocks while held, Space rolls, L runs; K while blocking pushes with the shield, I while running jumps) and passives.
-	static void AddHeroSkills(PrefabDatabase database, GameObject kick)
+	static void AddHeroSkills(PrefabDatabase database)
 	{
 		BlockScriptData block = Skill<BlockScriptData, BlockScript>(database, BlockId, HotkeyId.SixthActionButton, 0f, 1);
 		AbilityData blocking = block.GetComponent<AbilityData>();
@@ -175,8 +175,9 @@ public static class AbilityPrefabs
 		Passive<RageScriptData, RageScript>(database, RageId);
 		Passive<CheatDeathScriptData, CheatDeathScript>(database, CheatDeathId);
 		DamageReductionScriptData reduction = Passive<DamageReductionScriptData, DamageReductionScript>(database, DamageReductionId);
-		reduction.DamageReductionA = 1f;
-		reduction.DamageReductionB = 2f;
+		// Under the smallest strike a gladiator lands (a tenth of a point: 1 point, nine tenths blocked), so every hit still hurts.
+		reduction.DamageReductionA = 0.05f;
+		reduction.DamageReductionB = 0.08f;
 		reduction.Formula = DamageReductionScriptData.DamageReductionFormulaId.RandomBetweenAndB;
 		Passive<ImmunitiesScriptData, ImmunitiesScript>(database, ImmunitiesId);
 		Passive<IncreaseMaxHealthScriptData, IncreaseMaxHealthScript>(database, IncreaseMaxHealthId).Amount = 10;

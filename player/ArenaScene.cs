@@ -12,7 +12,7 @@ public static class ArenaScene
 	const long PetId = 131854805072532491L;
 	const string EffectPath = "Assets/MobileMmorpg/Resources/Prefabs/Effects/";
 	const int MatchesPerChapter = 12;
-	const int AbilitySlots = 10;
+	const int AbilitySlots = 15; // a store ware and the trainer's fourteen skills
 
 	// The trap triggers of the map loaded: what the creatures' feet ("Position Collider") meet (copied into each creature as it spawns).
 	static readonly System.Collections.Generic.List<Collider2D> TrapTriggers = new System.Collections.Generic.List<Collider2D>();
@@ -469,14 +469,15 @@ public static class ArenaScene
 			GladiatorTactics.Assign(template, path, decapitable);
 			if (bosses.Contains(path))
 			{
-				template.Tactics = BossReinforcements(database, template.Tactics, path, bosses.IndexOf(path));
+				BossReinforcements(database, template, path, bosses.IndexOf(path));
 			}
 			EngineHost.RegisterResource("Gladiators/" + path, template);
 		}
 	}
 
-	// A boss's tactics gain the passive that releases his battle's manual waves (his reinforcements) as he loses health.
-	static GladiatorTemplateData.StartingAbilityData[] BossReinforcements(PrefabDatabase database, GladiatorTemplateData.StartingAbilityData[] tactics, string boss, int index)
+	// A boss's tactics gain the passive that releases his battle's manual waves (his reinforcements) as he loses health, one
+	// wave a hit: his health of 40 a wave and one more keeps each share between two waves above the hero's strongest strike, so all come before he falls.
+	static void BossReinforcements(PrefabDatabase database, GladiatorTemplateData template, string boss, int index)
 	{
 		int waves = 0;
 		foreach (ArenaBattleGenerator.BattleChapter chapter in SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.Chapters)
@@ -492,9 +493,9 @@ public static class ArenaScene
 				}
 			}
 		}
-		System.Array.Resize(ref tactics, tactics.Length + 1);
-		tactics[tactics.Length - 1] = new GladiatorTemplateData.StartingAbilityData { AbilityRef = AbilityPrefabs.ReleaseManualWave(database, AbilityPrefabs.ReleaseManualWaveId + index, waves) };
-		return tactics;
+		template.StartingAttributes.Health = template.StartingAttributes.MaxHealth = 40 * (waves + 1);
+		System.Array.Resize(ref template.Tactics, template.Tactics.Length + 1);
+		template.Tactics[template.Tactics.Length - 1] = new GladiatorTemplateData.StartingAbilityData { AbilityRef = AbilityPrefabs.ReleaseManualWave(database, AbilityPrefabs.ReleaseManualWaveId + index, waves) };
 	}
 
 	// A prefab that the PrefabDatabase lists under its id.

@@ -30,7 +30,7 @@ public static class Clothes
 		}
 	}
 
-	// The bare body; the african and egyptian heads; the tunic and the lorica (with its helmet); the starting and the showcase shield and sword, the Gladius and the Spatha, in the order the list holds them.
+	// The bare body; the african and egyptian heads; the tunic and the lorica (each with its helmet); the starting and the showcase shield and sword, the Gladius and the Spatha, in the order the list holds them.
 	public static void Dress(ArenaBattleGenerator arena)
 	{
 		arena.DefaultGladiatorTexture.SetPixels(0, 0, AtlasSize, AtlasSize, Colour(AtlasSize * AtlasSize, new Color(0.9f, 0.7f, 0.55f, 1f)));
@@ -38,6 +38,13 @@ public static class Clothes
 		arena.EgyptBodyTextures = new[] { Piece("head", new Color(0.7f, 0.5f, 0.3f, 1f)) };
 		arena.PreloadedHeroSkins[0].Textures = new[] { Piece("body", new Color(0.85f, 0.8f, 0.65f, 1f)) };
 		arena.PreloadedHeroSkins[1].Textures = new[] { Piece("body", new Color(0.7f, 0.1f, 0.1f, 1f)) };
+		foreach (HeroGladiatorWeaponArmorSkin skin in arena.PreloadedHeroSkins)
+		{
+			// Each armour comes with a helmet to wear or not.
+			HeroGladiatorSubskin bare = new HeroGladiatorSubskin { PreviewOnGladiator = new Texture2D(16, 16), Textures = new Texture2D[0], IsDefault = true };
+			HeroGladiatorSubskin helmet = new HeroGladiatorSubskin { PreviewOnGladiator = new Texture2D(16, 16), Textures = new[] { Piece("helmet", new Color(0.5f, 0.5f, 0.5f, 1f)) } };
+			skin.Subskins = new[] { new HeroGladiatorGroupSubskin { GroupId = "Helmet", SkinParts = new[] { bare, helmet } } };
+		}
 		Color wood = new Color(0.5f, 0.35f, 0.2f, 1f);
 		Color iron = new Color(0.6f, 0.6f, 0.65f, 1f);
 		(string Slot, Color Colour)[] pieces = { ("shield", wood), ("weapon", iron), ("shield", new Color(0.8f, 0.1f, 0.1f, 1f)), ("weapon", Color.yellow), ("weapon", Color.white), ("weapon", Color.black) };

@@ -1,4 +1,4 @@
-// What the gladiator templates held beside their stats: the abilities each kind of gladiator fights with (their levels rising with the chapter), the ones its AI casts before an attack, when idle or when an enemy comes too close, how it moves (taunts, flees, runs off after a hit, sprints in, rolls in), and whether its head can come off.
+// The gladiator templates' kits, chosen after each gladiator's name (nothing in the code gives them): the abilities each kind of gladiator fights with (their levels rising with the chapter), the ones its AI casts before an attack, when idle or when an enemy comes too close, how it moves (taunts, flees, runs off after a hit, sprints in, rolls in), and whether its head can come off.
 using System.Linq;
 using AlsaRa.Server;
 using UnityEngine;

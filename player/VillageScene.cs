@@ -298,15 +298,12 @@ public static class VillageScene
 		return slot;
 	}
 
-	// An armor on sale is one of the ArenaBattleGenerator's hero skins, with a helmet to wear or not.
+	// An armor on sale is one of the ArenaBattleGenerator's hero skins (with its helmet, Clothes.Dress).
 	static void ArmorSlot(GameObject grid, HeroGladiatorWeaponArmorSkin skin, string name, int cost)
 	{
 		skin.DisplayName = name;
 		skin.Cost = cost;
 		skin.Level = grid.transform.GetChild(0).childCount + 1;
-		HeroGladiatorSubskin bare = new HeroGladiatorSubskin { PreviewOnGladiator = new Texture2D(16, 16), Textures = new Texture2D[0], IsDefault = true };
-		HeroGladiatorSubskin helmet = new HeroGladiatorSubskin { PreviewOnGladiator = new Texture2D(16, 16), Textures = new[] { Clothes.Piece("helmet", new Color(0.5f, 0.5f, 0.5f, 1f)) } };
-		skin.Subskins = new[] { new HeroGladiatorGroupSubskin { GroupId = "Helmet", SkinParts = new[] { bare, helmet } } };
 		BootScenes.Ui(name, grid.transform.GetChild(0).gameObject, true).AddComponent<UIHeroArmorSlot>().Skin = skin;
 	}
 

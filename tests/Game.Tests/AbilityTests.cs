@@ -197,12 +197,12 @@ namespace Game.Tests
         public void ALearnedRollDodgeRollsTheHeroForwardUntouchable()
         {
             LoadMatch(0, 0, campaign => Learn(campaign, AbilityPrefabs.RollDodgeId));
-            Creature gladiator = GladiatorAt(1f);
+            Creature gladiator = GladiatorAt(2.5f);
             gladiator.FaceDirection(CreatureForwardDirectionId.Left);
             float health = Hero.Attributes.Health;
             float x = Hero.Position.x;
 
-            // Space: the hero rolls two and a half steps the way he looks; through the gladiator in front, whose strike does him no harm.
+            // Space: the hero rolls two and a half steps the way he looks, up to the gladiator in front, whose strike lands on him mid-roll and does him no harm.
             EngineHost.PressKeys(KeyCode.Space);
             RunFrames(1);
             Assert.True(Hero.IsInModifiedState(ModifiedStateId.RollDodge));

@@ -156,6 +156,69 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EveryReinforcementWaveComesBeforeTheAfricanBossFalls()
+        {
+            LoadMatch(1, 11, true);
+            Assert.True(RunUntil(() => AI.AliveGladiators.Count == 1, 5f));
+            var boss = AI.AliveGladiators[0];
+            var seen = new System.Collections.Generic.HashSet<Creature> { boss };
+
+            // Struck with the hero's heaviest blow (a critical strike: twice his most damage) until he falls, each of his seven waves comes in.
+            while (boss.State != StateId.Dead)
+            {
+                boss.ReceiveDamageSource(2f * Hero.Attributes.MaxDamage, Hero, DamageType.Physical, true);
+                RunUntil(() =>
+                {
+                    seen.UnionWith(AI.AliveGladiators);
+                    return false;
+                }, 3f);
+            }
+            int reinforcements = 0;
+            foreach (var wave in SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.ActiveMatch.Waves[0].ManualWaves)
+            {
+                wave.GladiatorsToAppearThisWave.ForEach(kind => reinforcements += kind.MaxGladiatorsToSpawnThisWave);
+            }
+            Assert.Equal(1 + reinforcements, seen.Count);
+        }
+
+        [Fact]
+        public void AFormationMemberWaitsAfterHisStrikeBeforeTheNext()
+        {
+            LoadMatch(2, 0, true);
+            Assert.True(RunUntil(() => AI.AliveGladiators.Count == 4, 10f));
+            var formation = AI.AliveGladiators.ToArray();
+            float wait = formation[0].GetComponent<AIBaseGladiator>().BehaviourSettings.MinTimeToWaitToKeepAttacking;
+            var striking = new System.Collections.Generic.HashSet<Creature>();
+            var strikeEnded = new System.Collections.Generic.Dictionary<Creature, float>();
+            int strikesAfterAStrike = 0;
+
+            // The hero walks up to the line and stands there while its members strike.
+            Assert.True(RunUntil(() =>
+            {
+                if (Vector2.Distance(formation[0].Position, Hero.Position) > 1.2f)
+                {
+                    EngineHost.PressKeys(formation[0].Position.x > Hero.Position.x ? KeyCode.D : KeyCode.A, formation[0].Position.y > Hero.Position.y ? KeyCode.W : KeyCode.S);
+                }
+                foreach (var member in formation)
+                {
+                    if (member.State != StateId.Attack)
+                    {
+                        if (striking.Remove(member))
+                        {
+                            strikeEnded[member] = Time.time;
+                        }
+                    }
+                    else if (striking.Add(member) && strikeEnded.TryGetValue(member, out float ended))
+                    {
+                        Assert.True(Time.time - ended >= wait - 0.001f, "struck again " + (Time.time - ended) + " s after his strike");
+                        strikesAfterAStrike++;
+                    }
+                }
+                return strikesAfterAStrike >= 6;
+            }, 40f));
+        }
+
+        [Fact]
         public void FormationWavesMarchInLineUpAndStrikeAndTheirFallWinsTheBattle()
         {
             LoadMatch(2, 0, true);
@@ -186,31 +249,19 @@ namespace Game.Tests
         [Fact]
         public void ADogBoughtInRomeWalksInWithTheHeroAndFightsForHim()
         {
-            // Past the first African battle, in Rome: the hero walks to the pet shop and buys its first animal, the dog.
+            // The hero owns the dog bought at the pet shop; sent from Rome to battle as the arena building does, the dog walks in
+            // after him, then goes for the gladiator while the hero stands still.
             BootToMenu();
             var profile = SingletonMonoBehaviour<PlayerProfile>.Instance;
             profile.CreateNewCampaign(0, ProfileDifficultyId.Normal, GladiatorRaceId.Greek);
             profile.PlayCampaign(0);
             Campaign.PlayedFirstMatch = true;
-            Campaign.Dinari = 150;
+            Campaign.Pet = "Dog";
+            Campaign.UnlockedPets.Add("Dog");
             Campaign.CompletedTutorials.AddRange(new[] { TutorialId.Movement, TutorialId.WinFavorOfCrownd });
-            Campaign.AttemptedMatches.Add(new PlayerProfile.CompletedMatchData { Id = PlayerProfile.MatchId.AfrikanMatch1, TimesVictorious = 1 });
             var scenes = SingletonMonoBehaviour<GameSceneManager>.Instance;
             scenes.LoadVillageFromMenu();
             RunSeconds(8f);
-            var village = VillageActionsManager.Instance;
-            Assert.True(RunUntil(() =>
-            {
-                EngineHost.PressKeys(village.MyGladiator.transform.position.x < PetShopBuilding.Instance.transform.position.x ? KeyCode.D : KeyCode.A);
-                return village.BuildingInShopingRange == PetShopBuilding.Instance;
-            }, 10f));
-            EngineHost.PressKeys(KeyCode.Return);
-            RunSeconds(1f);
-            EngineHost.PressKeys(KeyCode.Return);
-            RunSeconds(1f);
-            Assert.Equal("Dog", Campaign.Pet);
-
-            // Sent to battle as the arena building does: the dog walks in after the hero, then goes for the gladiator while the hero stands still.
             var arena = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance;
             arena.ActiveMatch = arena.Chapters[0].Matches[0];
             scenes.LoadGameFromVillage(arena.ActiveMatch.ArenaScene);

@@ -142,24 +142,40 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BuyingTheLoricaPaintsItOverTheTunicInTheHerosAtlas()
+        public void BuyingTheLoricaPaintsItOverTheTunicInTheHerosAtlasAndTheSaveContinuesInIt()
         {
             BootToMenu();
             PlayerProfile.CampaignData campaign = Campaign(300, MatchId.GreekMatch1, MatchId.GreekMatch2);
             GoToVillage(campaign);
-            AvatarClothesSystem clothes = Village.MyGladiator.GetComponent<AvatarClothesSystem>();
-            Vector4 body = clothes.GetUV(clothes.GetSlot("body").Attachments[0]);
-            Color BodyPixel() => clothes.DynamicAtlas.GetPixel((int)(body.x * clothes.DynamicAtlas.width), (int)(body.y * clothes.DynamicAtlas.height));
+            Color Pixel(string slot)
+            {
+                AvatarClothesSystem clothes = Village.MyGladiator.GetComponent<AvatarClothesSystem>();
+                Vector4 uv = clothes.GetUV(clothes.GetSlot(slot).Attachments[0]);
+                return clothes.DynamicAtlas.GetPixel((int)(uv.x * clothes.DynamicAtlas.width), (int)(uv.y * clothes.DynamicAtlas.height));
+            }
             HeroGladiatorWeaponArmorSkin[] armours = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.PreloadedHeroSkins;
-            Assert.Equal(armours[0].Textures[0].GetPixel(0, 0), BodyPixel());
+            Assert.Equal(armours[0].Textures[0].GetPixel(0, 0), Pixel("body"));
 
             Approach(WeaponsArmorBuilding.Instance);
             Press(KeyCode.Return, 1f);
             Press(KeyCode.Return, 1.5f);
             Press(KeyCode.RightArrow);
-            Press(KeyCode.Return);
+            Press(KeyCode.Return, 1f);
             Assert.Equal(armours[1].UniqueAssetId, campaign.MyGladiator.ArmorWearing);
-            Assert.Equal(armours[1].Textures[0].GetPixel(0, 0), BodyPixel());
+            Assert.Equal(armours[1].Textures[0].GetPixel(0, 0), Pixel("body"));
+            Press(KeyCode.RightArrow);
+            Press(KeyCode.Return);
+
+            // With its helmet on, saved (as closing the options menu saves) and the game restarted: Play continues the campaign in Rome, both drawn.
+            Profile.SaveForUser();
+            EngineHost.Reset();
+            BootToMenu();
+            Press(KeyCode.Return, 1f);
+            Press(KeyCode.Return, 10f);
+            Assert.True(SingletonMonoBehaviour<GameSceneManager>.Instance.IsVillageLoaded());
+            armours = SingletonMonoBehaviour<ArenaBattleGenerator>.Instance.PreloadedHeroSkins;
+            Assert.Equal(armours[1].Textures[0].GetPixel(0, 0), Pixel("body"));
+            Assert.Equal(armours[1].Subskins[0].SkinParts[1].Textures[0].GetPixel(0, 0), Pixel("helmet"));
         }
 
         [Fact]

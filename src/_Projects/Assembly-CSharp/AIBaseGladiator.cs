@@ -11,10 +11,20 @@ namespace AlsaRa.Server
         public int HuntingChargeCounter;
 
         private Creature Me;
+        // When I may strike again outside the attack task: float.MaxValue from a strike until I stand or walk again, then the wait.
+        private float KeepAttackingTime;
 
         private void Awake()
         {
             Me = GetComponent<Creature>();
+        }
+
+        private void Update()
+        {
+            if (KeepAttackingTime == float.MaxValue && (Me.State == StateId.Stopped || Me.IsInMovingState()))
+            {
+                KeepAttackingTime = Time.time + Random.Range(BehaviourSettings.MinTimeToWaitToKeepAttacking, BehaviourSettings.MaxTimeToWaitToKeepAttacking);
+            }
         }
 
         public bool BlockAttacks(bool fromMyFront, bool fromMyBack)
@@ -144,8 +154,16 @@ namespace AlsaRa.Server
             }
         }
 
+        // A strike for the attack task (its target is ActiveTargetEnemy) keeps that task's pace; any other caller (a formation
+        // strikes whenever its member stands) waits, blocking, MinTimeToWaitToKeepAttacking..Max after a strike before the next.
         public void MakeAttack(Creature enemy)
         {
+            if ((enemy == null || enemy != BehaviourSettings.ActiveTargetEnemy) && Time.time < KeepAttackingTime)
+            {
+                BlockAttacks(BehaviourSettings.BlockAttacksFromFront_WhenIdle, BehaviourSettings.BlockAttacksFromBehind_WhenIdle);
+                return;
+            }
+            KeepAttackingTime = float.MaxValue;
             if (enemy != null)
             {
                 Me.FaceDirectionBasedOnPoint(enemy.Position);
