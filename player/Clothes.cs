@@ -59,7 +59,7 @@ public static class Clothes
 	}
 
 	// A texture of one colour, the size of the region it covers.
-	public static Texture2D Piece(string region, Color colour)
+	static Texture2D Piece(string region, Color colour)
 	{
 		var place = System.Array.Find(Regions, r => r.Name == region);
 		Texture2D texture = new Texture2D(place.Width, place.Height) { name = region };
