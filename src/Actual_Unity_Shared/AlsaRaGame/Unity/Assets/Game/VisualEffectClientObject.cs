@@ -134,7 +134,7 @@ public class VisualEffectClientObject : IVisualEffect
         if (IsPlaying == false)
             return;
 
-        CurrentTexture = (Time.time - StartTime) * Framerate;
+        CurrentTexture = (Time.time - StartTime) * Framerate + RandomOffset;
 
         if (Loop == false && CurrentTexture >= Textures.Length)
         {
