@@ -36,6 +36,12 @@ namespace AlsaRa.Server.Scripts
 
 		protected override void Deactivate(Creature creatureRef)
 		{
+			while (UnderAuraCreatures.Count > 0)
+			{
+				DeactivateAuraOnCreature(UnderAuraCreatures[0]);
+			}
+			creatureRef.UnsubscribeEvent(GameServerObjectEventId.OnAfterDeath, OnAfterDeath);
+			CreatureRef = null;
 			base.Deactivate(creatureRef);
 		}
 
