@@ -46,6 +46,14 @@ public class UIStoryboardAnimation : MonoBehaviour
         public void Apply(UIStoryboardAnimation storyBoard)
         {
             storyBoard.SharedIntroTextUI.GetComponent<TextMeshProUGUI>().text = TextToShow;
+            for (int i = 0; i < ThingsToHide.Length; i++)
+            {
+                ThingsToHide[i].SetActive(false);
+            }
+            for (int i = 0; i < ThingsToShow.Length; i++)
+            {
+                ThingsToShow[i].SetActive(true);
+            }
         }
     }
     public StoryboardSubEventData[] SubEvents;
