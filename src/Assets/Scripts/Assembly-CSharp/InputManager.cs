@@ -88,11 +88,11 @@ public class InputManager : SingletonMonoBehaviour<InputManager>
 				DirectionToMoveNextFrame.Normalize();
 				PlayerRef.MoveTowardsDirection(DirectionToMoveNextFrame);
 				SingletonMonoBehaviour<CameraPositionEffect>.Instance.IsYEnabled = true;
-				if (MyActiveCharacter.GetComponent<Creature>().State == StateId.DirectionalMove)
+				if (creature != null && creature.State == StateId.DirectionalMove)
 				{
 					WasMovingLastFrame = true;
 				}
-				if (creature.State == StateId.UseAbility && creature.SubState == CreatureSubStateId.Channeling && creature.SpellToCast_MemorySlot.DataRef.CanMoveWhileChanneling)
+				if (creature != null && creature.State == StateId.UseAbility && creature.SubState == CreatureSubStateId.Channeling && creature.SpellToCast_MemorySlot.DataRef.CanMoveWhileChanneling)
 				{
 					WasMovingLastFrame = true;
 					SingletonMonoBehaviour<CameraPositionEffect>.Instance.IsYEnabled = false;
@@ -662,7 +662,7 @@ public class InputManager : SingletonMonoBehaviour<InputManager>
 		for (int j = 0; j < memorizedAbilities.Count; j++)
 		{
 			MemorizedAbility memorizedAbility = memorizedAbilities[j];
-			if (memorizedAbility.DataRef.CastMethod == SuperAbilityCastMethodId.Passive || (gamepad != null && memorizedAbility.DataRef.MustHoldLeftTriggerForGamepads))
+			if (memorizedAbility.DataRef.CastMethod == SuperAbilityCastMethodId.Passive || (gamepad != null && (memorizedAbility.DataRef.MustHoldLeftTriggerForGamepads || memorizedAbility.DataRef.MustHoldRightTriggerForGamepads)))
 			{
 				continue;
 			}
