@@ -140,7 +140,7 @@ public class RomanCitizen : MonoBehaviour
             citizen.WaypointNow = citizen.Path.transform.childCount - 1;
         }
 
-        if (citizen.WaypointNow <= citizen.Path.transform.childCount/2)
+        if (citizen.WaypointNow + 1 < citizen.Path.transform.childCount && citizen.WaypointNow <= citizen.Path.transform.childCount/2)
         {
             citizen.Direction = CreatureForwardDirectionId.Right;
         }
