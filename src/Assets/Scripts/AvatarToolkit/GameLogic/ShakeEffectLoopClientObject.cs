@@ -4,9 +4,12 @@ public class ShakeEffectLoopClientObject : IVisualEffect
 {
     public float Timer;
 
+    private bool IsStopped;
+
     [ContextMenu("Play")]
     public override void Play()
     {
+        IsStopped = false;
         CameraRandomMovementAnimation.Instance.enabled = true;
         GetComponent<AudioSource>().Play();
     }
@@ -16,8 +19,9 @@ public class ShakeEffectLoopClientObject : IVisualEffect
         Timer -= Time.deltaTime;
 
 
-        if (Timer <= 0)
+        if (Timer <= 0 && !IsStopped)
         {
+            IsStopped = true;
             GetComponent<AudioSource>().Stop();
             CameraRandomMovementAnimation.Instance.enabled = false;
         }
