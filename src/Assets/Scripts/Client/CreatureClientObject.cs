@@ -171,7 +171,10 @@ public class CreatureClientObject : WorldClientObject
     public void HideAfterDeathUI()
     {
         StopHurtImmunePulse();
-        HealthBarInstance.Hide();
+        if (HealthbarPrefab != null)
+        {
+            HealthBarInstance.Hide();
+        }
         if (OffensiveChargesUI != null)
         {
             OffensiveChargesUI.SetActive(false);
