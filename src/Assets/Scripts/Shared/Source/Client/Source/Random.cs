@@ -17,6 +17,7 @@ public struct RandomChance {
         PredeterminedRolls = new bool[capacity];
         PredeterminedRolls[RandomNumber.Range(0, capacity)] = true;
         NextRollIndex = 0;
+        IsSeeded = true;
     }
 
     /// <summary>
