@@ -44,6 +44,22 @@ namespace Game.Tests
             Assert.Equal(9, back.Stats.Decapitations);
         }
 
+        // A null in a saved list is left out, and the count says so: the items and the fields after it load.
+        [Fact]
+        public void ANullInASavedListIsLeftOutAndTheRestLoads()
+        {
+            var profile = new PlayerProfile.ProfileData();
+            var campaign = new PlayerProfile.CampaignData();
+            campaign.UnlockedPets.AddRange(new[] { "Lion", null, "Wolf" });
+            campaign.Dinari = 1234;
+            profile.Campaign[0] = campaign;
+
+            var loaded = (PlayerProfile.ProfileData)AbstractStorage.Load(new AbstractStorage(profile).ConvertDataStorageObjectToBytes());
+
+            Assert.Equal(new[] { "Lion", "Wolf" }, loaded.Campaign[0].UnlockedPets);
+            Assert.Equal(1234, loaded.Campaign[0].Dinari);
+        }
+
         public class NarrowFields : IAbstractStorageDataClass
         {
             [AbstractStorageField] public byte Small;

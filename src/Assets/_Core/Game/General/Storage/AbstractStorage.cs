@@ -413,6 +413,7 @@ public class AbstractStorage
 
                     List<byte> byteValues = new List<byte>();
                     byteValues.AddRange(BitConverter.GetBytes(array.Count));
+                    int writtenCount = 0;
 
                     for (int i = 0; i < array.Count; ++i)
                     {
@@ -423,10 +424,16 @@ public class AbstractStorage
 
                             byteValues.AddRange(BitConverter.GetBytes(arrayItemValue.Length));
                             byteValues.AddRange(arrayItemValue);
+                            writtenCount++;
                         }
                         catch (Exception) { }
 
 
+                    }
+                    byte[] writtenCountBytes = BitConverter.GetBytes(writtenCount);
+                    for (int b = 0; b < writtenCountBytes.Length; ++b)
+                    {
+                        byteValues[b] = writtenCountBytes[b];
                     }
                     valueBytes = byteValues.ToArray();
                     break;
@@ -701,11 +708,11 @@ public class AbstractStorage
             return;
         }
 
+        byte[] bytes = ConvertDataStorageObjectToBytes();
         using (FileStream fileStream = new FileStream(filename, FileMode.Create, FileAccess.Write))
         {
             using (BinaryWriter writer = new BinaryWriter(fileStream))
             {
-                byte[] bytes = ConvertDataStorageObjectToBytes();
                 writer.Write(bytes);
             }
         }
