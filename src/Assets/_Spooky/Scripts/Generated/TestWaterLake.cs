@@ -17,7 +17,7 @@ public class TestWaterLake : MonoBehaviour
     public GameObject InsideCornerTop;
     public GameObject InsideCornerRight;
 
-    List<GameObject> TileObjects;
+    List<GameObject> TileObjects = new List<GameObject>();
 
     // Start is called before the first frame update
     void Start()
@@ -144,6 +144,12 @@ public class TestWaterLake : MonoBehaviour
 
     public void AddWaterOn(int x, int y, TerrainTileId id)
     {
+        var existing = GetTerrainTileAt(x, y);
+        if (existing != null)
+        {
+            TileObjects.Remove(existing.gameObject);
+            DestroyImmediate(existing.gameObject);
+        }
         var newObj = Instantiate(GetPrefabForTerrainId(id));
         newObj.transform.SetParent(transform);
         newObj.transform.position = GridCell.GetRenderCoordinatesFromGridCell(new GridCell(x, y));
