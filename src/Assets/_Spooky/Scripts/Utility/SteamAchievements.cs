@@ -111,6 +111,8 @@ public class SteamAchievements : SingletonMonoBehaviour<SteamAchievements>
 
     public void UnlockAchievement(Achievement id)
     {
+        if (!InitiazeCompleted)
+            return;
         for (int iAch = 0; iAch < m_Achievements.Length; ++iAch)
         {
             if (!m_Achievements[iAch].m_bAchieved)
