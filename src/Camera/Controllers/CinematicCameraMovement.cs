@@ -46,6 +46,7 @@ public class CinematicCameraMovement : MonoBehaviour {
         NextSpeedY = Random.Range(RangeSpeedMinY, RangeSpeedMaxY);
         NextTargetY = Random.Range(RangeMinY, RangeMaxY);
 
+        CurrentCameraPosition = NextCameraPosition = transform.position;
         CurrentCameraZoom = NextCameraZoom = GetComponent<Camera>().orthographicSize;
     }
 	
