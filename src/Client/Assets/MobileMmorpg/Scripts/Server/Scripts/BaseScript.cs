@@ -263,6 +263,10 @@ namespace AlsaRa.Server.Scripts
         public static GameObject PlayVisualEffectBindAndFace(string effectName, Creature creature)
         {
             var effect = PlayVisualEffect(effectName, creature);
+            if (effect == null)
+            {
+                return null;
+            }
             effect.GetComponent<VisualEffectClientObject>().BindTo = creature.gameObject;
             if (creature.ForwardDirection == CreatureForwardDirectionId.Left)
             {
@@ -279,6 +283,10 @@ namespace AlsaRa.Server.Scripts
         public static void PlayHeadRoll(Creature creature, CreatureForwardDirectionId direction)
         {
             var effect = PlayVisualEffect("DecapitateHeadRoll", creature);
+            if (effect == null)
+            {
+                return;
+            }
             effect.GetComponent<HeadRollEffect>().ForwardDirection = direction;
             effect.GetComponent<HeadRollEffect>().HandleSpineMesh(creature.gameObject);
             effect.GetComponent<HeadRollEffect>().ManualAfterPlay();
@@ -287,6 +295,10 @@ namespace AlsaRa.Server.Scripts
         public static void PlayDropShieldAndWeapon(Creature creature, CreatureForwardDirectionId direction)
         {
             var effect = PlayVisualEffect("BodyDismemberEffect", creature);
+            if (effect == null)
+            {
+                return;
+            }
             effect.GetComponent<BodyPartDismemberEffect>().ActivateShieldAndWeapon();
             effect.GetComponent<BodyPartDismemberEffect>().ForwardDirection = direction;
             effect.GetComponent<BodyPartDismemberEffect>().HandleSpineMesh(creature.gameObject);
@@ -296,6 +308,10 @@ namespace AlsaRa.Server.Scripts
         public static void PlayDropHelmet(Creature creature, CreatureForwardDirectionId direction)
         {
             var effect = PlayVisualEffect("BodyDismemberEffect", creature);
+            if (effect == null)
+            {
+                return;
+            }
             effect.GetComponent<BodyPartDismemberEffect>().ForwardDirection = direction;
             effect.GetComponent<BodyPartDismemberEffect>().ActivateHelmetOnly();
             effect.GetComponent<BodyPartDismemberEffect>().HandleSpineMesh(creature.gameObject);
