@@ -39,7 +39,7 @@ public abstract class BaseScriptData : MonoBehaviour, IAbstractStorageDataClass
       }
     }
 
-    if (numbers[0].GetType () == typeof(bool))
+    if (numbers.Length > 0 && numbers[0].GetType () == typeof(bool))
     {
       text = VillageBuilding.ColorCodeOrange(text.Replace ("True", "Yes"));    
       text = VillageBuilding.ColorCodeOrange(text.Replace ("False", "No"));    
