@@ -55,11 +55,12 @@ namespace AlsaRa.Server
         public void RaiseEvent(GameServerObjectEventId eventId, GameObjectEventArgs eventArgs = null)
         {
             OnEventTriggered(eventId, eventArgs);
-            for (int i = 0; i < EventListeners.Count; i++)
+            EventListenerData[] listeners = EventListeners.ToArray();
+            for (int i = 0; i < listeners.Length; i++)
             {
-                if (EventListeners[i].EventId == eventId)
+                if (listeners[i].EventId == eventId && listeners[i].Callback != null)
                 {
-                    EventListeners[i].Callback(this, eventArgs);
+                    listeners[i].Callback(this, eventArgs);
                 }
             }
         }
