@@ -306,6 +306,7 @@ namespace AlsaRa.Server.Triggers
 			}
 			else
 			{
+				int attempts = 0;
 				do
 				{
 					spawnPoint = WaveEntrances[NextEntranceToUseIndex];
@@ -316,7 +317,7 @@ namespace AlsaRa.Server.Triggers
 					}
 					
 					float gap = 4f;
-					if (Vector2.Distance(spawnPoint.transform.position, GameServer.Instance.Players[0].MyAvatar.transform.position) > gap)
+					if (Vector2.Distance(spawnPoint.transform.position, GameServer.Instance.Players[0].MyAvatar.transform.position) > gap || ++attempts >= WaveEntrances.Length)
 					{
 						break;
 					}
@@ -350,6 +351,7 @@ namespace AlsaRa.Server.Triggers
 			}
 
 			GladiatorWaveEntranceTrigger spawnPoint;
+			int attempts = 0;
 			do
 			{
 				spawnPoint = WaveEntrances[NextEntranceToUseIndex];
@@ -360,7 +362,7 @@ namespace AlsaRa.Server.Triggers
 				}
 
 				float gap = 4f;
-				if (Vector2.Distance(spawnPoint.transform.position, GameServer.Instance.Players[0].MyAvatar.transform.position) > gap)
+				if (Vector2.Distance(spawnPoint.transform.position, GameServer.Instance.Players[0].MyAvatar.transform.position) > gap || ++attempts >= WaveEntrances.Length)
 				{
 					break;
 				}
