@@ -47,7 +47,7 @@ public class UIAnimatedOutro : SingletonMonoBehaviour<UIAnimatedOutro>
     {
         if (PlayerProfile.Instance != null)
         {
-            if (FinalScoreText != null)
+            if (FinalScoreText != null && PlayerProfile.Instance.ActiveCampaign != null)
             {
                 int FinalScore = 0;
                 for (int i = 0; i < PlayerProfile.Instance.ActiveCampaign.AttemptedMatches.Count; i++)
