@@ -25,6 +25,7 @@ namespace AlsaRa.Server.Scripts
         {
             base.Deactivate(creatureRef);
             this.CreatureRef.UnsubscribeEvent(GameServerObjectEventId.OnAfterReceiveDamageSource, this.OnAfterReceiveDamageSource);
+            this.CreatureRef.UnsubscribeEvent(GameServerObjectEventId.OnBeforeDeath, this.OnBeforeDeath);
         }
 
 
