@@ -155,7 +155,9 @@ public class GameSceneManager : SingletonMonoBehaviour<GameSceneManager>
     }
     public void ReloadArena(string newArena)
     {
-        StartCoroutine(LoadGameRoutine(new string[2] { GameSceneName, ActiveArenaMapScene }, new string[2] { GameSceneName, newArena }, false, true));
+        string previousArena = ActiveArenaMapScene;
+        ActiveArenaMapScene = newArena;
+        StartCoroutine(LoadGameRoutine(new string[2] { GameSceneName, previousArena }, new string[2] { GameSceneName, newArena }, false, true));
     }
     public void LoadGameFromVillage(string arenaScene)
     {
