@@ -119,7 +119,7 @@ public class UIAbilityManager : SingletonMonoBehaviour<UIAbilityManager>
         for (int i = 0; i < MemorizedAbilities.Count; i++)
         {
             UIAbilitySlot SlotRef = UIAbilitySlotRoot.transform.GetChild(MemorizedAbilities[i].SlotIndex + 1).GetComponent<UIAbilitySlot>();
-            if (SlotRef.AbilityRef.SlotIndex == slotIndex)
+            if (SlotRef.AbilityRef != null && SlotRef.AbilityRef.SlotIndex == slotIndex)
             {
                 SlotRef.AcquireTargetsAndCast();
                 break;
