@@ -195,6 +195,11 @@ public class ZoneManager : SingletonMonoBehaviour<ZoneManager>
         }
         
         int randWaypoint = Random.Range( 0, availableWaypoints.Count );
+        if ( availableWaypoints.Count == 0 )
+        {
+            // Just pick a random waypoint and hope for the best.
+            return Waypoints.transform.GetChild( Random.Range( 0, Waypoints.transform.childCount ) ).gameObject;
+        }
         return availableWaypoints[randWaypoint].gameObject;
     }
 
@@ -222,6 +227,11 @@ public class ZoneManager : SingletonMonoBehaviour<ZoneManager>
         }
 
         int randWaypoint = Random.Range( 0, availableWaypoints.Count );
+        if ( availableWaypoints.Count == 0 )
+        {
+            // Just pick a random waypoint and hope for the best.
+            return waypointList.transform.GetChild( Random.Range( 0, waypointList.transform.childCount ) ).gameObject;
+        }
         return availableWaypoints[randWaypoint].gameObject;
     }
 
