@@ -20,6 +20,7 @@ public class AvatarClothesSystem : MonoBehaviour
    public Texture2D DynamicAtlas;
    [NonSerialized]
    Material DynamicMaterial;
+   Texture OwnedTexture = null;
    
    public Texture2D ApplyAtlasOnWakeup;
    public Texture2D BaseAtlas;
@@ -135,6 +136,7 @@ public class AvatarClothesSystem : MonoBehaviour
          oldTexture = BaseAtlas;
       }
       RenderTexture renderTexture = new RenderTexture(oldTexture.width, oldTexture.height, 32, RenderTextureFormat.ARGB32);
+      OwnedTexture = renderTexture;
       DynamicMaterial = new Material(material);
       DynamicMaterial.name = "Dynamic";
       DynamicMaterial.mainTexture = renderTexture;
@@ -144,6 +146,11 @@ public class AvatarClothesSystem : MonoBehaviour
    {
       Destroy(DynamicMaterial);
       DynamicMaterial = null;
+      if (OwnedTexture != null)
+      {
+         Destroy(OwnedTexture);
+         OwnedTexture = null;
+      }
    }
 
    void Start() { }
@@ -332,6 +339,11 @@ public class AvatarClothesSystem : MonoBehaviour
             break;
          }
       }
+      if (!(saveTheAttachment is RegionAttachment) && !(saveTheAttachment is MeshAttachment))
+      {
+         Debug.Log("No attachment with uvs found: " + attachmentName);
+         return;
+      }
       Vector4 xyzout = GetUV(saveTheAttachment);
       
       Vector2 saveArea =  xyzout;
@@ -340,7 +352,8 @@ public class AvatarClothesSystem : MonoBehaviour
  
       if (softwareCopy)
       {
-         DynamicAtlas.SetPixels(midx, midy, realTextureWidth, realTextureHeight, newTexture.GetPixels());
+         DynamicAtlas.SetPixels(midx, midy, realTextureWidth, realTextureHeight,
+            newTexture.GetPixels(0, newTexture.height - realTextureHeight, realTextureWidth, realTextureHeight));
       }
       else
       {

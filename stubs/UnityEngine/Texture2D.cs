@@ -36,6 +36,14 @@ namespace UnityEngine
 
 		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 
+		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
+		{
+			Color[] block = new Color[blockWidth * blockHeight];
+			for (int row = 0; row < blockHeight; row++)
+				Array.Copy(pixels, (y + row) * widthField + x, block, row * blockWidth, blockWidth);
+			return block;
+		}
+
 		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
 		{
 			for (int row = 0; row < blockHeight; row++)
