@@ -7,6 +7,7 @@ namespace UnityEngine
 		public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 		public TransparencySortMode transparencySortMode { get; set; }
+		public RenderTexture targetTexture { get; set; }
 
 		public void Render() { }
 

@@ -25,6 +25,7 @@ public class RenderClothesToTexture : MonoBehaviour
         MeshQuadToRender.transform.localScale = new Vector3( baseTexture.width / 1000f, baseTexture.height / 1000f, 1  );
         MeshQuadToRender.transform.position = new Vector3( 0, 0, 0 );
 
+        RTCamera.targetTexture = targetTexture;
         RTCamera.clearFlags = CameraClearFlags.Depth;
         RTCamera.backgroundColor = new Color( 0, 0, 0, 0f ); 
         RTCamera.Render();
