@@ -65,7 +65,7 @@ public class SelectorManager : SingletonMonoBehaviour< SelectorManager >
 
     public void SetSelectorToFirstAvailable( GameObject selector, GameObject[] lista, GameObject rootCanvasToPlaceSelector, bool setAsFirstSibling = false )
     {
-        NextFrame_SelectorToUse = selector;
+        NextFrame_SelectorToUse = null;
         
         for( int i = 0; i < lista.Length; i++ )
         {
