@@ -11,7 +11,7 @@ public static class ArenaScene
 	const long HeroId = 131718268015648527L;
 	const long PetId = 131854805072532491L;
 	const string EffectPath = "Assets/MobileMmorpg/Resources/Prefabs/Effects/";
-	const int MatchesPerChapter = 12;
+	public const int MatchesPerChapter = 12;
 	const int AbilitySlots = 15; // a store ware and the trainer's fourteen skills
 
 	// The trap triggers of the map loaded: what the creatures' feet ("Position Collider") meet (copied into each creature as it spawns).

@@ -11,7 +11,6 @@ using UnityStandardAssets.ImageEffects;
 
 public static class BootScenes
 {
-	const int AtlasSize = 64;
 
 	public static void Register()
 	{
@@ -68,13 +67,13 @@ public static class BootScenes
 		AbilityPrefabs.AddStoreWares(database);
 
 		ArenaBattleGenerator arena = Make<ArenaBattleGenerator>();
-		arena.DefaultGladiatorTexture = new Texture2D(AtlasSize, AtlasSize);
+		arena.DefaultGladiatorTexture = new Texture2D(Clothes.AtlasSize, Clothes.AtlasSize);
 		arena.AfrikanBodyTextures = new Texture2D[0];
 		arena.EgyptBodyTextures = new Texture2D[0];
 		arena.PreloadedHeroSkins = new[] { Prefab<HeroGladiatorWeaponArmorSkin>(database, 131874508197317004L), Prefab<HeroGladiatorWeaponArmorSkin>(database, 131875117835239710L) };
 		arena.PreloadedHeroSkins[0].Health = 200;
 		arena.PreloadedHeroSkins[1].Health = 250; // the Lorica, a level above the tunic
-		arena.PreloadedHeroWeaponsAndShields = new[] { Equipment(database, 131733356995752264L), Equipment(database, 131733357027471198L), Equipment(database, 131835601596745904L), Equipment(database, 131835601736045265L), Equipment(database, VillageScene.GladiusId), Equipment(database, VillageScene.SpathaId) };
+		arena.PreloadedHeroWeaponsAndShields = new[] { Equipment(database, VillageScene.StartingShieldId), Equipment(database, VillageScene.StartingWeaponId), Equipment(database, VillageScene.ScutumId), Equipment(database, 131835601736045265L), Equipment(database, VillageScene.GladiusId), Equipment(database, VillageScene.SpathaId) };
 		Shield(arena.PreloadedHeroWeaponsAndShields[0], 50f, 80f);
 		Shield(arena.PreloadedHeroWeaponsAndShields[2], 60f, 90f);
 		Clothes.Dress(arena);
@@ -369,7 +368,7 @@ public static class BootScenes
 		data.Animations.Add(new Spine.Animation("stand", 1f));
 		data.Animations.Add(new Spine.Animation("run", 0.6f));
 		Material material = new Material(new Shader("Spine/Skeleton"));
-		material.mainTexture = new Texture2D(AtlasSize, AtlasSize);
+		material.mainTexture = new Texture2D(Clothes.AtlasSize, Clothes.AtlasSize);
 		owner.AddComponent<MeshRenderer>().sharedMaterial = material;
 		return skeleton;
 	}

@@ -5,7 +5,7 @@ using UnityEngine;
 
 public static class Clothes
 {
-	const int AtlasSize = 64;
+	public const int AtlasSize = 64;
 
 	// Slot (and its attachment and atlas region, all of one name) and its place in the atlas, in pixels.
 	static readonly (string Name, int X, int Y, int Width, int Height)[] Regions =
@@ -33,7 +33,7 @@ public static class Clothes
 	// The bare body; the african and egyptian heads; the tunic and the lorica (each with its helmet); the starting and the showcase shield and sword, the Gladius and the Spatha, in the order the list holds them.
 	public static void Dress(ArenaBattleGenerator arena)
 	{
-		arena.DefaultGladiatorTexture.SetPixels(0, 0, AtlasSize, AtlasSize, Colour(AtlasSize * AtlasSize, new Color(0.9f, 0.7f, 0.55f, 1f)));
+		arena.DefaultGladiatorTexture.SetPixels(0, 0, AtlasSize, AtlasSize, Fill(AtlasSize * AtlasSize, new Color(0.9f, 0.7f, 0.55f, 1f)));
 		arena.AfrikanBodyTextures = new[] { Piece("head", new Color(0.4f, 0.25f, 0.15f, 1f)) };
 		arena.EgyptBodyTextures = new[] { Piece("head", new Color(0.7f, 0.5f, 0.3f, 1f)) };
 		arena.PreloadedHeroSkins[0].Textures = new[] { Piece("body", new Color(0.85f, 0.8f, 0.65f, 1f)) };
@@ -63,11 +63,11 @@ public static class Clothes
 	{
 		var place = System.Array.Find(Regions, r => r.Name == region);
 		Texture2D texture = new Texture2D(place.Width, place.Height) { name = region };
-		texture.SetPixels(0, 0, place.Width, place.Height, Colour(place.Width * place.Height, colour));
+		texture.SetPixels(0, 0, place.Width, place.Height, Fill(place.Width * place.Height, colour));
 		return texture;
 	}
 
-	static Color[] Colour(int count, Color colour)
+	static Color[] Fill(int count, Color colour)
 	{
 		Color[] pixels = new Color[count];
 		System.Array.Fill(pixels, colour);

@@ -6,16 +6,15 @@ using UnityEngine.UI;
 
 public static class VillageScene
 {
-	const int AtlasSize = 64;
 
 	// The blacksmith's weapons: the starting sword, one for sale, one locked behind it.
-	const long StartingWeaponId = 131733357027471198L;
+	public const long StartingWeaponId = 131733357027471198L;
 	public const long GladiusId = 131733357027471300L;
 	public const long SpathaId = 131733357027471301L;
 
 	// The shields: the starting one and the one the menu's showcase gladiator carries.
-	const long StartingShieldId = 131733356995752264L;
-	const long ScutumId = 131835601596745904L;
+	public const long StartingShieldId = 131733356995752264L;
+	public const long ScutumId = 131835601596745904L;
 
 	// The ultimates of Jupiter, Mars and Juno, in the temple's order (Jupiter's id is not named in the scripts).
 	public static readonly long[] GodUltimateIds = { 131866286411000000L, 131866286411001163L, 132070961801011540L };
@@ -147,7 +146,7 @@ public static class VillageScene
 
 	static Texture2D Skin(string name)
 	{
-		return new Texture2D(AtlasSize, AtlasSize) { name = name };
+		return new Texture2D(Clothes.AtlasSize, Clothes.AtlasSize) { name = name };
 	}
 
 	// A shop: its trigger range, the NPC's speech, and its page inside the building UI (list, selector, tooltip).
@@ -197,7 +196,7 @@ public static class VillageScene
 		BootScenes.Ui("Shadow", arena.ArenaTitleTextUI, true).AddComponent<Text>();
 		arena.ArenaTitles = new[] { "Arena of Capua", "Arena of Neapolis", "Colosseum" };
 		arena.UIBattlesContentRoot = BootScenes.Ui("Slots", arena.ArenaBattlesRootCanvas, true);
-		for (int i = 0; i < 12; i++)
+		for (int i = 0; i < ArenaScene.MatchesPerChapter; i++)
 		{
 			UIArenaBattleSlot slot = BootScenes.Ui("Battle" + (i + 1), arena.UIBattlesContentRoot, true).AddComponent<UIArenaBattleSlot>();
 			slot.Icon = BootScenes.Ui("Icon", slot.gameObject, true);
@@ -281,17 +280,17 @@ public static class VillageScene
 	static UISelectWeaponArmorToEquipSlot Slot<T>(GameObject grid, long id, string name, int cost) where T : EquipmentItemData
 	{
 		GameObject asset = new GameObject(name);
-		T weapon = asset.AddComponent<T>();
-		weapon.UniqueAssetId = new AssetId(id);
-		weapon.DisplayName = name;
-		weapon.ItemLevel = grid.transform.childCount + 1;
-		weapon.UpgradeCost = cost;
-		weapon.Icon = new Texture2D(16, 16);
+		T item = asset.AddComponent<T>();
+		item.UniqueAssetId = new AssetId(id);
+		item.DisplayName = name;
+		item.ItemLevel = grid.transform.childCount + 1;
+		item.UpgradeCost = cost;
+		item.Icon = new Texture2D(16, 16);
 		EngineHost.RegisterResource("Village/" + name, asset);
 
 		GameObject button = BootScenes.Ui(name, grid, true);
 		UISelectWeaponArmorToEquipSlot slot = button.AddComponent<UISelectWeaponArmorToEquipSlot>();
-		slot.ItemRef = weapon;
+		slot.ItemRef = item;
 		slot.IconRef = BootScenes.Ui("Icon", button, true);
 		slot.IconRef.AddComponent<RawImage>();
 		slot.LockedIcon = BootScenes.Ui("Locked", button, false);
@@ -356,7 +355,7 @@ public static class VillageScene
 		animal.Price = price;
 		animal.StartingAttributes = new CreatureAttributes();
 		animal.AIBehaviour = new AlsaRa.Server.AIGladiatorBehaviourSettings();
-		animal.GeneratedTexture = new Texture2D(AtlasSize, AtlasSize);
+		animal.GeneratedTexture = new Texture2D(Clothes.AtlasSize, Clothes.AtlasSize);
 		EngineHost.RegisterResource("Gladiators/Animals/" + name, animal);
 		return animal;
 	}

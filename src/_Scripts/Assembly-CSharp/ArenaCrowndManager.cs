@@ -227,7 +227,7 @@ public class ArenaCrowndManager : SingletonMonoBehaviour<ArenaCrowndManager>
     }
 
     public bool HasEnoughFavorToThrowStones () {
-        if (CrowndFavor >= 0f) {
+        if (CrowndFavor >= MinCrowndFavor) {
             return true;
         }
         return false;

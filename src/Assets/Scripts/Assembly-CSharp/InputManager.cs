@@ -380,7 +380,7 @@ public class InputManager : SingletonMonoBehaviour<InputManager>
 
 	private bool AreHotkeyCombosWithinTime(HotkeyPressData keyPressA, HotkeyPressData keyPressB)
 	{
-		if (Mathf.Abs(keyPressA.Time - keyPressB.Time) <= 0.4f)
+		if (Mathf.Abs(keyPressA.Time - keyPressB.Time) <= ComboMaxTime)
 		{
 			return true;
 		}
@@ -389,7 +389,7 @@ public class InputManager : SingletonMonoBehaviour<InputManager>
 
 	private bool IsThisKeyPressWithLastKeyInHistoryInComboTime(HotkeyPressData keyPress)
 	{
-		if (UnityEngine.Time.time - keyPress.Time <= 0.4f)
+		if (UnityEngine.Time.time - keyPress.Time <= ComboMaxTime)
 		{
 			return true;
 		}

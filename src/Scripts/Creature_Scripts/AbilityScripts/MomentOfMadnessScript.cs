@@ -54,7 +54,7 @@ namespace AlsaRa.Server.Scripts
                     this.creatures[i].Attributes.TotalBonusPercentDamage += 100;
                 }
             }
-            CooldownTimer = (float)SingletonMonoBehaviour<ArenaCrowndManager>.Instance.CrowndFavor / 100.0f;
+            CooldownTimer = SingletonMonoBehaviour<ArenaCrowndManager>.Instance.CrowndFavor / ArenaCrowndManager.MaxCrowndFavor;
             CooldownTimer *= data.TimeLength + SingletonMonoBehaviour<PlayerProfile>.Instance.ActiveCampaign.GetExtraGodtimeForAmulet();
             Caster.AddModifiedState(ModifiedStateId.Invisible);
             SingletonMonoBehaviour<ArenaCrowndManager>.Instance.UltimateMaxTime = CooldownTimer;

@@ -297,7 +297,7 @@ namespace AlsaRa.Server.Triggers
 				((int)
 					((int)
 						(scoreBonus * starsMultiplier) *
-						Mathf.Lerp(1, 1.5f, ArenaCrowndManager.Instance.CrowndFavor / 100f)
+						Mathf.Lerp(1, 1.5f, ArenaCrowndManager.Instance.CrowndFavor / ArenaCrowndManager.MaxCrowndFavor)
 					) *
 					Mathf.Lerp(1, 1.5f, healthMultiplier)
 				);
