@@ -81,7 +81,7 @@ namespace AlsaRa.Server.Triggers
 							{
 								gladiatorFaction = AlliesFaction;
 							}
-							var go = (GameObject)SpawnGladiatorTrigger.Spawn(gladiatorData, new Vector3(-10000, 0, 0), gladiatorData.Tactics, gladiatorFaction);
+							var go = SpawnGladiatorTrigger.Spawn(gladiatorData, new Vector3(-10000, 0, 0), gladiatorData.Tactics, gladiatorFaction);
 							GladiatorPool[w].Wave.Add(go);
 							go.SetActive(false);
 							go.name += " = " + w + "," + i + ", " + x;
@@ -101,7 +101,7 @@ namespace AlsaRa.Server.Triggers
 							{
 								gladiatorFaction = AlliesFaction;
 							}
-							var go = (GameObject)SpawnGladiatorTrigger.Spawn(gladiatorData, new Vector3(-10000, 0, 0), gladiatorData.Tactics, gladiatorFaction);
+							var go = SpawnGladiatorTrigger.Spawn(gladiatorData, new Vector3(-10000, 0, 0), gladiatorData.Tactics, gladiatorFaction);
 							GladiatorPool[w].Formation.Add(go);
 							go.SetActive(false);
 						}
@@ -126,7 +126,7 @@ namespace AlsaRa.Server.Triggers
 								{
 									gladiatorFaction = AlliesFaction;
 								}
-								var go = (GameObject)SpawnGladiatorTrigger.Spawn(gladiatorData, new Vector3(-10000, 0, 0), gladiatorData.Tactics, gladiatorFaction);
+								var go = SpawnGladiatorTrigger.Spawn(gladiatorData, new Vector3(-10000, 0, 0), gladiatorData.Tactics, gladiatorFaction);
 								GladiatorPool[w].ManualWaves[m].Add(go);
 								go.SetActive(false);
 							}

@@ -899,7 +899,7 @@ public class OptionsManager : SingletonMonoBehaviour<OptionsManager> {
 
             GamepadButtonId button = SingletonMonoBehaviour<GameSettings>.Instance.GetGamepadButtonForHotkey(GamepadHotkeyOrder[i]);
 
-            if ((int)button == 0) {
+            if (button == GamepadButtonId.Unknown) {
                 Gamepad_Buttons[i + 1].transform.GetChild(1).GetComponent<TextMeshProUGUI>().text = "None";
             }
             else {
@@ -926,7 +926,7 @@ public class OptionsManager : SingletonMonoBehaviour<OptionsManager> {
 
         float totalHeightNeeded = (float)numButtonsVisible * buttonHeight;
         
-        totalHeightNeeded += (((VerticalLayoutGroup)contentRoot.GetComponent<VerticalLayoutGroup>()).spacing * contentRoot.transform.childCount);
+        totalHeightNeeded += (contentRoot.GetComponent<VerticalLayoutGroup>().spacing * contentRoot.transform.childCount);
 
         contentTransform.anchoredPosition = new Vector2( 0.0f, 0.0f );
         contentTransform.sizeDelta = new Vector2(0, totalHeightNeeded);
@@ -939,7 +939,7 @@ public class OptionsManager : SingletonMonoBehaviour<OptionsManager> {
 
         for (int i=0; i<buttons.Length; i++) {
             if ( buttons[i].activeSelf ) {
-                buttons2.Add(buttons[i].gameObject);                
+                buttons2.Add(buttons[i]);                
             }
         }
 
@@ -1003,7 +1003,7 @@ public class OptionsManager : SingletonMonoBehaviour<OptionsManager> {
         RectTransform contentTransform = contentRoot.transform.parent.GetComponentInChildren<RectTransform>();
         
         Vector2 anchoredPosition = contentTransform.anchoredPosition;
-        anchoredPosition.y += (buttonHeight + ((VerticalLayoutGroup)contentRoot.GetComponent<VerticalLayoutGroup>()).spacing) * itemsToScroll;
+        anchoredPosition.y += (buttonHeight + contentRoot.GetComponent<VerticalLayoutGroup>().spacing) * itemsToScroll;
 
         if ( anchoredPosition.y <= 0.0f ) {
             anchoredPosition.y = 0.0f;
@@ -1011,7 +1011,7 @@ public class OptionsManager : SingletonMonoBehaviour<OptionsManager> {
 
         float totalHeightNeeded = ((float)buttons2.Count) * buttonHeight;
         
-        totalHeightNeeded += (((VerticalLayoutGroup)contentRoot.GetComponent<VerticalLayoutGroup>()).spacing * buttons2.Count);
+        totalHeightNeeded += (contentRoot.GetComponent<VerticalLayoutGroup>().spacing * buttons2.Count);
 
         if ( anchoredPosition.y >= totalHeightNeeded ) {
             anchoredPosition.y = totalHeightNeeded;

@@ -30,7 +30,7 @@ public class VisualEffectsManagement : MonoBehaviour
 			for ( int p = 0; p < MaxPoolItems[i]; p++ )
 			{
 				// Create instance.
-				GameObject instance = (GameObject)GameObject.Instantiate( EffectPrefabs[i] );
+				GameObject instance = GameObject.Instantiate( EffectPrefabs[i] );
 				instance.GetComponent<IVisualEffect>().VisualEffectManagerEffectIndex = i;
 				instance.transform.parent = transform;
 				instance.transform.position = new Vector3( 1000000, 1000000, 0 );
@@ -137,7 +137,7 @@ public class VisualEffectsManagement : MonoBehaviour
 		}
 		else
 		{
-			instance = (GameObject)Instantiate( EffectPrefabs[effectIndex] );
+			instance = Instantiate( EffectPrefabs[effectIndex] );
 			instance.GetComponent<IVisualEffect>().VisualEffectManagerEffectIndex = effectIndex;
 			instance.transform.parent = transform;
 		}

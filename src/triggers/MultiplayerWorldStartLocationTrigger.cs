@@ -48,8 +48,8 @@ namespace AlsaRa.Server.Triggers
 			// wait for client to load campaign before spawning character
 			yield return new WaitForSeconds(0.1f);
 
-			var wop_heroPlayer = (GameDataManager.Instance.PrefabDatabaseRef.GetPrefab(131718268015648527L).LoadComponentFromGameObject<WorldObjectData>());
-			var go = (GameObject)ZoneManager.Instance.CreateFromPrefab(wop_heroPlayer.gameObject);
+			var heroPrefabData = GameDataManager.Instance.PrefabDatabaseRef.GetPrefab(131718268015648527L).LoadComponentFromGameObject<WorldObjectData>();
+			var go = ZoneManager.Instance.CreateFromPrefab(heroPrefabData.gameObject);
 			GameServer.Instance.Players[PlayerIndex].MyAvatar = go.GetComponent<Avatar>();
 			GameServer.Instance.Players[PlayerIndex].MyAvatar.PlayerRef = GameServer.Instance.Players[PlayerIndex];
 			var newAvatar = GameServer.Instance.Players[PlayerIndex].MyAvatar;

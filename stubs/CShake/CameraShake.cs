@@ -49,13 +49,13 @@ namespace Thinksquirrel.CShake
             {
                 shake.Elapsed += shake.MultiplyByTimeScale ? Time.deltaTime : Time.unscaledDeltaTime;
                 float phase = shake.Elapsed * shake.Speed;
-                int index = (int)(phase / (2f * (float)Math.PI));
+                int index = (int)(phase / (2f * Mathf.PI));
                 if (index >= shake.NumberOfShakes)
                 {
                     finished.Add(shake);
                     continue;
                 }
-                float wave = shake.Distance * (float)Math.Pow(1f - shake.Decay, index) * (float)Math.Sin(phase);
+                float wave = shake.Distance * (float)Math.Pow(1f - shake.Decay, index) * Mathf.Sin(phase);
                 offset += shake.ShakeAmount * wave;
                 euler += shake.RotationAmount * wave;
             }

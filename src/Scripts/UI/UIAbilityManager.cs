@@ -62,7 +62,6 @@ public class UIAbilityManager : SingletonMonoBehaviour<UIAbilityManager>
         }
 
         List<MemorizedAbility> MemorizedAbilities = MyCharacter.GetComponent<Creature>().MemorizedAbilities;
-        int KeepTrackOfOffset = 0;
         UIAbilitySlotRoot.transform.GetChild(0).GetComponent<UIAbilitySlot>().ButtonIconHotkey.GetComponent<Text>().text = SingletonMonoBehaviour<GameSettings>.Instance.GetActionKeyText(HotkeyId.MainActionButton).ToString();
 
         for (int i = 0; i < MemorizedAbilities.Count; i++)
@@ -83,7 +82,7 @@ public class UIAbilityManager : SingletonMonoBehaviour<UIAbilityManager>
             GameObject IconRef = SlotRef.IconRef;
 
             SlotRef.AbilityRef = MemorizedAbilities[i];
-            ((RawImage)IconRef.GetComponent<RawImage>()).texture = MemorizedAbilities[i].DataRef.Icon;
+            IconRef.GetComponent<RawImage>().texture = MemorizedAbilities[i].DataRef.Icon;
             IconRef.gameObject.SetActive(true);
 
             ChargesRef.transform.parent.gameObject.SetActive(true);
@@ -109,7 +108,6 @@ public class UIAbilityManager : SingletonMonoBehaviour<UIAbilityManager>
             {
                 ChargesRef.transform.parent.gameObject.SetActive(false);
             }            
-            KeepTrackOfOffset++;
         }
     }
 

@@ -283,7 +283,7 @@ public class TempleBuilding : VillageBuilding {
       if (gamepad)
         buttonText = string.Format("<sprite={0}>", GetButtonImageForHotkey(GameSettings.Instance.GetGamepadButtonForHotkey(HotkeyId.FifthActionButton)));
 
-      TooltipText.GetComponent<TextMeshProUGUI>().text += string.Format("\n\nPress {0} to use", ColorCodeOrange(buttonText), 30);
+      TooltipText.GetComponent<TextMeshProUGUI>().text += string.Format("\n\nPress {0} to use", ColorCodeOrange(buttonText));
     } else {
       TooltipText.GetComponent<TextMeshProUGUI>().text = GetLockedQuestionMark();
       TooltipText.GetComponent<TextMeshProUGUI>().text += "\n\n";

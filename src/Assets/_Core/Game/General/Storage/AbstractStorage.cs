@@ -242,16 +242,14 @@ public class AbstractStorage
                     int enumValue = BitConverter.ToInt32(valueBytes, startIndex);
                     startIndex += 4;
 
-                    object enumType = Enum.ToObject(fieldType, enumValue);
-                    return enumType;
+                    return Enum.ToObject(fieldType, enumValue);
                 }
             case DataTypeId.DateTime:
                 {
                     long dTicks = BitConverter.ToInt64(valueBytes, startIndex);
                     startIndex += 8;
 
-                    DateTime dateTimeValue = DateTime.FromBinary(dTicks);
-                    return dateTimeValue;
+                    return DateTime.FromBinary(dTicks);
                 }
             case DataTypeId.List:
                 {

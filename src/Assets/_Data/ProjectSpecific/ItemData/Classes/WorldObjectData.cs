@@ -24,7 +24,6 @@ public class WorldObjectData : MonoBehaviour, IAbstractStorageDataClass {
 
     public virtual Texture2D GetIcon()
     {
-        Texture2D toReturn = null;
-        return toReturn;
+        return null;
     }
 }
