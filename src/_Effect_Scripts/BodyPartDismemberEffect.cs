@@ -205,8 +205,8 @@ public class BodyPartDismemberEffect : IVisualEffect
                {
                   if (Groups[o].transform.GetChild(0).GetChild(i).gameObject.activeInHierarchy)
                   {
-                     string tyy = Groups[o].transform.GetChild(0).GetChild(i).name;
-                     SpineMesh.GetComponent<AvatarClothesSystem>().Hide(tyy);
+                     string regionName = Groups[o].transform.GetChild(0).GetChild(i).name;
+                     SpineMesh.GetComponent<AvatarClothesSystem>().Hide(regionName);
                   }
                }   
             }
@@ -248,8 +248,8 @@ public class BodyPartDismemberEffect : IVisualEffect
                   {
                      if (Groups[o].transform.GetChild(0).GetChild(i).gameObject.activeInHierarchy)
                      {
-                        string tyy = Groups[o].transform.GetChild(0).GetChild(i).name;
-                        SpineMesh.GetComponent<AvatarClothesSystem>().Hide(tyy);
+                        string regionName = Groups[o].transform.GetChild(0).GetChild(i).name;
+                        SpineMesh.GetComponent<AvatarClothesSystem>().Hide(regionName);
                      }
                   }   
                }

@@ -15,10 +15,10 @@ public class UIScreenFader : SingletonMonoBehaviour<UIScreenFader>
 
         public void SetAlpha(float alphaFactor)
         {
-            var shadowy = UIObject.GetComponent<Shadow>();
-            if(shadowy != null)
+            var shadow = UIObject.GetComponent<Shadow>();
+            if(shadow != null)
             {
-                shadowy.effectColor = new Color(shadowy.effectColor.r, shadowy.effectColor.g, shadowy.effectColor.b, alphaFactor * ShadowAlpha);
+                shadow.effectColor = new Color(shadow.effectColor.r, shadow.effectColor.g, shadow.effectColor.b, alphaFactor * ShadowAlpha);
             }
 
             var rawImage = UIObject.GetComponent<RawImage>();
@@ -127,10 +127,10 @@ public class UIScreenFader : SingletonMonoBehaviour<UIScreenFader>
             RecursiveFind(root.transform.GetChild(i), lista);
             
             float shadowAlpha = 0f;
-            var shadowy = root.transform.GetChild(i).GetComponent<Shadow>();
-            if(shadowy != null)
+            var shadow = root.transform.GetChild(i).GetComponent<Shadow>();
+            if(shadow != null)
             {
-                shadowAlpha = shadowy.effectColor.a;
+                shadowAlpha = shadow.effectColor.a;
             }
 
             var rawImage = root.transform.GetChild(i).GetComponent<RawImage>();

@@ -208,8 +208,8 @@ public class UIPortait : SingletonMonoBehaviour<UIPortait>
 
         Vector2 size = innerBar.GetComponent<RectTransform>().sizeDelta;
 
-        RectTransform out22 = outBar.GetComponent<RectTransform>();
-        size.x = out22.rect.width * amount;
+        RectTransform outBarRect = outBar.GetComponent<RectTransform>();
+        size.x = outBarRect.rect.width * amount;
 
         innerBar.GetComponent<RectTransform>().sizeDelta = size;
     }
