@@ -86,7 +86,7 @@ namespace AlsaRa.Server.Triggers
 							go.SetActive(false);
 							go.name += " = " + w + "," + i + ", " + x;
 						}
-						TotalGladiatorsToFight += gladiatorToAppear.MaxGladiatorsToSpawnThisWave;
+						TotalGladiatorsToFight += gladiatorToAppear.GladiatorTemplateId.Contains("NeutralGladiator") ? 0 : gladiatorToAppear.MaxGladiatorsToSpawnThisWave;
 					}
 
 					for(int i = 0; i < waveData.Formation.Count; i++)
@@ -105,7 +105,7 @@ namespace AlsaRa.Server.Triggers
 							GladiatorPool[w].Formation.Add(go);
 							go.SetActive(false);
 						}
-						TotalGladiatorsToFight += gladiatorToAppear.MaxGladiatorsToSpawnThisWave;
+						TotalGladiatorsToFight += gladiatorToAppear.GladiatorTemplateId.Contains("NeutralGladiator") ? 0 : gladiatorToAppear.MaxGladiatorsToSpawnThisWave;
 					}
 
 
@@ -130,7 +130,7 @@ namespace AlsaRa.Server.Triggers
 								GladiatorPool[w].ManualWaves[m].Add(go);
 								go.SetActive(false);
 							}
-							TotalGladiatorsToFight += gladiatorToAppear.MaxGladiatorsToSpawnThisWave;
+							TotalGladiatorsToFight += gladiatorToAppear.GladiatorTemplateId.Contains("NeutralGladiator") ? 0 : gladiatorToAppear.MaxGladiatorsToSpawnThisWave;
 						}
 					}
 				}
@@ -153,20 +153,20 @@ namespace AlsaRa.Server.Triggers
 			for(int i = 0; i < ArenaBattleGenerator.Instance.ActiveMatch.Waves[Wave].GladiatorsToAppearThisWave.Count; i++)
 			{
 				var gladiatorToAppear = ArenaBattleGenerator.Instance.ActiveMatch.Waves[Wave].GladiatorsToAppearThisWave[i];
-				TotalGladiatorsToFightForThisWave += gladiatorToAppear.MaxGladiatorsToSpawnThisWave;
+				TotalGladiatorsToFightForThisWave += gladiatorToAppear.GladiatorTemplateId.Contains("NeutralGladiator") ? 0 : gladiatorToAppear.MaxGladiatorsToSpawnThisWave;
 				MaxGladiatorsToBeSpawnedThisWave += gladiatorToAppear.MaxGladiatorsToSpawnThisWave;
 			}
 			for(int m = 0; m < ArenaBattleGenerator.Instance.ActiveMatch.Waves[Wave].ManualWaves.Count; m++)
 			{
 				foreach(var manualGladiatorToAppear in ArenaBattleGenerator.Instance.ActiveMatch.Waves[Wave].ManualWaves[m].GladiatorsToAppearThisWave)
 				{
-					TotalGladiatorsToFightForThisWave += manualGladiatorToAppear.MaxGladiatorsToSpawnThisWave;
+					TotalGladiatorsToFightForThisWave += manualGladiatorToAppear.GladiatorTemplateId.Contains("NeutralGladiator") ? 0 : manualGladiatorToAppear.MaxGladiatorsToSpawnThisWave;
 				}
 			}
 			for(int i = 0; i < ArenaBattleGenerator.Instance.ActiveMatch.Waves[Wave].Formation.Count; i++)
 			{
 				var gladiatorToAppear = ArenaBattleGenerator.Instance.ActiveMatch.Waves[Wave].Formation[i];
-				TotalGladiatorsToFightForThisWave += gladiatorToAppear.MaxGladiatorsToSpawnThisWave;
+				TotalGladiatorsToFightForThisWave += gladiatorToAppear.GladiatorTemplateId.Contains("NeutralGladiator") ? 0 : gladiatorToAppear.MaxGladiatorsToSpawnThisWave;
 			}
 			WavePauseTimer = MaxWavePauseTime;
 			StartCoroutine(DelayShowWave());

@@ -155,6 +155,17 @@ namespace Game.Tests
             Assert.Equal(1, Campaign.GetMatch(PlayerProfile.MatchId.GreekMatch12).TimesVictorious);
         }
 
+        // Brutus's reinforcements bring allied gladiators too: only his eighteen men and he are the gladiators to fight.
+        [Fact]
+        public void TheAlliesInTheRomanBossReinforcementsAreNotCountedAmongTheGladiatorsToFight()
+        {
+            LoadMatch(2, 11, true);
+            var game = SingletonMonoBehaviour<UIGame>.Instance;
+            Assert.True(RunUntil(() => game.BossBanner.activeSelf, 4f));
+            Assert.Equal(19, Waves.TotalGladiatorsToFight);
+            Assert.Equal("19", game.GladiatorsRemainingText.text);
+        }
+
         [Fact]
         public void EveryReinforcementWaveComesBeforeTheAfricanBossFalls()
         {
