@@ -66,6 +66,8 @@ namespace Game.Tests
             [AbstractStorageField] public char Letter;
             [AbstractStorageField] public List<sbyte> Signed = new List<sbyte>();
             [AbstractStorageField] public char[] Word;
+            [AbstractStorageField] public decimal Price;
+            [AbstractStorageField] public List<decimal> Prices = new List<decimal>();
             [AbstractStorageField] public int After;
         }
 
@@ -82,9 +84,10 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ByteAndCharFieldsKeepTheirWidthAndTheFieldsAfterThem()
+        public void ByteCharAndDecimalFieldsKeepTheirWidthAndTheFieldsAfterThem()
         {
-            var data = new NarrowFields { Small = 200, Letter = 'Ж', Word = "Rōma".ToCharArray(), After = 77 };
+            var data = new NarrowFields { Small = 200, Letter = 'Ж', Word = "Rōma".ToCharArray(), Price = 12.75m, After = 77 };
+            data.Prices.Add(-0.001m);
             data.Signed.AddRange(new sbyte[] { -5, 100, -128 });
 
             var bytes = new AbstractStorage(data).ConvertDataStorageObjectToBytes();
@@ -96,6 +99,8 @@ namespace Game.Tests
             Assert.Equal('Ж', back.Letter);
             Assert.Equal(new sbyte[] { -5, 100, -128 }, back.Signed);
             Assert.Equal("Rōma", new string(back.Word));
+            Assert.Equal(12.75m, back.Price);
+            Assert.Equal(new[] { -0.001m }, back.Prices);
             Assert.Equal(77, back.After);
         }
     }

@@ -163,6 +163,12 @@ public class AbstractStorage
                     startIndex += 2;
                     return c;
                 }
+            case DataTypeId.Decimal:
+                {
+                    decimal m = new decimal(new int[] { BitConverter.ToInt32(valueBytes, startIndex), BitConverter.ToInt32(valueBytes, startIndex + 4), BitConverter.ToInt32(valueBytes, startIndex + 8), BitConverter.ToInt32(valueBytes, startIndex + 12) });
+                    startIndex += 16;
+                    return m;
+                }
             case DataTypeId.Double:
                 {
                     double d = BitConverter.ToDouble(valueBytes, startIndex);
@@ -338,6 +344,17 @@ public class AbstractStorage
             case DataTypeId.Char:
                 valueBytes = BitConverter.GetBytes((char)valueData);
                 break;
+
+            case DataTypeId.Decimal:
+                {
+                    List<byte> byteValues = new List<byte>();
+                    foreach (int part in decimal.GetBits((decimal)valueData))
+                    {
+                        byteValues.AddRange(BitConverter.GetBytes(part));
+                    }
+                    valueBytes = byteValues.ToArray();
+                    break;
+                }
 
             case DataTypeId.Double:
                 valueBytes = BitConverter.GetBytes((double)valueData);
