@@ -21,5 +21,6 @@ namespace UnityEngine.InputSystem
         public ButtonControl leftTrigger { get; } = new ButtonControl();
         public ButtonControl rightTrigger { get; } = new ButtonControl();
         public StickControl leftStick { get; } = new StickControl();
+        public DpadControl dpad { get; } = new DpadControl();
     }
 }

@@ -36,6 +36,10 @@ public class GamepadInput
         ReadButton(GamepadButtonId.RightTriggerButton_or_ZR, pad.rightTrigger.wasPressedThisFrame, pad.rightTrigger.wasReleasedThisFrame);
         ReadButton(GamepadButtonId.START, pad.startButton.wasPressedThisFrame, pad.startButton.wasReleasedThisFrame);
         ReadButton(GamepadButtonId.SELECT, pad.selectButton.wasPressedThisFrame, pad.selectButton.wasReleasedThisFrame);
+        ReadButton(GamepadButtonId.UP, pad.dpad.up.wasPressedThisFrame, pad.dpad.up.wasReleasedThisFrame);
+        ReadButton(GamepadButtonId.DOWN, pad.dpad.down.wasPressedThisFrame, pad.dpad.down.wasReleasedThisFrame);
+        ReadButton(GamepadButtonId.LEFT, pad.dpad.left.wasPressedThisFrame, pad.dpad.left.wasReleasedThisFrame);
+        ReadButton(GamepadButtonId.RIGHT, pad.dpad.right.wasPressedThisFrame, pad.dpad.right.wasReleasedThisFrame);
 
         LeftStick = pad.leftStick.ReadValue();
         LeftTrigger = ButtonsHeld.Contains(GamepadButtonId.LeftTriggerButton_or_ZL) ? 1f : 0f;
